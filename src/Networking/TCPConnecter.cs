@@ -75,7 +75,7 @@ public class TCPConnecter
 
     protected void connectOver(IAsyncResult ar)
     {
-        connecter.EndConnect(ar);
+        try { connecter.EndConnect(ar); } catch (Exception) { }
         if (!connecter.Connected)
         {
             if (onConnectFailed != null)
@@ -241,7 +241,8 @@ public class TCPConnecter
 
     protected void receiveData(IAsyncResult ar)
     {
-        int sizel = stream.EndRead(ar);
+        int sizel = 0;
+        try { sizel = stream.EndRead(ar); } catch (Exception) { }
 
 
         if (sizel < 1 || !connecter.Connected)

@@ -1,0 +1,12 @@
+// A plain stand-in for Unity's UnityEngine, not Unity: logs go to standard error.
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message) { Console.Error.WriteLine(message); }
+		public static void LogWarning(object message) { Console.Error.WriteLine("warning: " + message); }
+		public static void LogError(object message) { Console.Error.WriteLine("error: " + message); }
+	}
+}
