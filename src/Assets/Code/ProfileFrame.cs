@@ -24,6 +24,7 @@ public class ProfileFrame : UIElement{
 	public PlayerNetData myPlyData;
 	
 	public int mode;
+	public enum pfMode { pmLogin = 0, pmMessage = 2, pmChgPass = 5, pmUpgrade = 6, pmAccount = 7 }
 	protected Rect msgRect;
 	protected Rect nameRect;
 	protected Rect inputNameRect;

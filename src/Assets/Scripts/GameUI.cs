@@ -496,13 +496,7 @@ public class GameUI : MonoBehaviour
             PropData propData = DataMgr.prop(slot.tmpl);
             if (slot.used && propData.type.Equals("aura") && auraCount < 3)
             {
-                this.mActionBar.enable(auraCount++, new object[]
-                {
-                    propData.icon2,
-                    propData.icon2,
-                    slot.tmpl,
-                    slot.num
-                });
+                this.mActionBar.enable(auraCount++, propData.icon2, propData.icon2, slot.tmpl, slot.num);
             }
             if (slot.used)
             {

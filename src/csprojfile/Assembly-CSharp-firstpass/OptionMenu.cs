@@ -4,6 +4,8 @@ public class OptionMenu : UIElement
 {
     public Languager lan;
     public int mode;
+    public enum exMode { omBack = 1 }
+    public UIElement prevFrame;
     public bool rightJoyStick;
     protected Rect btn1Rect;
     protected Rect btn2Rect;

@@ -514,8 +514,8 @@ public class BotAI : MonoBehaviour
         {
             return;
         }
-        Packet p = new Packet((int)Packet.ID.ToSer_Char_MoveACK);
-        p.writeInt32((int)Packet.ID.ToCli_Player_MoveStart);
+        Packet p = new Packet(68);
+        p.writeInt32((int)PositionOP.POS_MOVING);
         p.writeInt32(playerID);
         p.writeFloat(curMoveSpd);
         p.writeVector3(fp.x, fp.y, fp.z);

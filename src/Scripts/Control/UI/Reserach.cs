@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Exchange;
 
 
 public class Reserach : UIElement{

@@ -53,6 +53,7 @@ public class AboutFrame : UIElement {
 
 
 	public int mode;//0 sound,1 about,2 help,3 exit1,4 exit2  
+	public enum exMode { amHelp = 1, amRule = 2, amExit = 3, amMsg = 5, amExitShow = 6 }
 
 	public Texture2D exittex = null;
 

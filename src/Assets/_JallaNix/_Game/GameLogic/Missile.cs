@@ -83,7 +83,7 @@ public class Missile : MonoBehaviour
         Transform exp = null;
         GameData gd = hit.transform.gameObject.GetComponent<GameData>();
         float dameage = GameServer.i.myPlyData.tmpl.damage;
-        if (null != gd && GameMaster.Instance.checkPlayerTeam(hit.transform) == eTeam.ENEMY && damage - gd.template.armor > gd.template.health)
+        if (null != gd && GameMaster.Instance.checkPlayerTeam(hit.transform) == PlayerTeam.Enemy && damage - gd.template.armor > gd.template.health)
         {
             exp = prefabsScript.explode5;
         }

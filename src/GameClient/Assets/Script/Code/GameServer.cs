@@ -11,6 +11,7 @@ public class GameServer : MonoBehaviour
 	public string 					ip = String.Empty;
 	public int 						mode = 0;
 	public int						racemode = 0;
+	public enum RaceMode { ExPolite, ExTeam, ExDie }
 	public int 						port = 0;
 	public bool 					online = false;
 	public bool						hasConnected = false;
@@ -719,7 +720,7 @@ public class GameServer : MonoBehaviour
 		NetCode.CMD_RECV 	cmd = (NetCode.CMD_RECV) pkt.readInt32();
 		NetCode.CMD_ERR		err = (NetCode.CMD_ERR) pkt.readInt32();
 		
-		if(err != NetCode.CMD_ERR.SUCCESS)
+		if(err != NetCode.CMD_ERR.OK)
 		{
 			Debug.Log("[GameServer] I have received a packet! length is " + pkt.size() + " cmd is " 
 				        + cmd.ToString() + " err is " + err.ToString());

@@ -8,6 +8,7 @@ public class SubMenu : UIElement
     public string ver;
     public string msg = string.Empty;
     public int mode;
+    public enum exMode { smMain = 0, smRooms = 1, smShop = 3, smSMS = 5, smYD = 6 }
     public int pageIndex;
     public int pageSize = 5;
     public int oldIndex;

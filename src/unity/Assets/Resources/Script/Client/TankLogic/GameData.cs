@@ -55,7 +55,7 @@ public class GameData : MonoBehaviour
 		dead			 = false;
 		
 		// 给坦克添加Aura
-		auras = new GameAura[(int)GameAura.Type.COUNT];
+		auras = new GameAura[(int)GameAura.Type.Max];
         for (int i = 0; i < auras.Length; i++)
         {
             auras[i]		= new GameAura();
@@ -244,7 +244,7 @@ public class GameData : MonoBehaviour
 	/// <param name="aura">Aura.</param>
     public void onAura(GameAura aura)
     {
-        if(aura.type <= GameAura.Type.None || aura.type >= GameAura.Type.COUNT)
+        if(aura.type <= GameAura.Type.Empty || aura.type >= GameAura.Type.Max)
         {
             return;
         }

@@ -1,0 +1,40 @@
+using UnityEngine;
+using System;
+
+public class TimerBar : UIElement
+{
+	public Texture2D uiTex;
+	public event Action<TimerBar> onTimeEnd;
+
+	protected float mLength = 0f;
+	protected float mTimer = 0f;
+
+	public void setLength(float len)
+	{
+		mLength = len;
+		mTimer = 0f;
+	}
+
+	public void update()
+	{
+		if (!visible || mTimer >= mLength)
+			return;
+		mTimer += Time.deltaTime;
+		if (mTimer >= mLength && onTimeEnd != null)
+			onTimeEnd(this);
+	}
+
+	//0 when it starts, 1 when the time is up
+	public float GetRate()
+	{
+		return mLength <= 0f ? 1f : Mathf.Min(mTimer / mLength, 1f);
+	}
+
+	public void draw()
+	{
+		if (!visible || !uiTex)
+			return;
+		GUI.DrawTexture(rect, uiTex);
+		GUI.DrawTexture(new Rect(rect.x, rect.y, rect.width * GetRate(), rect.height), uiTex);
+	}
+}

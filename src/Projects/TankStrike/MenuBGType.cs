@@ -1,0 +1,5 @@
+public enum MenuBGType
+{
+	B0_None = 0,
+	B2_Bricks = 2,
+}
