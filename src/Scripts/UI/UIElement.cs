@@ -91,6 +91,11 @@ public class UIElement
 		rect = Rector.rect(x, y, w, h, parent.rect, a);
 	}
 
+	public void setLayout(GUIAlign a, Rect r)
+	{
+		rect = Rector.rect(r.x, r.y, r.width, r.height, a);
+	}
+
 	public Rect rector(float x, float y, float w, float h, GUIAlign a)
 	{
 		return Rector.rect(x, y, w, h, rect, a);
