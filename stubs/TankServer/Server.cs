@@ -1,0 +1,421 @@
+// A plain stand-in for the game's server, not the server: accounts, rooms, shop, garage and a battle room, kept in
+// memory, answering what the client in src/ sends and parses (../shared/protocol.md). Nothing is ever paid here.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace TankServer
+{
+	public class Slot { public int tmpl, num; public float life; public bool used; }
+
+	public class Account
+	{
+		public int id, money = 5000, gold, kills, level = 1, exp, maxExp = 100, vip, driver, signedDays;
+		public string name, pass, mail, country = "us";
+		public bool signedToday;
+		public List<Slot> slots = new List<Slot> { new Slot { tmpl = 1000, num = 1, life = 30, used = true }, new Slot { tmpl = 2000, num = 1, life = 30, used = true } };
+		public int[] parts = new int[4];	// level*10 + level in use, for armor, eye, body, radio
+		public int mesh { get { return slots.Where(s => s.used && s.tmpl >= 1000 && s.tmpl < 2000).Select(s => s.tmpl).DefaultIfEmpty(1000).First(); } }
+		public int skin { get { return slots.Where(s => s.used && s.tmpl >= 2000 && s.tmpl < 3000).Select(s => s.tmpl).DefaultIfEmpty(2000).First(); } }
+	}
+
+	public class Room
+	{
+		public int id, mode, map, maxNum, timeLimit = 300;
+		public List<Client> players = new List<Client>();
+		public DateTime started;
+	}
+
+	public class ShopItem { public int id, tmpl, num, money, level; public float day; }
+
+	public class Client
+	{
+		public TcpClient tcp;
+		public Account acct;
+		public Room room;
+		public int team;
+		public float health;
+		public object sendLock = new object();
+		public void Send(Reply r)
+		{
+			byte[] b = r.Bytes();
+			try { lock (sendLock) tcp.GetStream().Write(b, 0, b.Length); } catch (Exception) { }
+		}
+	}
+
+	public class Server
+	{
+		public const string Version = "tank1.0.9";
+		readonly object sync = new object();
+		readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+		readonly List<Client> clients = new List<Client>();
+		readonly List<string> board = new List<string>();
+		int nextId = 1;
+
+		// starting data: rooms (mode 1 team, 2 free for all; map indexes MenuUI.gameScenes), shop, parts, sign-in prizes
+		public readonly List<Room> rooms = new List<Room>
+		{
+			new Room { id = 1, mode = 1, map = 0, maxNum = 8 }, new Room { id = 2, mode = 2, map = 1, maxNum = 8 },
+			new Room { id = 3, mode = 1, map = 1, maxNum = 8 }, new Room { id = 4, mode = 2, map = 0, maxNum = 1 },
+		};
+		static readonly ShopItem[] shop =
+		{
+			new ShopItem { id = 1, tmpl = 1100, num = 2, day = 30, money = 3000, level = 2 },
+			new ShopItem { id = 2, tmpl = 1200, num = 3, day = 30, money = 8000, level = 3 },
+			new ShopItem { id = 3, tmpl = 2001, num = 1, day = 30, money = 1000, level = 1 },
+			new ShopItem { id = 4, tmpl = 3014, num = 5, day = 0, money = 200, level = 1 },
+			new ShopItem { id = 5, tmpl = 3015, num = 5, day = 0, money = 300, level = 1 },
+			new ShopItem { id = 6, tmpl = 3016, num = 5, day = 0, money = 400, level = 1 },
+			new ShopItem { id = 7, tmpl = 3201, num = 1, day = 30, money = 500, level = 1 },
+			new ShopItem { id = 8, tmpl = 3100, num = 1, day = 30, money = 0, level = 1 },
+			new ShopItem { id = 9, tmpl = 3003, num = 1, day = 0, money = 0, level = 1 },
+		};
+		const string tankLevelRmb = "1,2;2,4;3,6;";
+		static int partPrice(int level) { return 500 * level; }
+		public const int BagSize = 20;
+
+		// Listens on 127.0.0.1 (port 0: any free one) and serves in the background; returns the port.
+		public int Start(int port)
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, port);
+			l.Start();
+			new Thread(Tick) { IsBackground = true }.Start();
+			new Thread(() =>
+			{
+				while (true)
+				{
+					Client c = new Client { tcp = l.AcceptTcpClient() };
+					lock (sync) clients.Add(c);
+					new Thread(() => Serve(c)) { IsBackground = true }.Start();
+				}
+			}) { IsBackground = true }.Start();
+			return ((IPEndPoint)l.LocalEndpoint).Port;
+		}
+
+		void Serve(Client c)
+		{
+			try
+			{
+				NetworkStream s = c.tcp.GetStream();
+				byte[] len = new byte[4];
+				while (true)
+				{
+					s.ReadExactly(len, 0, 4);
+					int n = BitConverter.ToInt32(len, 0);
+					if (n < 8 || n > 10240) break;
+					byte[] frame = new byte[n];
+					s.ReadExactly(frame, 0, n - 4);
+					Reader r = new Reader(frame, 0);
+					lock (sync) Handle(c, r.I32(), r, frame);
+				}
+			}
+			catch (Exception) { }
+			lock (sync) { Leave(c); clients.Remove(c); }
+			c.tcp.Close();
+		}
+
+		static Reply Login(Account a, int online, int roomCount)
+		{
+			return new Reply(4610).I32(a.id).U(a.name).A(a.country).I32(roomCount).I32(online).B(a.mail != null && a.mail.Length > 0)
+				.I32(a.money).I32(a.kills).U16(a.level).I32(a.exp).I32(a.maxExp).B(false).U16(a.vip);
+		}
+
+		static float[] Stats(Account a)
+		{
+			int m = (a.mesh - 1000) / 100;
+			float hp = 100 + 50 * m, dmg = 30 + 10 * m, armor = 5 + 5 * m, speed = 4 - 0.5f * m;
+			armor += 5 * (a.parts[0] % 10);
+			dmg += 5 * (a.parts[1] % 10);
+			hp += 20 * (a.parts[2] % 10);
+			speed += 0.2f * (a.parts[3] % 10) + (a.driver > 0 ? 0.5f : 0f);
+			return new[] { hp, dmg, armor, speed };
+		}
+
+		static Reply Items(Account a)
+		{
+			float[] st = Stats(a);
+			Reply r = new Reply(4629).I32(a.exp).U16(a.slots.Count);
+			foreach (Slot s in a.slots) r.I32(s.tmpl).I32(s.num).F(s.life).B(s.used);
+			string levels = string.Join(";", Enumerable.Range(0, 6).Select(i => a.slots.Where(s => s.tmpl >= 1000 && s.tmpl < 2000 && (s.tmpl / 100) % 10 == i).Select(s => (s.tmpl / 100) % 10 + 1).DefaultIfEmpty(0).Max()));
+			string drivers = string.Concat(a.slots.Where(s => s.tmpl >= 3200 && s.tmpl < 3300).Select(s => s.tmpl + ";"));
+			return r.F(st[0]).F(st[1]).F(st[2]).F(st[3]).U16(a.vip).I32(0).A(levels).U16(a.driver).U16(0).F(4f).U16((a.mesh / 100) % 10).I32(300).A(drivers).I32(0);
+		}
+
+		Reply RoomList(int auto)
+		{
+			Reply r = new Reply(4628).I32(auto == 0 ? 0 : rooms.Count).I32(auto);
+			if (auto != 0) foreach (Room rm in rooms) r.U16(rm.id).U16(rm.players.Count).U16(rm.maxNum).U16(rm.mode).U16(rm.map);
+			return r;
+		}
+
+		void Handle(Client c, int cmd, Reader r, byte[] frame)
+		{
+			Account a = c.acct;
+			switch (cmd)
+			{
+			case 4097: c.Send(new Reply(4609).Raw(frame.Skip(4).Take(8).ToArray())); return;
+			case 4098:
+			{
+				string ver = r.A(), name = r.U(), pass = r.A(), mail = r.A();
+				if (ver != Version) { c.Send(new Reply(4610, 2)); return; }
+				if (name.Length == 0) name = "Tank" + nextId;
+				if (accounts.ContainsKey(name)) { c.Send(new Reply(4610, 8)); return; }
+				if (mail.Length > 0 && accounts.Values.Any(x => x.mail == mail)) { c.Send(new Reply(4610, 9)); return; }
+				a = accounts[name] = new Account { id = nextId++, name = name, pass = pass, mail = mail };
+				LoggedIn(c, a);
+				return;
+			}
+			case 4099:
+			{
+				string ver = r.A(), name = r.U(), pass = r.A();
+				if (ver != Version) { c.Send(new Reply(4610, 2)); return; }
+				if (!accounts.TryGetValue(name, out Account found)) { c.Send(new Reply(4610, 11)); return; }
+				if (found.pass != pass) { c.Send(new Reply(4610, 10)); return; }
+				LoggedIn(c, found);
+				return;
+			}
+			case 4125:
+			{
+				string name = r.U(), mail = r.U();
+				bool known = accounts.Values.Any(x => x.name == name || (x.mail == mail && mail.Length > 0));
+				c.Send(new Reply(4636, known ? 0 : 18));
+				return;
+			}
+			}
+			if (a == null) return;
+			switch (cmd)
+			{
+			case 4100: Leave(c); c.acct = null; return;
+			case 4102: r.I32(); Join(c, rooms.FirstOrDefault(x => x.id == r.I32()), true); return;
+			case 4103: Join(c, rooms.FirstOrDefault(x => x.players.Count < x.maxNum), false); return;
+			case 4137: Join(c, rooms.FirstOrDefault(x => x.mode == 1 && x.players.Count < x.maxNum), false); return;
+			case 4138: Join(c, rooms.FirstOrDefault(x => x.mode == 2 && x.players.Count < x.maxNum), false); return;
+			case 4104: Leave(c); return;
+			case 4114:
+			{
+				r.I32();
+				int on = r.I32(), off = r.I32();
+				foreach (Slot s in a.slots) { if (s.tmpl == off) s.used = false; if (s.tmpl == on) s.used = true; }
+				c.Send(Items(a));
+				return;
+			}
+			case 4118: c.Send(new Reply(4626).U(a.name).I32(rooms.Count).I32(clients.Count(x => x.acct != null)).B(a.mail != null && a.mail.Length > 0).A(a.country).I32(a.money).I32(a.kills)); return;
+			case 4119: c.Send(RoomList(0)); c.Send(RoomList(1)); return;
+			case 4120: c.Send(Items(a)); return;
+			case 4121:
+			{
+				Reply rep = new Reply(4632).I32(shop.Length);
+				foreach (ShopItem it in shop) rep.I32(it.id).I32(it.tmpl).I32(it.num).F(it.day).I32(it.money).I32(it.level);
+				c.Send(rep.A(tankLevelRmb));
+				return;
+			}
+			case 4122:
+			{
+				r.I32();
+				ShopItem it = shop.FirstOrDefault(x => x.id == r.I32());
+				if (it == null) { c.Send(new Reply(4633, 18)); return; }
+				// items sold for real money (price 0 here) are never paid through this stand-in
+				if (it.money <= 0 || a.money < it.money) { c.Send(new Reply(4633, 14)); return; }
+				Slot have = a.slots.FirstOrDefault(s => s.tmpl == it.tmpl);
+				if (have == null && a.slots.Count >= BagSize) { c.Send(new Reply(4633, 16)); return; }
+				a.money -= it.money;
+				if (have != null) { have.num += it.num; have.life += it.day; }
+				else a.slots.Add(new Slot { tmpl = it.tmpl, num = it.num, life = it.day > 0 ? it.day : -1 });
+				if (it.tmpl >= 3200 && it.tmpl < 3300 && a.driver == 0) a.driver = it.tmpl;
+				c.Send(new Reply(4633).I32(a.money).I32(a.gold));
+				c.Send(Items(a));
+				return;
+			}
+			case 4123:
+			{
+				r.I32();
+				int tmpl = r.I32();
+				Slot s = a.slots.FirstOrDefault(x => x.tmpl == tmpl && !x.used);
+				if (s == null) { c.Send(new Reply(4634, 18)); return; }
+				a.slots.Remove(s);
+				c.Send(new Reply(4634));
+				c.Send(Items(a));
+				return;
+			}
+			case 4124: c.Send(new Reply(4637, 18).I32(a.money).B(false)); return;
+			case 4127:
+			{
+				var top = accounts.Values.OrderByDescending(x => x.kills).Take(10).ToList();
+				Reply rep = new Reply(4638).I32(top.Count);
+				foreach (Account x in top) rep.U(x.name).A(x.country).I32(x.kills).I32(x.level);
+				top = accounts.Values.OrderByDescending(x => x.level).ThenByDescending(x => x.exp).Take(10).ToList();
+				rep.I32(top.Count);
+				foreach (Account x in top) rep.U(x.name).A(x.country).I32(x.kills).I32(x.level);
+				c.Send(rep);
+				return;
+			}
+			case 4128:
+				if (a.exp >= a.maxExp) { a.exp -= a.maxExp; a.level++; a.maxExp = 100 * a.level; }
+				c.Send(new Reply(4639).U16(a.level).I32(a.exp).I32(a.maxExp));
+				return;
+			case 4135: return;	// an SMS or recharge order: never paid here
+			case 4136: r.I32(); a.pass = r.A(); return;
+			case 4139: r.I32(); board.Add(a.name + ": " + r.U()); return;
+			case 4140:
+			{
+				r.I32();
+				int money = r.I32();
+				if (money > 0 && money <= a.money) { a.money -= money; foreach (Slot s in a.slots) if (s.life >= 0) s.life = Math.Max(s.life, 30); }
+				c.Send(Items(a));
+				c.Send(new Reply(4626).U(a.name).I32(rooms.Count).I32(clients.Count(x => x.acct != null)).B(a.mail != null && a.mail.Length > 0).A(a.country).I32(a.money).I32(a.kills));
+				return;
+			}
+			case 4142: r.I32(); a.driver = r.I32(); c.Send(Items(a)); return;
+			case 4143:
+				if (!a.signedToday) { a.signedToday = true; a.signedDays++; a.money += 100 * a.signedDays; }
+				c.Send(new Reply(4653).U16(a.signedToday ? 1 : 0).I32(a.signedDays));
+				c.Send(Items(a));
+				c.Send(new Reply(4626).U(a.name).I32(rooms.Count).I32(clients.Count(x => x.acct != null)).B(a.mail != null && a.mail.Length > 0).A(a.country).I32(a.money).I32(a.kills));
+				return;
+			case 4144:
+			{
+				string prizes = string.Concat(Enumerable.Range(1, a.signedDays + 9).Select(d => d + "," + 100 * d + "," + (d % 7 == 0 ? "1100" : "0") + "," + (d % 5 == 0 ? "3201" : "0") + ";"));
+				c.Send(new Reply(4654).U16(a.signedToday ? 1 : 0).I32(a.signedDays).A(prizes));
+				return;
+			}
+			case 4145: r.I32(); SendParts(c, r.I32()); return;
+			case 4146:
+			case 4147:
+			{
+				r.I32();
+				int tank = r.I32(), type = r.U16(), level = r.U16();
+				int reply = cmd == 4146 ? 4656 : 4657;
+				if (type < 1 || type > 4 || level < 1 || level > 5) { c.Send(new Reply(reply, 22)); return; }
+				int have = a.parts[type - 1] / 10;
+				if (cmd == 4146)
+				{
+					if (level != have + 1) { c.Send(new Reply(reply, 22)); return; }
+					if (a.money < partPrice(level)) { c.Send(new Reply(reply, 23)); return; }
+					a.money -= partPrice(level);
+					a.parts[type - 1] = level * 10 + level;
+				}
+				else
+				{
+					if (level > have) { c.Send(new Reply(reply, 22)); return; }
+					a.parts[type - 1] = have * 10 + level;
+				}
+				c.Send(new Reply(reply).A((type * 10 + level).ToString()));
+				c.Send(Items(a));
+				return;
+			}
+			}
+			Battle(c, cmd, r);
+		}
+
+		void SendParts(Client c, int tank)
+		{
+			Account a = c.acct;
+			string have = string.Join(",", a.parts);
+			string goods = string.Concat(Enumerable.Range(1, 4).SelectMany(t => Enumerable.Range(1, 5).Select(l => (t * 10 + l) + "," + partPrice(l) + "," + (t * 10 + l) + ";")));
+			c.Send(new Reply(4655).A(have).A(goods).U16(a.slots.Any(s => s.tmpl == tank) ? 1 : 0));
+		}
+
+		void LoggedIn(Client c, Account a)
+		{
+			foreach (Client other in clients.Where(x => x != c && x.acct == a).ToList()) { Leave(other); other.acct = null; }
+			c.acct = a;
+			c.Send(Login(a, clients.Count(x => x.acct != null), rooms.Count));
+			c.Send(Items(a));
+			c.Send(RoomList(0));
+		}
+
+		void Join(Client c, Room room, bool chosen)
+		{
+			if (room == null) { c.Send(new Reply(4612, 21)); return; }
+			if (room.players.Count >= room.maxNum) { c.Send(new Reply(4612, 20)); return; }
+			Leave(c);
+			Account a = c.acct;
+			c.room = room;
+			c.team = room.mode == 1 ? room.players.Count(p => p.team == 1) <= room.players.Count(p => p.team == 2) ? 1 : 2 : 0;
+			float[] st = Stats(a);
+			c.health = st[0];
+			if (room.players.Count == 0) room.started = DateTime.Now;
+			room.players.Add(c);
+			c.Send(new Reply(4612).I32(a.id).I32(room.id).U16(c.team).U(a.name).A(a.country).U16(room.mode).U16(room.map)
+				.U16(a.mesh).F(c.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]));
+		}
+
+		void Leave(Client c)
+		{
+			Room room = c.room;
+			if (room == null || c.acct == null) return;
+			room.players.Remove(c);
+			c.room = null;
+			foreach (Client p in room.players) p.Send(new Reply(4613).I32(c.acct.id));
+		}
+
+		// the battle room: enter scene, relays of what a tank does, the round's end
+		void Battle(Client c, int cmd, Reader r)
+		{
+			Room room = c.room;
+			if (room == null) return;
+			Account a = c.acct;
+			switch (cmd)
+			{
+			case 4105:
+			{
+				r.I32();
+				int mesh = r.I32(), skin = r.I32();
+				foreach (Client p in room.players)
+				{
+					Enter(c, p);
+					if (p != c) Enter(p, c);
+				}
+				int left = Math.Max(0, room.timeLimit - (int)(DateTime.Now - room.started).TotalSeconds);
+				c.Send(new Reply(4624).I32(0).I32(room.mode).I32(left).I32(20).I32(0).F(0).F(0).I32(0).I32(0));
+				return;
+			}
+			case 4106:
+			case 4107:
+			case 4108:
+			{
+				Reply rep = new Reply(cmd == 4106 ? 4616 : cmd == 4107 ? 4617 : 4618);
+				rep.Raw(r.Rest());
+				foreach (Client p in room.players) if (p != c) p.Send(rep);
+				return;
+			}
+			}
+		}
+
+		void Enter(Client to, Client who)
+		{
+			Account a = who.acct;
+			float[] st = Stats(a);
+			int i = who.room.players.IndexOf(who);
+			to.Send(new Reply(4614).I32(a.id).U16(who.room.id).U16(who.team).U(a.name).A(a.country)
+				.F(10f * i).F(0).F(0).F(0).F(0).F(0).F(1).I32(a.mesh).I32(a.skin).U16(a.level).U16(a.mesh)
+				.F(who.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]).I32(a.mesh).I32(a.skin));
+		}
+
+		void Tick()
+		{
+			while (true)
+			{
+				Thread.Sleep(1000);
+				lock (sync)
+					foreach (Room room in rooms)
+						if (room.players.Count > 0 && (DateTime.Now - room.started).TotalSeconds >= room.timeLimit)
+						{
+							foreach (Client p in room.players) p.Send(new Reply(4625).I32(0).I32(0).I32(0));
+							room.started = DateTime.Now;
+						}
+			}
+		}
+
+		public static void Main(string[] args)
+		{
+			int port = 7000;
+			for (int i = 0; i + 1 < args.Length; i += 2) if (args[i] == "--port") port = int.Parse(args[i + 1]);
+			Console.WriteLine("TankServer stand-in listening on 127.0.0.1:" + new Server().Start(port));
+			Thread.Sleep(Timeout.Infinite);
+		}
+	}
+}
