@@ -143,7 +143,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in Engine.objects.ToArray()) if (go.transform.parent == null) Engine.destroyNow(go);
-			Engine.destroyLater.Clear(); input.Clear(); Input.current.Clear(); GUI.events.Clear();
+			Engine.destroyLater.Clear(); input.Clear(); Input.current.Clear(); GUI.events.Clear(); GUI.drawn.Clear();
 			Engine.pendingLevel = null; quit = false; Time.time = 0; Time.frameCount = 0;
 		}
 	}

@@ -23,6 +23,27 @@ public sealed class Game : IDisposable
 
 	public bool Shows(string text) { return Host.drawn.Any(c => c.text == text); }
 
+	// Taps the n-th text field on the screen, so that what is typed next goes into it.
+	public void Field(int n, string text)
+	{
+		Host.Control f = Host.drawn.Where(c => c.kind.EndsWith("Field") || c.kind == "TextArea").ElementAt(n);
+		Do("click " + (f.rect.x + 5) + " " + (f.rect.y + 5));
+		Host.Type(new string('\b', 20) + text);
+		Do("screen");
+	}
+
+	// A new user started, registered and in the garage.
+	public static Game InGarage(int port)
+	{
+		Game g = new Game(port);
+		Assert.True(g.WaitFor("BeginPlay"));
+		g.Do("click BeginPlay");
+		Assert.True(g.WaitFor("GetPrize"));
+		g.Do("click Back");
+		Assert.True(g.WaitFor("QuickGame"));
+		return g;
+	}
+
 	// Runs frames until the screen shows the text, or the seconds are up.
 	public bool WaitFor(string text, float seconds = 10f)
 	{

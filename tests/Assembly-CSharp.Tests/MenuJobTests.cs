@@ -25,3 +25,90 @@ public class MenuJobTests
 		}
 	}
 }
+
+public class ProfileJobTests
+{
+	readonly int port = new TankServer.Server().Start(0);
+
+	static void toProfile(Game g, string page)
+	{
+		g.Do("click UserAccount", "click " + page);
+	}
+
+	[Fact]
+	public void LoginChecksTheNameAndThePassword()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			string name = GameServer.i.myPlyData.name;
+			toProfile(g, "ChangeUser");
+			g.Field(0, "a");
+			g.Do("click OK");
+			Assert.True(g.Shows("Please Enter More Than 2 Chars"));
+
+			g.Field(0, name);
+			g.Field(1, "wrong1");
+			g.Do("click OK");
+			Assert.True(g.WaitFor("Wrong password."));
+
+			g.Field(1, "123456");
+			g.Do("click OK");
+			Assert.True(g.WaitFor("QuickGame"));
+			Assert.Equal(name, GameServer.i.myPlyData.name);
+		}
+	}
+
+	[Fact]
+	public void RegisterChecksItsFieldsAndRefusesAUsedName()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			string used = GameServer.i.myPlyData.name;
+			toProfile(g, "NewRegUser");
+			g.Field(0, "Rita");
+			g.Field(1, "abc");
+			g.Field(2, "abc");
+			g.Do("click OK");
+			Assert.True(g.Shows("Password8chars"));
+			g.Field(1, "abcdefg");
+			g.Field(2, "abcdefh");
+			g.Do("click OK");
+			Assert.True(g.Shows("Passwordsarenotsame"));
+
+			g.Field(0, used);
+			g.Field(2, "abcdefg");
+			g.Do("click OK");
+			Assert.True(g.WaitFor("The name is used."));
+
+			toProfile(g, "NewRegUser");
+			g.Field(0, "Rita");
+			g.Field(1, "abcdefg");
+			g.Field(2, "abcdefg");
+			g.Do("click OK");
+			Assert.True(g.WaitFor("BeginPlay"));
+			Assert.Equal("Rita", GameServer.i.myPlyData.name);
+			Assert.Equal("abcdefg", PlayerPrefs.GetString("userpass"));
+		}
+	}
+
+	[Fact]
+	public void AChangedPasswordLogsInNextTime()
+	{
+		string prefs;
+		using (Game g = Game.InGarage(port))
+		{
+			toProfile(g, "ChangePwd");
+			g.Field(0, "secret9");
+			g.Field(1, "secret9");
+			g.Do("click OK");
+			Assert.True(g.WaitFor("QuickGame"));
+			Assert.Equal("secret9", PlayerPrefs.GetString("userpass"));
+			prefs = g.prefs;
+		}
+		using (Game g = new Game(port, prefs))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			Assert.Equal("secret9", GameServer.i.cfg.userPass);
+		}
+	}
+}
