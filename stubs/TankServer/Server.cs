@@ -144,10 +144,11 @@ namespace TankServer
 			return r.F(st[0]).F(st[1]).F(st[2]).F(st[3]).U16(a.vip).I32(0).A(levels).U16(a.driver).U16(0).F(4f).U16((a.mesh / 100) % 10).I32(300).A(drivers).I32(0);
 		}
 
+		// auto 0 replaces the client's list; auto 1 adds to it and shows the room page
 		Reply RoomList(int auto)
 		{
-			Reply r = new Reply(4628).I32(auto == 0 ? 0 : rooms.Count).I32(auto);
-			if (auto != 0) foreach (Room rm in rooms) r.U16(rm.id).U16(rm.players.Count).U16(rm.maxNum).U16(rm.mode).U16(rm.map);
+			Reply r = new Reply(4628).I32(auto == 0 ? rooms.Count : 0).I32(auto);
+			if (auto == 0) foreach (Room rm in rooms) r.U16(rm.id).U16(rm.players.Count).U16(rm.maxNum).U16(rm.mode).U16(rm.map);
 			return r;
 		}
 
@@ -189,10 +190,10 @@ namespace TankServer
 			switch (cmd)
 			{
 			case 4100: Leave(c); c.acct = null; return;
-			case 4102: r.I32(); Join(c, rooms.FirstOrDefault(x => x.id == r.I32()), true); return;
-			case 4103: Join(c, rooms.FirstOrDefault(x => x.players.Count < x.maxNum), false); return;
-			case 4137: Join(c, rooms.FirstOrDefault(x => x.mode == 1 && x.players.Count < x.maxNum), false); return;
-			case 4138: Join(c, rooms.FirstOrDefault(x => x.mode == 2 && x.players.Count < x.maxNum), false); return;
+			case 4102: { r.I32(); int id = r.I32(); Join(c, rooms.FirstOrDefault(x => x.id == id)); return; }
+			case 4103: Join(c, rooms.FirstOrDefault(x => x.players.Count < x.maxNum)); return;
+			case 4137: Join(c, rooms.FirstOrDefault(x => x.mode == 1 && x.players.Count < x.maxNum)); return;
+			case 4138: Join(c, rooms.FirstOrDefault(x => x.mode == 2 && x.players.Count < x.maxNum)); return;
 			case 4104: Leave(c); return;
 			case 4114:
 			{
@@ -215,7 +216,8 @@ namespace TankServer
 			case 4122:
 			{
 				r.I32();
-				ShopItem it = shop.FirstOrDefault(x => x.id == r.I32());
+				int id = r.I32();
+				ShopItem it = shop.FirstOrDefault(x => x.id == id);
 				if (it == null) { c.Send(new Reply(4633, 18)); return; }
 				// items sold for real money (price 0 here) are never paid through this stand-in
 				if (it.money <= 0 || a.money < it.money) { c.Send(new Reply(4633, 14)); return; }
@@ -327,10 +329,14 @@ namespace TankServer
 			c.Send(RoomList(0));
 		}
 
-		void Join(Client c, Room room, bool chosen)
+		void Join(Client c, Room room)
 		{
-			if (room == null) { c.Send(new Reply(4612, 21)); return; }
-			if (room.players.Count >= room.maxNum) { c.Send(new Reply(4612, 20)); return; }
+			if (room == null || room.players.Count >= room.maxNum)
+			{
+				c.Send(RoomList(0));
+				c.Send(new Reply(4612, room == null ? 21 : 20));
+				return;
+			}
 			Leave(c);
 			Account a = c.acct;
 			c.room = room;

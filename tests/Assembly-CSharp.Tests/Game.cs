@@ -32,6 +32,12 @@ public sealed class Game : IDisposable
 		Do("screen");
 	}
 
+	public bool WaitLevel(string level, float seconds = 10f)
+	{
+		for (float t = 0; t < seconds && Application.loadedLevelName != level; t += 0.2f) Program.Command("wait 0.2");
+		return Application.loadedLevelName == level;
+	}
+
 	// A new user started, registered and in the garage.
 	public static Game InGarage(int port)
 	{

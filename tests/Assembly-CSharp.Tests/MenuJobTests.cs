@@ -112,3 +112,43 @@ public class ProfileJobTests
 		}
 	}
 }
+
+public class RoomJobTests
+{
+	readonly TankServer.Server server = new TankServer.Server();
+	readonly int port;
+	public RoomJobTests() { port = server.Start(0); }
+
+	[Fact]
+	public void QuickBattleAfterMaintenanceLoadsTheRoomsMap()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			g.Do("click QuickGame");
+			Assert.True(g.Shows("maintain1"));
+			g.Do("click OK");
+			Assert.True(g.WaitLevel("BrickWalls"));
+			Assert.Equal(1, GameServer.i.myPlyData.roomid);
+		}
+	}
+
+	[Fact]
+	public void ARefusedJoinShowsTheRoomsAndAChosenRoomIsJoined()
+	{
+		foreach (TankServer.Room r in server.rooms) r.maxNum = 0;
+		using (Game g = Game.InGarage(port))
+		{
+			g.Do("click QuickGame", "click OK");
+			Assert.True(g.WaitFor("No room found."));
+			Assert.True(g.Shows("Room.4"));
+			g.Do("click Room.2");
+			Assert.True(g.Shows("Player : 0/0"));
+			Assert.True(g.Shows("Map : Alamein"));
+			g.Do("click Join");
+			Assert.True(g.WaitFor("The room is full."));
+			server.rooms[1].maxNum = 8;
+			g.Do("click Room.2", "click Join");
+			Assert.True(g.WaitLevel("Alamein"));
+		}
+	}
+}
