@@ -75,7 +75,9 @@ namespace TankServer
 		};
 		const string tankLevelRmb = "1,2;2,4;3,6;";
 		static int partPrice(int level) { return 500 * level; }
-		public const int BagSize = 20;
+		public int BagSize = 20;
+
+		public Account Find(string name) { lock (sync) return accounts.TryGetValue(name, out Account a) ? a : null; }
 
 		// Listens on 127.0.0.1 (port 0: any free one) and serves in the background; returns the port.
 		public int Start(int port)
@@ -105,14 +107,15 @@ namespace TankServer
 				{
 					s.ReadExactly(len, 0, 4);
 					int n = BitConverter.ToInt32(len, 0);
-					if (n < 8 || n > 10240) break;
+					if (n < 8 || n > 10240) { Console.Error.WriteLine("TankServer: bad frame length " + n); break; }
 					byte[] frame = new byte[n];
 					s.ReadExactly(frame, 0, n - 4);
 					Reader r = new Reader(frame, 0);
 					lock (sync) Handle(c, r.I32(), r, frame);
 				}
 			}
-			catch (Exception) { }
+			catch (System.IO.IOException) { }
+			catch (Exception e) { Console.Error.WriteLine("TankServer: " + e); }
 			lock (sync) { Leave(c); clients.Remove(c); }
 			c.tcp.Close();
 		}

@@ -152,3 +152,39 @@ public class RoomJobTests
 		}
 	}
 }
+
+public class ShopJobTests
+{
+	readonly TankServer.Server server = new TankServer.Server();
+	readonly int port;
+	public ShopJobTests() { port = server.Start(0); }
+
+	static void buySkin(Game g)
+	{
+		g.Do("click Shop");
+		Assert.True(g.WaitFor("Desert Skin"));
+		g.Do("click Desert Skin", "click Buy");
+	}
+
+	[Fact]
+	public void MoneyBuysAnItemUnlessTheBagIsFullOrTheMoneyShort()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			server.BagSize = 2;
+			buySkin(g);
+			Assert.True(g.WaitFor("The bag is full."));
+
+			server.BagSize = 20;
+			g.Do("click Desert Skin", "click Buy");
+			Assert.True(g.WaitFor("Bought."));
+			Assert.Equal(4000, GameServer.i.myPlyData.money);
+			Assert.Equal(4000, server.Find(GameServer.i.myPlyData.name).money);
+
+			// the server knows better than the client's money
+			server.Find(GameServer.i.myPlyData.name).money = 10;
+			g.Do("click Desert Skin", "click Buy");
+			Assert.True(g.WaitFor("Not enough money."));
+		}
+	}
+}

@@ -270,6 +270,7 @@ public class GameServer : MonoBehaviour
 			mConn.onConnectFailed += onConnectFailed;
 		}
 		
+		hasConnected = false;
 		if(!mConn.connect(ip, port)){
 			if( onConnectedFailed != null )
 			{
@@ -283,7 +284,6 @@ public class GameServer : MonoBehaviour
 	
 	IEnumerator checkOnline()
 	{
-		hasConnected = false;
 		yield return new WaitForSeconds(10);
 		if(!hasConnected)
 		{
