@@ -63,9 +63,9 @@ namespace TankServer
 		};
 		static readonly ShopItem[] shop =
 		{
-			new ShopItem { id = 1, tmpl = 1100, num = 2, day = 30, money = 3000, level = 2 },
-			new ShopItem { id = 2, tmpl = 1200, num = 3, day = 30, money = 8000, level = 3 },
-			new ShopItem { id = 3, tmpl = 2001, num = 1, day = 30, money = 1000, level = 1 },
+			new ShopItem { id = 1, tmpl = 1001, num = 2, day = 30, money = 3000, level = 2 },
+			new ShopItem { id = 2, tmpl = 1002, num = 3, day = 30, money = 8000, level = 3 },
+			new ShopItem { id = 3, tmpl = 2002, num = 1, day = 30, money = 1000, level = 1 },
 			new ShopItem { id = 4, tmpl = 3014, num = 5, day = 0, money = 200, level = 1 },
 			new ShopItem { id = 5, tmpl = 3015, num = 5, day = 0, money = 300, level = 1 },
 			new ShopItem { id = 6, tmpl = 3016, num = 5, day = 0, money = 400, level = 1 },
@@ -128,7 +128,7 @@ namespace TankServer
 
 		static float[] Stats(Account a)
 		{
-			int m = (a.mesh - 1000) / 100;
+			int m = a.mesh % 100;
 			float hp = 100 + 50 * m, dmg = 30 + 10 * m, armor = 5 + 5 * m, speed = 4 - 0.5f * m;
 			armor += 5 * (a.parts[0] % 10);
 			dmg += 5 * (a.parts[1] % 10);
@@ -142,9 +142,9 @@ namespace TankServer
 			float[] st = Stats(a);
 			Reply r = new Reply(4629).I32(a.exp).U16(a.slots.Count);
 			foreach (Slot s in a.slots) r.I32(s.tmpl).I32(s.num).F(s.life).B(s.used);
-			string levels = string.Join(";", Enumerable.Range(0, 6).Select(i => a.slots.Where(s => s.tmpl >= 1000 && s.tmpl < 2000 && (s.tmpl / 100) % 10 == i).Select(s => (s.tmpl / 100) % 10 + 1).DefaultIfEmpty(0).Max()));
+			string levels = string.Join(";", Enumerable.Range(0, 6).Select(i => a.slots.Where(s => s.tmpl >= 1000 && s.tmpl < 2000 && (s.tmpl / 100) % 10 == i).Select(s => s.tmpl % 100 + 1).DefaultIfEmpty(0).Max()));
 			string drivers = string.Concat(a.slots.Where(s => s.tmpl >= 3200 && s.tmpl < 3300).Select(s => s.tmpl + ";"));
-			return r.F(st[0]).F(st[1]).F(st[2]).F(st[3]).U16(a.vip).I32(0).A(levels).U16(a.driver).U16(0).F(4f).U16((a.mesh / 100) % 10).I32(300).A(drivers).I32(0);
+			return r.F(st[0]).F(st[1]).F(st[2]).F(st[3]).U16(a.vip).I32(0).A(levels).U16(a.driver).U16(0).F(4f).U16(a.mesh % 100 + 1).I32(300).A(drivers).I32(0);
 		}
 
 		// auto 0 replaces the client's list; auto 1 adds to it and shows the room page
@@ -282,7 +282,7 @@ namespace TankServer
 				return;
 			case 4144:
 			{
-				string prizes = string.Concat(Enumerable.Range(1, a.signedDays + 9).Select(d => d + "," + 100 * d + "," + (d % 7 == 0 ? "1100" : "0") + "," + (d % 5 == 0 ? "3201" : "0") + ";"));
+				string prizes = string.Concat(Enumerable.Range(1, a.signedDays + 9).Select(d => d + "," + 100 * d + "," + (d % 7 == 0 ? "1001" : "0") + "," + (d % 5 == 0 ? "3201" : "0") + ";"));
 				c.Send(new Reply(4654).U16(a.signedToday ? 1 : 0).I32(a.signedDays).A(prizes));
 				return;
 			}

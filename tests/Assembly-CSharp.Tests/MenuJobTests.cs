@@ -188,3 +188,50 @@ public class ShopJobTests
 		}
 	}
 }
+
+public class GarageJobTests
+{
+	readonly TankServer.Server server = new TankServer.Server();
+	readonly int port;
+	public GarageJobTests() { port = server.Start(0); }
+
+	[Fact]
+	public void ABoughtTankIsUsedPutAwayAndSold()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			TankServer.Account me = server.Find(GameServer.i.myPlyData.name);
+			g.Do("click BuySeniorTank");
+			Assert.True(g.WaitFor("Medium Tank"));
+			g.Do("click Medium Tank", "click Buy");
+			Assert.True(g.WaitFor("Bought."));
+			g.Do("click Back", "click BeginPlay");
+			Assert.True(g.WaitFor("QuickGame"));
+
+			g.Do("click Medium Tank", "click ToUse", "wait 0.5");
+			Assert.Equal(1001, me.mesh);
+			g.Do("click Medium Tank", "click NoUse", "wait 0.5");
+			Assert.Equal(1000, me.mesh);
+			g.Do("click Medium Tank", "click Sale");
+			Assert.True(g.WaitFor("Sold."));
+			Assert.DoesNotContain(me.slots, s => s.tmpl == 1001);
+		}
+	}
+
+	[Fact]
+	public void TheSkinPageEquipsASkin()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			TankServer.Account me = server.Find(GameServer.i.myPlyData.name);
+			g.Do("click Shop");
+			Assert.True(g.WaitFor("Desert Skin"));
+			g.Do("click Desert Skin", "click Buy");
+			Assert.True(g.WaitFor("Bought."));
+			g.Do("click Back", "click BeginPlay", "click SikinArua", "click Desert Skin", "wait 0.5");
+			Assert.Equal(2002, me.skin);
+			g.Do("click Back");
+			Assert.True(g.Shows("QuickGame"));
+		}
+	}
+}
