@@ -52,7 +52,7 @@ public static class Program
 			case "up": if (xy) Host.TouchUp(finger, n[0], n[1]); break;
 			case "click":
 				if (xy) { tap(n[0], n[1]); break; }
-				Host.Control[] hits = Host.drawn.Where(c => c.text == arg).OrderBy(c => c.kind == "Button" ? 0 : 1).ToArray();
+				Host.Control[] hits = Host.drawn.Where(c => c.text.Trim() == arg.Trim()).OrderBy(c => c.kind == "Button" ? 0 : 1).ToArray();
 				if (hits.Length == 0) { Console.WriteLine("no control \"" + arg + "\""); return true; }
 				tap(hits[0].rect.x + hits[0].rect.width / 2, hits[0].rect.y + hits[0].rect.height / 2);
 				break;

@@ -206,7 +206,7 @@ namespace TankServer
 				c.Send(Items(a));
 				return;
 			}
-			case 4118: c.Send(new Reply(4626).U(a.name).I32(rooms.Count).I32(clients.Count(x => x.acct != null)).B(a.mail != null && a.mail.Length > 0).A(a.country).I32(a.money).I32(a.kills)); return;
+			case 4118: c.Send(Info(a)); return;
 			case 4119: c.Send(RoomList(0)); c.Send(RoomList(1)); return;
 			case 4120: c.Send(Items(a)); return;
 			case 4121:
@@ -270,7 +270,7 @@ namespace TankServer
 				int money = r.I32();
 				if (money > 0 && money <= a.money) { a.money -= money; foreach (Slot s in a.slots) if (s.life >= 0) s.life = Math.Max(s.life, 30); }
 				c.Send(Items(a));
-				c.Send(new Reply(4626).U(a.name).I32(rooms.Count).I32(clients.Count(x => x.acct != null)).B(a.mail != null && a.mail.Length > 0).A(a.country).I32(a.money).I32(a.kills));
+				c.Send(Info(a));
 				return;
 			}
 			case 4142: r.I32(); a.driver = r.I32(); c.Send(Items(a)); return;
@@ -278,7 +278,7 @@ namespace TankServer
 				if (!a.signedToday) { a.signedToday = true; a.signedDays++; a.money += 100 * a.signedDays; }
 				c.Send(new Reply(4653).U16(a.signedToday ? 1 : 0).I32(a.signedDays));
 				c.Send(Items(a));
-				c.Send(new Reply(4626).U(a.name).I32(rooms.Count).I32(clients.Count(x => x.acct != null)).B(a.mail != null && a.mail.Length > 0).A(a.country).I32(a.money).I32(a.kills));
+				c.Send(Info(a));
 				return;
 			case 4144:
 			{
@@ -309,10 +309,16 @@ namespace TankServer
 				}
 				c.Send(new Reply(reply).A((type * 10 + level).ToString()));
 				c.Send(Items(a));
+				c.Send(Info(a));
 				return;
 			}
 			}
 			Battle(c, cmd, r);
+		}
+
+		Reply Info(Account a)
+		{
+			return new Reply(4626).U(a.name).I32(rooms.Count).I32(clients.Count(x => x.acct != null)).B(a.mail != null && a.mail.Length > 0).A(a.country).I32(a.money).I32(a.kills);
 		}
 
 		void SendParts(Client c, int tank)

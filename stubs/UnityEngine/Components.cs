@@ -159,7 +159,8 @@ namespace UnityEngine
 					t.w = head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19];
 					t.h = head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23];
 					o = t; break;
-				case ".guiskin": o = new GUISkin { name = name }; break;
+				case ".guiskin":	// a blank skin: one line for each of its custom styles
+					o = new GUISkin { name = name, customStyles = File.ReadAllLines(file).Select(l => new GUIStyle()).ToArray() }; break;
 				case ".ttf": o = new Font { name = name }; break;
 				case ".prefab":
 					GameObject go = Host.Prefab(name);

@@ -235,3 +235,107 @@ public class GarageJobTests
 		}
 	}
 }
+
+public class MoreMenuJobTests
+{
+	readonly TankServer.Server server = new TankServer.Server();
+	readonly int port;
+	public MoreMenuJobTests() { port = server.Start(0); }
+
+	[Fact]
+	public void TheDailyPrizeIsTakenOnce()
+	{
+		using (Game g = new Game(port))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			g.Do("click BeginPlay");
+			Assert.True(g.WaitFor("GetPrize"));
+			Assert.True(g.Shows("Today"));
+			g.Do("click GetPrize", "wait 0.5");
+			Assert.Equal(1, GameServer.i.myPlyData.nays);
+			Assert.Equal(5100, server.Find(GameServer.i.myPlyData.name).money);
+			Assert.Equal(5100, GameServer.i.myPlyData.money);
+		}
+	}
+
+	[Fact]
+	public void ResearchBuysAPartUntilTheMoneyIsShort()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			TankServer.Account me = server.Find(GameServer.i.myPlyData.name);
+			g.Do("click Resourch");
+			Assert.True(g.WaitFor("Armor 1 500"));
+			g.Do("click Armor 1 500", "click Buy");
+			Assert.True(g.WaitFor("Bought."));
+			Assert.Equal(11, me.parts[0]);
+			Assert.Equal(4500, GameServer.i.myPlyData.money);
+			Assert.Equal(1, GameServer.i.myPlyData.tmpl.mCmptAura[0].level);
+
+			me.money = 10;
+			g.Do("click Armor 2 1000", "click Buy");
+			Assert.True(g.WaitFor("Not enough money."));
+			Assert.Equal(11, me.parts[0]);
+		}
+	}
+
+	[Fact]
+	public void TopTenListsKillsAndRanks()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			g.Do("click UserAccount", "click Kills");
+			Assert.True(g.WaitFor(GameServer.i.myPlyData.name));
+			Assert.True(g.Shows("KillsNumber"));
+			Assert.Single(GameServer.i.topKills);
+			g.Do("click Ranks");
+			Assert.True(g.Shows("Rank 1"));
+			Assert.Single(GameServer.i.topRanks);
+		}
+	}
+
+	[Fact]
+	public void TheMessageBoardSendsOnlyAMessage()
+	{
+		using (Game g = new Game(port))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			g.Do("click CustomService", "click MessageBoard", "click OK");
+			Assert.False(g.Shows("Message sent."));
+			g.Field(0, "Nice game");
+			g.Do("click OK");
+			Assert.True(g.Shows("Message sent."));
+			g.Do("click Back");
+			Assert.True(g.Shows("BeginPlay"));
+		}
+	}
+
+	[Fact]
+	public void OptionsAboutHelpAndExit()
+	{
+		using (Game g = new Game(port))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			g.Do("click DisplayOptions", "click Option");
+			Assert.True(g.Shows("ShowTeammateName"));
+			Host.Control slider = Host.drawn.Find(c => c.kind == "Slider");
+			g.Do("click " + (slider.rect.x + slider.rect.width / 4) + " " + (slider.rect.y + 2));
+			Assert.InRange(AudioListener.volume, 0.2f, 0.3f);
+			Host.Control toggle = Host.drawn.Find(c => c.kind.StartsWith("Toggle"));
+			g.Do("click " + (toggle.rect.x + 2) + " " + (toggle.rect.y + 2));
+			Assert.Contains(Host.drawn, c => c.kind == "Toggle[ ]");
+			g.Do("click X");
+			Assert.True(g.Shows("BeginPlay"));
+
+			g.Do("click CustomService");
+			Assert.Contains(Host.drawn, c => c.text.StartsWith("Tank Strike\nAn online tank battle game.") && c.text.Contains("Version: tank1.0.9"));
+			g.Do("click Help");
+			Assert.Contains(Host.drawn, c => c.text.Contains("Drive with the left joystick"));
+			g.Do("click Back");
+			Assert.True(g.Shows("BeginPlay"));
+
+			g.Do("click Quit");
+			Assert.True(Host.quitting);
+		}
+	}
+}
