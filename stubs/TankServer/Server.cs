@@ -143,7 +143,7 @@ namespace TankServer
 			Reply r = new Reply(4629).I32(a.exp).U16(a.slots.Count);
 			foreach (Slot s in a.slots) r.I32(s.tmpl).I32(s.num).F(s.life).B(s.used);
 			string levels = string.Join(";", Enumerable.Range(0, 6).Select(i => a.slots.Where(s => s.tmpl >= 1000 && s.tmpl < 2000 && (s.tmpl / 100) % 10 == i).Select(s => s.tmpl % 100 + 1).DefaultIfEmpty(0).Max()));
-			string drivers = string.Concat(a.slots.Where(s => s.tmpl >= 3200 && s.tmpl < 3300).Select(s => s.tmpl + ";"));
+			string drivers = string.Concat(Enumerable.Range(1, a.level).Select(l => l + ";"));	// the ranks whose driver may be chosen
 			return r.F(st[0]).F(st[1]).F(st[2]).F(st[3]).U16(a.vip).I32(0).A(levels).U16(a.driver).U16(0).F(4f).U16(a.mesh % 100 + 1).I32(300).A(drivers).I32(0);
 		}
 
@@ -229,7 +229,6 @@ namespace TankServer
 				a.money -= it.money;
 				if (have != null) { have.num += it.num; have.life += it.day; }
 				else a.slots.Add(new Slot { tmpl = it.tmpl, num = it.num, life = it.day > 0 ? it.day : -1 });
-				if (it.tmpl >= 3200 && it.tmpl < 3300 && a.driver == 0) a.driver = it.tmpl;
 				c.Send(new Reply(4633).I32(a.money).I32(a.gold));
 				c.Send(Items(a));
 				return;

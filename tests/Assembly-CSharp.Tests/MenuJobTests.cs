@@ -375,4 +375,32 @@ public class MoreMenuJobTests
 			Assert.True(g.WaitFor("OK"));
 		}
 	}
+
+	[Fact]
+	public void EnoughExperiencePromotesAndADriverIsChosen()
+	{
+		string prefs;
+		TankServer.Account me;
+		using (Game g = Game.InGarage(port))
+		{
+			prefs = g.prefs;
+			me = server.Find(GameServer.i.myPlyData.name);
+		}
+		me.exp = 150;
+		using (Game g = new Game(port, prefs))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			g.Do("click BeginPlay");
+			Assert.True(g.WaitFor("GetPrize"));
+			g.Do("click Back", "wait 0.5");
+			Assert.Equal(2, me.level);
+			Assert.Equal(2, GameServer.i.myPlyData.level);
+			Assert.Equal(50, GameServer.i.myPlyData.exp);
+
+			g.Do("click level0");
+			Host.Control driver = Host.drawn.FindLast(c => c.kind == "Button" && c.text == "level0");
+			g.Do("click " + (driver.rect.x + 2) + " " + (driver.rect.y + 2), "wait 0.5");
+			Assert.Equal(1, me.driver);
+		}
+	}
 }
