@@ -26,7 +26,7 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
-		public Material material { get; set; }
+		public Material material { get; set; } = new Material(Shader.Find("Font"));
 		public bool HasCharacter(char c) { return c < 0x2E80; }
 	}
 

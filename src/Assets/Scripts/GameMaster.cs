@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 //the battle's controller, between GameServer's replies and the battle classes
 public class GameMaster : MonoBehaviour
@@ -11,6 +12,8 @@ public class GameMaster : MonoBehaviour
 		public string ctry = string.Empty;
 		public Transform ts;
 		public int meshID = 1000;
+		public int kills;
+		public int deaths;
 	}
 
 	public static GameMaster Instance;
@@ -21,57 +24,240 @@ public class GameMaster : MonoBehaviour
 	public int winMode = 0;
 	public Transform RoadPoint;
 
-	public void onConnectedFailed(string msg) { }
-	public void onDisconnect(string msg) { }
-	public void onMyItemsChanged(string msg) { }
-	public void onSvrMsgRec(int lvl, string msg) { }
+	protected Dictionary<int, Player> mPlayers = new Dictionary<int, Player>();
+	protected Transform mMainPlayer;
+	protected GameUI mGameUI;
+	protected bool mStarted = false;
+	protected bool mEnded = false;
+	protected float mTimeLeft = 0f;
 
-	public void destroyPlayer(int id) { }
-	public void createPlayer(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int mesh, int skin, string country, int grade) { }
-	public void createMainPlayer(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int mesh, int skin, string country, int grade) { }
+	void Awake()
+	{
+		Instance = this;
+		BotAI.players = mPlayers;
+	}
+
+	void Start()
+	{
+		mGameUI = Camera.main.GetComponent<GameUI>();
+		if (!singleGame)
+			gameServer.enterScene(gameServer.myPlyData.id);
+	}
+
+	void Update()
+	{
+		if (!mStarted || mEnded)
+			return;
+		mTimeLeft -= Time.deltaTime;
+		mGameUI.onGameInfoUpdate(mTimeLeft);
+	}
+
+	void OnDestroy()
+	{
+		if (Instance == this)
+			Instance = null;
+		if (gameServer == null)
+			return;
+		gameServer.onConnectedFailed -= onConnectedFailed;
+		gameServer.onDisconnect -= onDisconnect;
+		gameServer.onMyItemsChanged -= onMyItemsChanged;
+		gameServer.onSvrMsgRec -= onSvrMsgRec;
+	}
+
+	public void onConnectedFailed(string msg) { mGameUI.onConnectionLost(); }
+	public void onDisconnect(string msg) { mGameUI.onConnectionLost(); }
+	public void onMyItemsChanged(string msg) { mGameUI.onMyItemsChanged(); }
+	public void onSvrMsgRec(int lvl, string msg) { mGameUI.addMessage(msg); }
+
+	//a tank of the mesh and skin, at the spawn point
+	protected Transform spawn(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int mesh, int skin, string country)
+	{
+		TankSkin ts = DataMgr.tank(mesh, skin);
+		if (ts == null)
+			ts = DataMgr.tank(1000, 2000);
+		GameObject go = (GameObject)Instantiate(ts.mesh, pos, rot);
+		go.name = name;
+		GameData gd = go.GetComponent<GameData>();
+		gd.playerID = id;
+		gd.template = pt;
+		Player p = new Player();
+		p.id = id;
+		p.name = name;
+		p.teamid = team;
+		p.ctry = country;
+		p.ts = go.transform;
+		p.meshID = mesh;
+		mPlayers[id] = p;
+		return go.transform;
+	}
+
+	public void createMainPlayer(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int mesh, int skin, string country, int grade)
+	{
+		mMainPlayer = spawn(id, team, name, pos, rot, pt, mesh, skin, country);
+		mMainPlayer.gameObject.layer = (int)LAYER.PLAYER;
+		mMainPlayer.gameObject.AddComponent<MoveCtrl>();
+		mMainPlayer.GetComponent<FireCtrl>().setFireCDTime(gameServer.myPlyData.hdtime);
+		mGameUI.setMainPlayer(mMainPlayer);
+		mGameUI.onGameInited();
+		mGameUI.onMyItemsChanged();
+		mGameUI.onUpdateStatue(mMainPlayer);
+		mGameUI.onPlayerJoined(id, name, 0, 0, team, country);
+	}
+
+	public void createPlayer(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int mesh, int skin, string country, int grade)
+	{
+		if (mPlayers.ContainsKey(id))
+			destroyPlayer(id);
+		Transform t = spawn(id, team, name, pos, rot, pt, mesh, skin, country);
+		t.gameObject.layer = (int)LAYER.AI;
+		t.gameObject.AddComponent<MoveSimulator>();
+		mGameUI.onPlayerJoined(id, name, 0, 0, team, country);
+	}
+
+	public void destroyPlayer(int id)
+	{
+		Player p;
+		if (!mPlayers.TryGetValue(id, out p))
+			return;
+		mPlayers.Remove(id);
+		mGameUI.onPlayerExited(id, p.name, p.ctry);
+		if (p.ts)
+			Destroy(p.ts.gameObject);
+	}
+
 	public void changeAvatar(int id, PlayerTmpl pt) { }
-	public void movePlayer(int id, Vector3 pos, Quaternion rot, Vector3 dir, float speed, Vector3 target, float turnSpeed) { }
-	public void stopPlayer(int id, Vector3 pos, Quaternion rot) { }
-	public void rotateAim(int id, Quaternion rot) { }
-	public void shoot(int id, Vector3 hitPos, Quaternion hitRot, Vector3 fromPos, Quaternion fromRot) { }
-	public void updatePlayerData(int id, PlayerTmpl pt, int cash, int kills) { }
+
+	protected T part<T>(int id) where T : class
+	{
+		Player p;
+		if (!mPlayers.TryGetValue(id, out p) || !p.ts)
+			return null;
+		return p.ts.GetComponent<T>();
+	}
+
+	public void movePlayer(int id, Vector3 pos, Quaternion rot, Vector3 dir, float speed, Vector3 target, float turnSpeed)
+	{
+		MoveSimulator ms = part<MoveSimulator>(id);
+		if (ms != null)
+			ms.runStart(pos, rot, dir, speed, target, turnSpeed);
+	}
+
+	public void stopPlayer(int id, Vector3 pos, Quaternion rot)
+	{
+		MoveSimulator ms = part<MoveSimulator>(id);
+		if (ms != null)
+			ms.runStop(pos, rot);
+	}
+
+	public void rotateAim(int id, Quaternion rot)
+	{
+		FireCtrl fc = part<FireCtrl>(id);
+		if (fc != null)
+			fc.setAimRotation(rot);
+	}
+
+	public void shoot(int id, Vector3 hitPos, Quaternion hitRot, Vector3 fromPos, Quaternion fromRot)
+	{
+		FireCtrl fc = part<FireCtrl>(id);
+		if (fc != null)
+			fc.simulateFire(fromRot);
+	}
+
+	public void updatePlayerData(int id, PlayerTmpl pt, int cash, int kills)
+	{
+		GameData gd = part<GameData>(id);
+		if (gd != null)
+			gd.onDataChanged(pt);
+	}
+
 	public void onPlayerDead(int murder, int victim, bool bomb) { }
 	public void onShowKillInfo(int murder, int n, int money) { }
 	public void onPlayerRespawn(int id, PlayerTmpl pt, Vector3 pos, Quaternion rot) { }
-	public void gameStarted(int winMode, int timeLimit, int scoreLimit, int treasureNum, float winScore, float nowScore) { }
+
+	public void gameStarted(int winMode, int timeLimit, int scoreLimit, int treasureNum, float winScore, float nowScore)
+	{
+		this.winMode = winMode;
+		mStarted = true;
+		mEnded = false;
+		mTimeLeft = timeLimit;
+		mGameUI.onGameStarted(winMode, 0, 0, scoreLimit, timeLimit);
+	}
+
 	public void createBonusBox(int type, int num, int team, Vector3 pos, float time) { }
 	public void createLandMine(int tmpl, int type, int team, Vector3 pos, int exced) { }
-	public void onGameOver(int rw, int distance, int rmove) { }
+
+	public void onGameOver(int rw, int distance, int rmove)
+	{
+		mEnded = true;
+		mGameUI.onGameOver(string.Empty);
+	}
+
 	public void onPlayerBuyRelive(int id) { }
 	public void onRecChatMsg(int uid, int flags, string msg) { }
 	public void removeBonusBox(int id, bool taken) { }
 	public void addAura(int id, int type, int num) { }
 	public void delAura(int id, int type, int num) { }
 	public void removeLandMine(int id) { }
-	public void gameDrop() { }
+	public void gameDrop() { mGameUI.onGameDrop(); }
 	public void needTeamBalance(float time) { }
 	public void changeGroup(int id, int team) { }
 	public void misileExplode(int tmpl, int id, Vector3 pos) { }
 	public void usedActBar(int tmpl) { }
 	public void networkPaused(bool b) { }
-	public Transform getMainPlayer() { return null; }
-	public PlayerTeam checkPlayerTeam(Transform t) { return PlayerTeam.Enemy; }
-	public Player GetPlayer(int id) { return null; }
-	public bool isGameStarted() { return false; }
-	public bool isGameEnded() { return false; }
-	public bool needNetWork(Transform t) { return false; }
+
+	public Transform getMainPlayer() { return mMainPlayer; }
+
+	public PlayerTeam checkPlayerTeam(Transform t)
+	{
+		if (t == mMainPlayer)
+			return PlayerTeam.Self;
+		foreach (Player p in mPlayers.Values)
+		{
+			if (p.ts != t)
+				continue;
+			Player me;
+			if (winMode == 1 && mMainPlayer && mPlayers.TryGetValue(mMainPlayer.GetComponent<GameData>().playerID, out me) && me.teamid == p.teamid)
+				return PlayerTeam.Friend;
+		}
+		return PlayerTeam.Enemy;
+	}
+
+	public Player GetPlayer(int id)
+	{
+		Player p;
+		mPlayers.TryGetValue(id, out p);
+		return p;
+	}
+
+	public bool isGameStarted() { return mStarted; }
+	public bool isGameEnded() { return mEnded; }
+	public bool needNetWork(Transform t) { return !singleGame && t == mMainPlayer; }
 	public void onFire(Vector3 target, Transform shooter, Quaternion aim) { }
 	public void rpcAimRotation(Transform t, Quaternion aim) { }
 	public void onMissileBoom(Missile m) { }
 	public void onPlayerDead(Transform killer, Transform victim) { }
 	public void onPlayerRespawn(Transform t) { }
 	public void onPlayerGhost(Transform t, Transform killer) { }
-	public void onPlayerStatsChanged(Transform t) { }
+
+	public void onPlayerStatsChanged(Transform t)
+	{
+		if (t == mMainPlayer)
+			mGameUI.onUpdateStatue(t);
+	}
+
 	public void onLandMineUsed(Transform user, Transform mine, int owner, int layer) { }
 	public void onBonusBoxUsed(Transform user, Transform box, GameAura aura) { }
 	public void refreshCharNames() { }
 	public void onActionBarClicked(int tmpl) { }
-	public void returnRoomList() { }
+
+	//leave the battle for the menus
+	public void returnRoomList()
+	{
+		if (!singleGame)
+			gameServer.exitRoom();
+		Application.LoadLevel("MainMenu");
+	}
+
 	public void toggleWatchedPlayer(bool b) { }
 	public void sendChatMessage(ChatTarget ct, string msg) { }
 	public void nextChatTarget(ref ChatTarget ct) { }
