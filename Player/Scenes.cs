@@ -81,8 +81,8 @@ public static class Scenes
 		GameObject hull = child(body.transform, "Body");
 		hull.AddComponent<MeshRenderer>();
 		BoxCollider hullBox = hull.AddComponent<BoxCollider>();
-		hullBox.size = new Vector3(2.4f, 1.2f, 3.6f);
-		hullBox.center = new Vector3(0, 0.6f, 0);
+		hullBox.size = new Vector3(2.4f, 2f, 3.6f);
+		hullBox.center = new Vector3(0, 1f, 0);
 		GameObject turret = child(body.transform, "Turret");
 		child(turret.transform, "Spin");
 		GameObject gun = child(turret.transform, "GunMain");
@@ -139,7 +139,10 @@ public static class Scenes
 		cam.AddComponent<Camera>();
 		cam.transform.position = new Vector3(0, 12, -16);
 		cam.transform.rotation = Quaternion.Euler(30, 0, 0);
-		cam.AddComponent<StaticPrefabs>();
+		StaticPrefabs fx = cam.AddComponent<StaticPrefabs>();
+		fx.explode1 = fx.explode3 = fx.explode4 = Host.Prefab("explode").transform;
+		fx.explode2 = Host.Prefab("explodeHit").transform;
+		fx.explode5 = Host.Prefab("explodeKill").transform;
 		GunSIghtTex sight = cam.AddComponent<GunSIghtTex>();
 		sight.sight_blood_green = sight.sight_blood_red = load<Texture2D>("ui/blood_green");
 		sight.sight_bullet_green = sight.sight_bullet_red = sight.sight_point_green = sight.sight_point_red = load<Texture2D>("ui/cross");

@@ -38,6 +38,7 @@ namespace TankServer
 		public Room room;
 		public int team;
 		public float health;
+		public DateTime respawnAt = DateTime.MaxValue;
 		public object sendLock = new object();
 		public void Send(Reply r)
 		{
@@ -387,16 +388,45 @@ namespace TankServer
 				c.Send(new Reply(4624).I32(0).I32(room.mode).I32(left).I32(20).I32(0).F(0).F(0).I32(0).I32(0));
 				return;
 			}
+			case 4110:
+			{
+				r.I32();
+				int victim = r.I32();
+				Client v = room.players.FirstOrDefault(p => p.acct.id == victim);
+				if (v == null || v.health <= 0) return;
+				v.health -= Math.Max(0f, Stats(a)[1] - Stats(v.acct)[2]);
+				if (v.health <= 0)
+				{
+					v.health = 0;
+					a.kills++;
+					a.money += 50;
+					v.respawnAt = DateTime.Now.AddSeconds(3);
+				}
+				foreach (Client p in room.players) p.Send(PlayerData(v));
+				if (v.health <= 0)
+				{
+					foreach (Client p in room.players) p.Send(new Reply(4622).B(false).I32(a.id).I32(50).I32(1).I32(victim));
+					foreach (Client p in room.players) p.Send(PlayerData(c));
+				}
+				return;
+			}
 			case 4106:
 			case 4107:
 			case 4108:
+			case 4109:
 			{
-				Reply rep = new Reply(cmd == 4106 ? 4616 : cmd == 4107 ? 4617 : 4618);
+				Reply rep = new Reply(cmd == 4106 ? 4616 : cmd == 4107 ? 4617 : cmd == 4108 ? 4618 : 4619);
 				rep.Raw(r.Rest());
 				foreach (Client p in room.players) if (p != c) p.Send(rep);
 				return;
 			}
 			}
+		}
+
+		static Reply PlayerData(Client who)
+		{
+			float[] st = Stats(who.acct);
+			return new Reply(4621).I32(who.acct.id).I32(who.acct.mesh).F(who.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]).I32(who.acct.money).I32(who.acct.kills);
 		}
 
 		void Enter(Client to, Client who)
@@ -416,11 +446,22 @@ namespace TankServer
 				Thread.Sleep(1000);
 				lock (sync)
 					foreach (Room room in rooms)
+					{
+						foreach (Client p in room.players.Where(x => x.respawnAt <= DateTime.Now).ToList())
+						{
+							float[] st = Stats(p.acct);
+							p.health = st[0];
+							p.respawnAt = DateTime.MaxValue;
+							int i = room.players.IndexOf(p);
+							foreach (Client o in room.players)
+								o.Send(new Reply(4623).I32(p.acct.id).I32(p.acct.mesh).F(p.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]).F(10f * i).F(0).F(0).F(0).F(0).F(0).F(1));
+						}
 						if (room.players.Count > 0 && (DateTime.Now - room.started).TotalSeconds >= room.timeLimit)
 						{
 							foreach (Client p in room.players) p.Send(new Reply(4625).I32(0).I32(0).I32(0));
 							room.started = DateTime.Now;
 						}
+					}
 			}
 		}
 

@@ -4,7 +4,9 @@ using Xunit;
 // The online battle: the battle scene as the Player lays it out, with a second player in the room.
 public class BattleTests
 {
-	readonly int port = new TankServer.Server().Start(0);
+	readonly TankServer.Server server = new TankServer.Server();
+	readonly int port;
+	public BattleTests() { port = server.Start(0); }
 
 	static Game inBattle(int port)
 	{
@@ -58,6 +60,59 @@ public class BattleTests
 			Assert.Equal(stop, rival.position);
 			g.Do("wait 0.5");
 			Assert.Equal(stop, rival.position);
+		}
+	}
+
+	[Fact]
+	public void TheJoystickDrivesTheTankAndTheOtherPlayerSeesIt()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			Transform me = GameMaster.Instance.getMainPlayer();
+			Vector3 start = me.position;
+			g.Do("down 140 500", "move 140 400", "wait 1");
+			Assert.True(me.position.z > start.z + 1f);
+			Packet moved = peer.Wait(4616);
+			Assert.Equal(GameServer.i.myPlyData.id, moved.readInt32());
+			Assert.True(moved.readFloat() > 0);
+			g.Do("up 140 400", "wait 0.5");
+			Vector3 stopped = me.position;
+			Assert.Equal(GameServer.i.myPlyData.id, peer.Wait(4617).readInt32());
+			g.Do("wait 0.5");
+			Assert.Equal(stopped, me.position);
+		}
+	}
+
+	[Fact]
+	public void AShotThatHitsDestroysTheTankWhichComesBack()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			Assert.True(g.WaitFor("Rival"));
+			Packet p = new Packet();
+			p.writeInt32(4107); p.writeInt32(peer.id); p.writeVector3(0, 0, 12); p.writeVector4(0, 0, 0, 1);
+			peer.Send(p);
+			g.Do("wait 0.5");
+			Transform rival = GameMaster.Instance.GetPlayer(peer.id).ts;
+			Assert.Equal(new Vector3(0, 0, 12), rival.position);
+
+			server.rooms[0].players.Find(c => c.acct.id == peer.id).health = 20;
+			g.Do("click 795 498", "wait 0.5");
+			Packet shot = peer.Wait(4619);
+			Assert.Equal(GameServer.i.myPlyData.id, shot.readInt32());
+			Assert.True(GameMaster.Instance.getMainPlayer().GetComponent<FireCtrl>().cding());
+			Packet death = peer.Wait(4622);
+			death.readBool();
+			Assert.Equal(GameServer.i.myPlyData.id, death.readInt32());
+			Assert.True(rival.GetComponent<GameData>().dead);
+			Assert.Contains(Host.drawn, c => c.text == "Rival");
+			Assert.Equal(1, GameMaster.Instance.GetPlayer(GameServer.i.myPlyData.id).kills);
+
+			for (int i = 0; i < 25 && rival.GetComponent<GameData>().dead; i++) g.Do("wait 0.2");
+			Assert.False(rival.GetComponent<GameData>().dead);
+			Assert.Equal(rival.GetComponent<GameData>().template.maxHealth, rival.GetComponent<GameData>().template.health);
 		}
 	}
 }

@@ -170,9 +170,51 @@ public class GameMaster : MonoBehaviour
 			gd.onDataChanged(pt);
 	}
 
-	public void onPlayerDead(int murder, int victim, bool bomb) { }
-	public void onShowKillInfo(int murder, int n, int money) { }
-	public void onPlayerRespawn(int id, PlayerTmpl pt, Vector3 pos, Quaternion rot) { }
+	public void onPlayerDead(int murder, int victim, bool bomb)
+	{
+		Player k = GetPlayer(murder), d = GetPlayer(victim);
+		if (d == null || !d.ts)
+			return;
+		d.deaths++;
+		d.ts.GetComponent<GameData>().onPlayerDead();
+		d.ts.GetComponent<FireCtrl>().enabled = false;
+		if (d.ts == mMainPlayer)
+		{
+			mMainPlayer.GetComponent<MoveCtrl>().onPlayerDead();
+			mGameUI.showCtrlPanel(true);
+		}
+		else
+			d.ts.GetComponent<MoveSimulator>().reset();
+		if (k == null)
+			k = d;
+		k.kills++;
+		mGameUI.onPlayerKillDeath(k.id, d.id, k.name, d.name, k.teamid, d.teamid, k.ctry, d.ctry);
+	}
+
+	public void onShowKillInfo(int murder, int n, int money)
+	{
+		Player k = GetPlayer(murder);
+		if (k != null)
+			mGameUI.onShowKillInfo(k, n, money);
+	}
+
+	public void onPlayerRespawn(int id, PlayerTmpl pt, Vector3 pos, Quaternion rot)
+	{
+		Player p = GetPlayer(id);
+		if (p == null || !p.ts)
+			return;
+		p.ts.position = pos;
+		p.ts.rotation = rot;
+		GameData gd = p.ts.GetComponent<GameData>();
+		gd.onPlayerRespawn();
+		gd.onDataChanged(pt);
+		p.ts.GetComponent<FireCtrl>().enabled = true;
+		if (p.ts == mMainPlayer)
+		{
+			mMainPlayer.GetComponent<MoveCtrl>().onPlayerRespawn();
+			mGameUI.showCtrlPanel(false);
+		}
+	}
 
 	public void gameStarted(int winMode, int timeLimit, int scoreLimit, int treasureNum, float winScore, float nowScore)
 	{
@@ -232,9 +274,57 @@ public class GameMaster : MonoBehaviour
 	public bool isGameStarted() { return mStarted; }
 	public bool isGameEnded() { return mEnded; }
 	public bool needNetWork(Transform t) { return !singleGame && t == mMainPlayer; }
-	public void onFire(Vector3 target, Transform shooter, Quaternion aim) { }
-	public void rpcAimRotation(Transform t, Quaternion aim) { }
-	public void onMissileBoom(Missile m) { }
+	//a shot: fired here, and told to the others
+	public void onFire(Vector3 target, Transform shooter, Quaternion aim)
+	{
+		shooter.GetComponent<FireCtrl>().fire();
+		if (!needNetWork(shooter))
+			return;
+		Packet pkt = new Packet();
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_ONE_SHOOT);
+		pkt.writeInt32(gameServer.myPlyData.id);
+		pkt.writeVector3(shooter.position.x, shooter.position.y, shooter.position.z);
+		pkt.writeVector4(aim.x, aim.y, aim.z, aim.w);
+		pkt.writeVector3(target.x, target.y, target.z);
+		pkt.writeVector4(aim.x, aim.y, aim.z, aim.w);
+		gameServer.sentPacket(pkt);
+	}
+
+	public void rpcAimRotation(Transform t, Quaternion aim)
+	{
+		if (!needNetWork(t))
+			return;
+		Packet pkt = new Packet();
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_AIM_ROT);
+		pkt.writeInt32(gameServer.myPlyData.id);
+		pkt.writeVector4(aim.x, aim.y, aim.z, aim.w);
+		gameServer.sentPacket(pkt);
+	}
+
+	//a missile of this player's that hit a tank: the server applies the damage (online), or the tank takes it here
+	public void onMissileBoom(Missile m)
+	{
+		foreach (Player p in mPlayers.Values)
+		{
+			if (!p.ts || p.ts == m.creater || p.ts.GetComponent<GameData>().dead)
+				continue;
+			Collider c = p.ts.collider;
+			Vector3 near = c != null ? p.ts.rigidbody.ClosestPointOnBounds(m.transform.position) : p.ts.position;
+			if ((near - m.transform.position).sqrMagnitude > 1f)
+				continue;
+			if (singleGame)
+				p.ts.GetComponent<GameData>().onDamaged(m.creater, m.damage);
+			else if (m.isMine)
+			{
+				Packet pkt = new Packet();
+				pkt.writeInt32((int)NetCode.CMD_SEND.USER_BOMB_EXPLODE);
+				pkt.writeInt32(gameServer.myPlyData.id);
+				pkt.writeInt32(p.id);
+				gameServer.sentPacket(pkt);
+			}
+			return;
+		}
+	}
 	public void onPlayerDead(Transform killer, Transform victim) { }
 	public void onPlayerRespawn(Transform t) { }
 	public void onPlayerGhost(Transform t, Transform killer) { }
