@@ -115,4 +115,22 @@ public class BattleTests
 			Assert.Equal(rival.GetComponent<GameData>().template.maxHealth, rival.GetComponent<GameData>().template.health);
 		}
 	}
+
+	[Fact]
+	public void TheRoundEndsAndExitLeavesTheRoom()
+	{
+		server.rooms[0].timeLimit = 2;
+		using (Game g = inBattle(port))
+		{
+			Assert.True(g.WaitFor("Exit"));
+			Assert.True(GameMaster.Instance.isGameEnded());
+			g.Do("click Rank");
+			Assert.Contains(Host.drawn, c => c.text == GameServer.i.myPlyData.name);
+			// closing the score board of an ended round leaves it, as its Exit does
+			g.Do("click X");
+			Assert.True(g.WaitLevel("MainMenu"));
+			g.Do("wait 0.5");
+			Assert.Empty(server.rooms[0].players);
+		}
+	}
 }
