@@ -84,7 +84,6 @@ public static class Scenes
 		hullBox.size = new Vector3(2.4f, 2f, 3.6f);
 		hullBox.center = new Vector3(0, 1f, 0);
 		GameObject turret = child(body.transform, "Turret");
-		child(turret.transform, "Spin");
 		GameObject gun = child(turret.transform, "GunMain");
 		gun.transform.localPosition = new Vector3(0, 1.2f, 0);
 		child(gun.transform, "FirePoint").transform.localPosition = new Vector3(0, 0, 2.5f);

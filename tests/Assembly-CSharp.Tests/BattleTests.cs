@@ -133,4 +133,49 @@ public class BattleTests
 			Assert.Empty(server.rooms[0].players);
 		}
 	}
+
+	[Fact]
+	public void SettingsRankViewsAndTheExitBox()
+	{
+		using (Game g = inBattle(port))
+		{
+			g.Do("click 124 36");
+			Assert.True(g.Shows("ShowTeammateName"));
+			Host.Control toggle = Host.drawn.Find(c => c.kind.StartsWith("Toggle"));
+			g.Do("click " + (toggle.rect.x + 2) + " " + (toggle.rect.y + 2), "click X");
+			Assert.False(g.Shows("ShowTeammateName"));
+			Assert.Equal("False", PlayerPrefs.GetString("showteamname"));
+
+			g.Do("click 286 36");
+			Assert.True(g.Shows("Light Tank"));
+			g.Do("click X");
+			Assert.False(g.Shows("Light Tank"));
+
+			g.Do("click 836 36");
+			Assert.True(ChangeViewPort.bUseTurretViewPort);
+			g.Do("click 836 36", "click 755 36");
+			Assert.True(TelescopeViewport.bUseTelescope);
+			Assert.True(ChangeViewPort.bUseTurretViewPort);
+
+			g.Do("click 43 36");
+			Assert.False(TelescopeViewport.bUseTelescope);
+			g.Do("click OK");
+			Assert.True(g.WaitLevel("MainMenu"));
+		}
+	}
+
+	[Fact]
+	public void ADragTurnsTheTurretAndTheOtherPlayerSeesIt()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			Transform turret = GameMaster.Instance.getMainPlayer().Find("body/Turret");
+			Quaternion before = turret.rotation;
+			g.Do("down 480 300", "move 560 300", "move 640 300", "up 640 300");
+			Assert.NotEqual(before.y, turret.rotation.y);
+			Packet aim = peer.Wait(4618);
+			Assert.Equal(GameServer.i.myPlyData.id, aim.readInt32());
+		}
+	}
 }
