@@ -2,11 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // The online battle: the battle scene as the Player lays it out, with a second player in the room.
-public class BattleTests
+public class BattleTests : WithServer
 {
-	readonly TankServer.Server server = new TankServer.Server();
-	readonly int port;
-	public BattleTests() { port = server.Start(0); }
 
 	static Game inBattle(int port)
 	{

@@ -59,3 +59,11 @@ public sealed class Game : IDisposable
 
 	public void Dispose() { Host.Reset(); }
 }
+
+// Tests against a stand-in server of their own.
+public abstract class WithServer
+{
+	protected readonly TankServer.Server server = new TankServer.Server();
+	protected readonly int port;
+	protected WithServer() { port = server.Start(0); }
+}

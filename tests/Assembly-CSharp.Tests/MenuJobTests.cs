@@ -2,9 +2,8 @@ using UnityEngine;
 using Xunit;
 
 // Each menu job as a new user runs it: the menu scene as the Player lays it out, against the stand-in server.
-public class MenuJobTests
+public class MenuJobTests : WithServer
 {
-	readonly int port = new TankServer.Server().Start(0);
 
 	[Fact]
 	public void FirstStartRegistersThenTheSavedNameLogsIn()
@@ -26,9 +25,8 @@ public class MenuJobTests
 	}
 }
 
-public class ProfileJobTests
+public class ProfileJobTests : WithServer
 {
-	readonly int port = new TankServer.Server().Start(0);
 
 	static void toProfile(Game g, string page)
 	{
@@ -113,11 +111,8 @@ public class ProfileJobTests
 	}
 }
 
-public class RoomJobTests
+public class RoomJobTests : WithServer
 {
-	readonly TankServer.Server server = new TankServer.Server();
-	readonly int port;
-	public RoomJobTests() { port = server.Start(0); }
 
 	[Fact]
 	public void QuickBattleAfterMaintenanceLoadsTheRoomsMap()
@@ -153,11 +148,8 @@ public class RoomJobTests
 	}
 }
 
-public class ShopJobTests
+public class ShopJobTests : WithServer
 {
-	readonly TankServer.Server server = new TankServer.Server();
-	readonly int port;
-	public ShopJobTests() { port = server.Start(0); }
 
 	static void buySkin(Game g)
 	{
@@ -189,11 +181,8 @@ public class ShopJobTests
 	}
 }
 
-public class GarageJobTests
+public class GarageJobTests : WithServer
 {
-	readonly TankServer.Server server = new TankServer.Server();
-	readonly int port;
-	public GarageJobTests() { port = server.Start(0); }
 
 	[Fact]
 	public void ABoughtTankIsUsedPutAwayAndSold()
@@ -236,11 +225,8 @@ public class GarageJobTests
 	}
 }
 
-public class MoreMenuJobTests
+public class MoreMenuJobTests : WithServer
 {
-	readonly TankServer.Server server = new TankServer.Server();
-	readonly int port;
-	public MoreMenuJobTests() { port = server.Start(0); }
 
 	[Fact]
 	public void TheDailyPrizeIsTakenOnce()
