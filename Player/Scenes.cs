@@ -156,7 +156,7 @@ public static class Scenes
 		Texture tex = load<Texture>("ui/ui");
 		ui.healthbar_front = ui.healthbar_back = load<Texture>("ui/hp");
 		ui.ljoyStick_back = ui.ljoyStick_normal = ui.ljoyStick_hover = load<Texture>("ui/ActionBar4");
-		ui.firebutton_normal = ui.firebutton_hover = load<Texture>("ui/reliveBtn");
+		ui.firebutton_normal = ui.firebutton_hover = load<Texture>("ui/gb");
 		ui.mapBtn_normal = ui.mapBtn_hover = ui.message_tex = load<Texture>("ui/gm");
 		ui.pingFrame_normal = ui.pingFrame_green = ui.pingFrame_yellow = ui.pingFrame_red = tex;
 		ui.exit_tex = load<Texture>("ui/exittel");

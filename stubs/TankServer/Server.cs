@@ -388,6 +388,35 @@ namespace TankServer
 				c.Send(new Reply(4624).I32(0).I32(room.mode).I32(left).I32(20).I32(0).F(0).F(0).I32(0).I32(0));
 				return;
 			}
+			case 4129:
+			{
+				r.I32();
+				int to = r.I32();
+				string text = r.U();
+				foreach (Client p in room.players)
+					if (p != c && (to == 0 || p.acct.id == to || (to == -1 && p.team == c.team)))
+						p.Send(new Reply(4640).I32(a.id).I32(to).U(text));
+				return;
+			}
+			case 4111:
+			{
+				r.I32();
+				int money = r.I32();
+				if (c.health > 0 || money <= 0 || a.money < money) return;
+				a.money -= money;
+				c.respawnAt = DateTime.Now;
+				foreach (Client p in room.players) p.Send(p == c ? new Reply(4631).I32(a.id).I32(a.money) : new Reply(4631).I32(a.id));
+				Respawn(room, c);
+				return;
+			}
+			case 4115:
+			{
+				r.I32();
+				int mesh = r.I32(), skin = r.I32();
+				float[] st = Stats(a);
+				foreach (Client p in room.players) p.Send(new Reply(4615).I32(a.id).U16(a.mesh).F(c.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]).I32(mesh).I32(skin));
+				return;
+			}
 			case 4110:
 			{
 				r.I32();
@@ -439,6 +468,16 @@ namespace TankServer
 				.F(who.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]).I32(a.mesh).I32(a.skin));
 		}
 
+		static void Respawn(Room room, Client p)
+		{
+			float[] st = Stats(p.acct);
+			p.health = st[0];
+			p.respawnAt = DateTime.MaxValue;
+			int i = room.players.IndexOf(p);
+			foreach (Client o in room.players)
+				o.Send(new Reply(4623).I32(p.acct.id).I32(p.acct.mesh).F(p.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]).F(10f * i).F(0).F(0).F(0).F(0).F(0).F(1));
+		}
+
 		void Tick()
 		{
 			while (true)
@@ -447,15 +486,7 @@ namespace TankServer
 				lock (sync)
 					foreach (Room room in rooms)
 					{
-						foreach (Client p in room.players.Where(x => x.respawnAt <= DateTime.Now).ToList())
-						{
-							float[] st = Stats(p.acct);
-							p.health = st[0];
-							p.respawnAt = DateTime.MaxValue;
-							int i = room.players.IndexOf(p);
-							foreach (Client o in room.players)
-								o.Send(new Reply(4623).I32(p.acct.id).I32(p.acct.mesh).F(p.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]).F(10f * i).F(0).F(0).F(0).F(0).F(0).F(1));
-						}
+						foreach (Client p in room.players.Where(x => x.respawnAt <= DateTime.Now).ToList()) Respawn(room, p);
 						if (room.players.Count > 0 && (DateTime.Now - room.started).TotalSeconds >= room.timeLimit)
 						{
 							foreach (Client p in room.players) p.Send(new Reply(4625).I32(0).I32(0).I32(0));

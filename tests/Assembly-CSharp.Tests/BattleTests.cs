@@ -175,4 +175,52 @@ public class BattleTests : WithServer
 			Assert.Equal(GameServer.i.myPlyData.id, aim.readInt32());
 		}
 	}
+
+	[Fact]
+	public void ChatGoesBothWaysAndAnEmptyMessageStaysHere()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			Assert.True(g.WaitFor("Rival"));
+			g.Do("click 205 36", "click Send");
+			Assert.Throws<System.TimeoutException>(() => peer.Wait(4640, 1));
+			g.Do("click 205 36");
+			g.Field(0, "hello");
+			g.Do("click Send");
+			Packet said = peer.Wait(4640);
+			Assert.Equal(GameServer.i.myPlyData.id, said.readInt32());
+			Assert.Equal(0, said.readInt32());
+			Assert.Equal("hello", said.readUTF8String());
+			Assert.True(g.Shows("You said:"));
+
+			Packet p = new Packet();
+			p.writeInt32(4129); p.writeInt32(peer.id); p.writeInt32(0); p.writeUTF8String("hi there");
+			peer.Send(p);
+			Assert.True(g.WaitFor("hi there"));
+			Assert.True(g.Shows("] said:"));
+		}
+	}
+
+	[Fact]
+	public void MoneyRelivesADeadTankAtOnce()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			Assert.True(g.WaitFor("Rival"));
+			server.rooms[0].players.Find(c => c.acct.id == GameServer.i.myPlyData.id).health = 1;
+			Packet p = new Packet();
+			p.writeInt32(4110); p.writeInt32(peer.id); p.writeInt32(GameServer.i.myPlyData.id);
+			peer.Send(p);
+			GameData me = GameMaster.Instance.getMainPlayer().GetComponent<GameData>();
+			for (int i = 0; i < 20 && !me.dead; i++) g.Do("wait 0.1");
+			Assert.True(me.dead);
+			Host.Control relive = Host.drawn.Find(c => c.text == "reliveBtn");
+			g.Do("click " + (relive.rect.x + relive.rect.width / 2) + " " + (relive.rect.y + relive.rect.height / 2), "wait 0.5");
+			Assert.False(me.dead);
+			Assert.Equal(4998, GameServer.i.myPlyData.money);
+			Assert.Equal(4998, server.Find(GameServer.i.myPlyData.name).money);
+		}
+	}
 }

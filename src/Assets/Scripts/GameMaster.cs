@@ -125,7 +125,14 @@ public class GameMaster : MonoBehaviour
 			Destroy(p.ts.gameObject);
 	}
 
-	public void changeAvatar(int id, PlayerTmpl pt) { }
+	public void changeAvatar(int id, PlayerTmpl pt)
+	{
+		Player p = GetPlayer(id);
+		if (p == null || !p.ts)
+			return;
+		p.meshID = pt.meshID;
+		p.ts.GetComponent<GameData>().onDataChanged(pt);
+	}
 
 	protected T part<T>(int id) where T : class
 	{
@@ -234,15 +241,36 @@ public class GameMaster : MonoBehaviour
 		mGameUI.onGameOver(string.Empty);
 	}
 
-	public void onPlayerBuyRelive(int id) { }
-	public void onRecChatMsg(int uid, int flags, string msg) { }
+	public void onPlayerBuyRelive(int id)
+	{
+		if (id == gameServer.myPlyData.id)
+			mGameUI.reliveSound.Play();
+	}
+
+	//flags: the player it was said to, 0 all, -1 the team
+	public void onRecChatMsg(int uid, int flags, string msg)
+	{
+		Player from = GetPlayer(uid);
+		Player to = GetPlayer(flags);
+		if (from == null)
+			return;
+		mGameUI.receChatMsg(from.name, to != null ? to.name : string.Empty, msg);
+	}
 	public void removeBonusBox(int id, bool taken) { }
 	public void addAura(int id, int type, int num) { }
 	public void delAura(int id, int type, int num) { }
 	public void removeLandMine(int id) { }
 	public void gameDrop() { mGameUI.onGameDrop(); }
-	public void needTeamBalance(float time) { }
-	public void changeGroup(int id, int team) { }
+	public void needTeamBalance(float time) { mGameUI.onNeedTeamBalance(time); }
+
+	public void changeGroup(int id, int team)
+	{
+		Player p = GetPlayer(id);
+		if (p == null)
+			return;
+		p.teamid = team;
+		mGameUI.onTeamBalanced(id, p.name);
+	}
 	public void misileExplode(int tmpl, int id, Vector3 pos) { }
 	public void usedActBar(int tmpl) { }
 	public void networkPaused(bool b) { }
@@ -349,9 +377,47 @@ public class GameMaster : MonoBehaviour
 	}
 
 	public void toggleWatchedPlayer(bool b) { }
-	public void sendChatMessage(ChatTarget ct, string msg) { }
-	public void nextChatTarget(ref ChatTarget ct) { }
-	public void reqMoneyRelive() { }
+	public void sendChatMessage(ChatTarget ct, string msg)
+	{
+		if (ct.id > 0 && GetPlayer(ct.id) == null)
+		{
+			mGameUI.onChatTarMiss(ct);
+			return;
+		}
+		mGameUI.receChatMsg(string.Empty, ct.id != 0 ? ct.name : string.Empty, msg);
+		Packet pkt = new Packet();
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_CHAT_MSG);
+		pkt.writeInt32(gameServer.myPlyData.id);
+		pkt.writeInt32(ct.id);
+		pkt.writeUTF8String(msg);
+		gameServer.sentPacket(pkt);
+	}
+
+	//all, the team (in a team match), then each other player in turn
+	public void nextChatTarget(ref ChatTarget ct)
+	{
+		List<int> ids = new List<int>();
+		ids.Add(0);
+		if (winMode == 1)
+			ids.Add(-1);
+		foreach (Player p in mPlayers.Values)
+			if (p.ts != mMainPlayer)
+				ids.Add(p.id);
+		int next = ids[(ids.IndexOf(ct.id) + 1) % ids.Count];
+		ChatTarget t = new ChatTarget();
+		t.id = next;
+		t.name = next == -1 ? gameServer.lan.str("Team") : next == 0 ? string.Empty : GetPlayer(next).name;
+		t.font = gameServer.lan.strFont(t.name);
+		ct = t;
+	}
+
+	//relive at once for money, while dead
+	public void reqMoneyRelive()
+	{
+		if (singleGame || !mMainPlayer || !mMainPlayer.GetComponent<GameData>().dead || gameServer.myPlyData.money < 2)
+			return;
+		gameServer.moneyRelive(2);
+	}
 	public void onClickLandmine(Transform t) { }
 	public void createTester(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int index, int portrait, int geneSequence, string siteName, int gunTmpl) { }
 }
