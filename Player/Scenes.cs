@@ -120,7 +120,12 @@ public static class Scenes
 		GameObject road = child(master.transform, "RoadPoint");
 		for (int i = 0; i < 8; i++)
 			child(road.transform, "p" + i).transform.position = new Vector3(40f * Mathf.Cos(i * 0.785f), 0, 40f * Mathf.Sin(i * 0.785f));
-		master.AddComponent<GameMaster>().RoadPoint = road.transform;
+		GameMaster gm = master.AddComponent<GameMaster>();
+		gm.RoadPoint = road.transform;
+		GameObject bonus = Host.Prefab("BonusBox");
+		bonus.AddComponent<MeshRenderer>();
+		bonus.AddComponent<BoxCollider>().isTrigger = true;
+		gm.bonusBox = bonus.AddComponent<BonusBox>();
 
 		GameObject ground = new GameObject("Ground") { tag = "GroundLand" };
 		BoxCollider box = ground.AddComponent<BoxCollider>();

@@ -26,8 +26,11 @@ namespace TankServer
 	{
 		public int id, mode, map, maxNum, timeLimit = 300;
 		public List<Client> players = new List<Client>();
+		public List<Box> boxes = new List<Box>();
 		public DateTime started;
 	}
+
+	public class Box { public int id, aura; public float x, z; }
 
 	public class ShopItem { public int id, tmpl, num, money, level; public float day; }
 
@@ -54,6 +57,9 @@ namespace TankServer
 		readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		readonly List<Client> clients = new List<Client>();
 		readonly List<string> board = new List<string>();
+		readonly List<(Client who, int aura, DateTime end)> auras = new List<(Client, int, DateTime)>();
+		static readonly int[] boxAuras = { 1, 2, 3, 8, 11, 12 };	// GameAura.Type: restore, power, invincible, speed, three shots, stealth
+		int nextBox = 1;
 		int nextId = 1;
 
 		// starting data: rooms (mode 1 team, 2 free for all; map indexes MenuUI.gameScenes), shop, parts, sign-in prizes
@@ -352,7 +358,12 @@ namespace TankServer
 			c.team = room.mode == 1 ? room.players.Count(p => p.team == 1) <= room.players.Count(p => p.team == 2) ? 1 : 2 : 0;
 			float[] st = Stats(a);
 			c.health = st[0];
-			if (room.players.Count == 0) room.started = DateTime.Now;
+			if (room.players.Count == 0)
+			{
+				room.started = DateTime.Now;
+				room.boxes.Clear();
+				room.boxes.Add(new Box { id = nextBox, aura = boxAuras[nextBox++ % boxAuras.Length], x = 0, z = 6 });
+			}
 			room.players.Add(c);
 			c.Send(new Reply(4612).I32(a.id).I32(room.id).U16(c.team).U(a.name).A(a.country).U16(room.mode).U16(room.map)
 				.U16(a.mesh).F(c.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]));
@@ -385,7 +396,9 @@ namespace TankServer
 					if (p != c) Enter(p, c);
 				}
 				int left = Math.Max(0, room.timeLimit - (int)(DateTime.Now - room.started).TotalSeconds);
-				c.Send(new Reply(4624).I32(0).I32(room.mode).I32(left).I32(20).I32(0).F(0).F(0).I32(0).I32(0));
+				Reply start = new Reply(4624).I32(0).I32(room.mode).I32(left).I32(20).I32(0).F(0).F(0).I32(room.boxes.Count);
+				foreach (Box b in room.boxes) start.I32(b.id).I32(b.aura).I32(0).F(0).F(b.x).F(0).F(b.z);
+				c.Send(start.I32(0));
 				return;
 			}
 			case 4129:
@@ -415,6 +428,19 @@ namespace TankServer
 				int mesh = r.I32(), skin = r.I32();
 				float[] st = Stats(a);
 				foreach (Client p in room.players) p.Send(new Reply(4615).I32(a.id).U16(a.mesh).F(c.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]).I32(mesh).I32(skin));
+				return;
+			}
+			case 4112:
+			{
+				r.I32();
+				int id = r.I32();
+				Box b = room.boxes.FirstOrDefault(x => x.id == id);
+				if (b == null || c.health <= 0) return;
+				room.boxes.Remove(b);
+				foreach (Client p in room.players) p.Send(new Reply(4642).I32(b.id).I32(1));
+				foreach (Client p in room.players) p.Send(new Reply(4645).I32(a.id).I32(b.aura).I32(b.aura == 1 ? 0 : 20));
+				if (b.aura == 1) c.health = Stats(a)[0];
+				else auras.Add((c, b.aura, DateTime.Now.AddSeconds(20)));
 				return;
 			}
 			case 4110:
@@ -487,6 +513,11 @@ namespace TankServer
 					foreach (Room room in rooms)
 					{
 						foreach (Client p in room.players.Where(x => x.respawnAt <= DateTime.Now).ToList()) Respawn(room, p);
+						foreach (var au in auras.Where(x => x.end <= DateTime.Now && x.who.room == room).ToList())
+						{
+							auras.Remove(au);
+							foreach (Client p in room.players) p.Send(new Reply(4646).I32(au.who.acct.id).I32(au.aura).I32(0));
+						}
 						if (room.players.Count > 0 && (DateTime.Now - room.started).TotalSeconds >= room.timeLimit)
 						{
 							foreach (Client p in room.players) p.Send(new Reply(4625).I32(0).I32(0).I32(0));

@@ -250,6 +250,19 @@ namespace UnityEngine
 			if (pendingOp != null) { pendingOp.isDone = true; pendingOp = null; }
 		}
 
+		// No renderer: an enabled renderer on an active object counts as seen by the camera.
+		static HashSet<Renderer> seen = new HashSet<Renderer>();
+		static void visibility()
+		{
+			HashSet<Renderer> now = new HashSet<Renderer>();
+			foreach (GameObject go in objects.ToArray())
+				if (!go.destroyed && !go.isAsset && go.activeInHierarchy)
+					foreach (Component c in go.components) if (c is Renderer r && r.enabled && !r.destroyed) now.Add(r);
+			foreach (Renderer r in now) if (!seen.Contains(r)) send(r.gameObject, "OnBecameVisible", null, SendMessageOptions.DontRequireReceiver);
+			foreach (Renderer r in seen) if (!now.Contains(r) && !r.gameObject.destroyed) send(r.gameObject, "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+			seen = now;
+		}
+
 		internal static void frame(float dt)
 		{
 			Time.deltaTime = dt;
@@ -273,6 +286,7 @@ namespace UnityEngine
 				mb.routines.RemoveAll(r => r.done);
 			}
 			foreach (MonoBehaviour mb in live()) call(mb, "LateUpdate");
+			visibility();
 			GUI.frame();
 			foreach (Object o in destroyLater.ToArray()) destroyNow(o);
 			destroyLater.Clear();

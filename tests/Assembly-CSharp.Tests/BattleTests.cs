@@ -223,4 +223,19 @@ public class BattleTests : WithServer
 			Assert.Equal(4998, server.Find(GameServer.i.myPlyData.name).money);
 		}
 	}
+
+	[Fact]
+	public void ATankThatDrivesIntoABoxTakesItsAura()
+	{
+		using (Game g = inBattle(port))
+		{
+			Assert.Single(server.rooms[0].boxes);
+			int aura = server.rooms[0].boxes[0].aura;
+			GameData me = GameMaster.Instance.getMainPlayer().GetComponent<GameData>();
+			g.Do("down 140 500", "move 140 400", "wait 2", "up 140 400", "wait 0.5");
+			Assert.Empty(server.rooms[0].boxes);
+			Assert.Contains((GameAura.Type)aura, me.gameAuras);
+			Assert.True(me.hasAura((GameAura.Type)aura));
+		}
+	}
 }

@@ -23,6 +23,7 @@ public class GameMaster : MonoBehaviour
 	public int singleGameHardLevel = 0;
 	public int winMode = 0;
 	public Transform RoadPoint;
+	public BonusBox bonusBox;
 
 	protected Dictionary<int, Player> mPlayers = new Dictionary<int, Player>();
 	protected Transform mMainPlayer;
@@ -30,6 +31,7 @@ public class GameMaster : MonoBehaviour
 	protected bool mStarted = false;
 	protected bool mEnded = false;
 	protected float mTimeLeft = 0f;
+	protected Dictionary<int, BonusBox> mBoxes = new Dictionary<int, BonusBox>();
 
 	void Awake()
 	{
@@ -232,7 +234,18 @@ public class GameMaster : MonoBehaviour
 		mGameUI.onGameStarted(winMode, 0, 0, scoreLimit, timeLimit);
 	}
 
-	public void createBonusBox(int type, int num, int team, Vector3 pos, float time) { }
+	//a box of the aura 'num', with the id 'type' that the server gives it
+	public void createBonusBox(int type, int num, int team, Vector3 pos, float time)
+	{
+		removeBonusBox(type, false);
+		BonusBox box = (BonusBox)Instantiate(bonusBox, pos, Quaternion.identity);
+		box.id = type;
+		box.auraType = (GameAura.Type)num;
+		if (time > 0)
+			box.lifeTime = time;
+		box.createAura(time > 0);
+		mBoxes[type] = box;
+	}
 	public void createLandMine(int tmpl, int type, int team, Vector3 pos, int exced) { }
 
 	public void onGameOver(int rw, int distance, int rmove)
@@ -256,9 +269,37 @@ public class GameMaster : MonoBehaviour
 			return;
 		mGameUI.receChatMsg(from.name, to != null ? to.name : string.Empty, msg);
 	}
-	public void removeBonusBox(int id, bool taken) { }
-	public void addAura(int id, int type, int num) { }
-	public void delAura(int id, int type, int num) { }
+	public void removeBonusBox(int id, bool taken)
+	{
+		BonusBox box;
+		if (!mBoxes.TryGetValue(id, out box))
+			return;
+		mBoxes.Remove(id);
+		if (box)
+			box.makeDying();
+	}
+
+	//an aura of 'num' seconds
+	public void addAura(int id, int type, int num)
+	{
+		GameData gd = part<GameData>(id);
+		if (gd == null)
+			return;
+		GameAura aura = new GameAura();
+		aura.type = (GameAura.Type)type;
+		aura.remain = num;
+		gd.gameAuras.Add(aura.type);
+		gd.onAura(aura);
+	}
+
+	public void delAura(int id, int type, int num)
+	{
+		GameData gd = part<GameData>(id);
+		if (gd == null)
+			return;
+		gd.gameAuras.Remove((GameAura.Type)type);
+		gd.delAura((GameAura.Type)type);
+	}
 	public void removeLandMine(int id) { }
 	public void gameDrop() { mGameUI.onGameDrop(); }
 	public void needTeamBalance(float time) { mGameUI.onNeedTeamBalance(time); }
@@ -364,7 +405,26 @@ public class GameMaster : MonoBehaviour
 	}
 
 	public void onLandMineUsed(Transform user, Transform mine, int owner, int layer) { }
-	public void onBonusBoxUsed(Transform user, Transform box, GameAura aura) { }
+	//a tank drove into a box: the server hands out the main player's aura (online), or the tank takes it here
+	public void onBonusBoxUsed(Transform user, Transform box, GameAura aura)
+	{
+		BonusBox bb = box.GetComponent<BonusBox>();
+		if (!mBoxes.ContainsKey(bb.id))
+			return;
+		if (singleGame)
+		{
+			user.GetComponent<GameData>().onAura(aura);
+			removeBonusBox(bb.id, true);
+		}
+		else if (user == mMainPlayer)
+		{
+			Packet pkt = new Packet();
+			pkt.writeInt32((int)NetCode.CMD_SEND.USER_USE_BONUSBOX);
+			pkt.writeInt32(gameServer.myPlyData.id);
+			pkt.writeInt32(bb.id);
+			gameServer.sentPacket(pkt);
+		}
+	}
 	public void refreshCharNames() { }
 	public void onActionBarClicked(int tmpl) { }
 
