@@ -32,6 +32,9 @@ public sealed class Game : IDisposable
 		Do("screen");
 	}
 
+	// Frames of the given seconds as fast as they run: for what waits on no server.
+	public void Fast(float seconds) { for (float t = 0; t < seconds; t += 1f / 30f) Host.Frame(1f / 30f); }
+
 	public bool WaitLevel(string level, float seconds = 10f)
 	{
 		for (float t = 0; t < seconds && Application.loadedLevelName != level; t += 0.2f) Program.Command("wait 0.2");

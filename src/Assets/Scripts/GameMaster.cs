@@ -44,6 +44,8 @@ public class GameMaster : MonoBehaviour
 		mGameUI = Camera.main.GetComponent<GameUI>();
 		if (!singleGame)
 			gameServer.enterScene(gameServer.myPlyData.id);
+		else
+			Invoke("startSingleGame", 0.1f);
 	}
 
 	void Update()
@@ -52,6 +54,58 @@ public class GameMaster : MonoBehaviour
 			return;
 		mTimeLeft -= Time.deltaTime;
 		mGameUI.onGameInfoUpdate(mTimeLeft);
+		if (singleGame && mTimeLeft <= 0f)
+			onGameOver(0, 0, 0);
+	}
+
+	protected PlayerTmpl botTmpl()
+	{
+		PlayerTmpl pt = new PlayerTmpl();
+		pt.health = pt.maxHealth = 100f;
+		pt.damage = 30f;
+		pt.armor = 5f;
+		pt.speed = 4f;
+		return pt;
+	}
+
+	protected BotAI addBot(Transform t, int aiLevel)
+	{
+		BotAI bot = t.gameObject.AddComponent<BotAI>();
+		bot.aiLevel = aiLevel;
+		bot.isSingleGame = true;
+		bot.playerID = t.GetComponent<GameData>().playerID;
+		bot.gameData = t.GetComponent<GameData>();
+		bot.fireCtrl = t.GetComponent<FireCtrl>();
+		bot.moveSimulator = t.gameObject.AddComponent<MoveSimulator>();
+		bot.smashMaterial = new Material(Shader.Find("Smash"));
+		bot.smash_prefab = bot.smoke_prefab = Camera.main.GetComponent<StaticPrefabs>().explode1;
+		return bot;
+	}
+
+	//practice against bots: the player and, by the hard level, more and cleverer bots, all run here
+	protected void startSingleGame()
+	{
+		PlayerTmpl pt = gameServer.myPlyData.tmpl;
+		if (pt.maxHealth <= 0f)
+			pt = botTmpl();
+		pt.health = pt.maxHealth;
+		int n = RoadPoint.childCount;
+		createMainPlayer(gameServer.myPlyData.id, 1, gameServer.myPlyData.name, RoadPoint.GetChild(0).position, Quaternion.identity, pt,
+			gameServer.myPlyData.tmpl.meshID, gameServer.myPlyData.tmpl.skinID, gameServer.myPlyData.country, gameServer.myPlyData.level);
+		BotAI me = addBot(mMainPlayer, 0);
+		me.isPlayerCtrled = true;
+		me.isMainPlayer = true;
+		me.moveCtrl = mMainPlayer.GetComponent<MoveCtrl>();
+		for (int i = 1; i <= 2 + singleGameHardLevel; i++)
+		{
+			Transform t = spawn(-i, 2, "Bot" + i, RoadPoint.GetChild(i * n / (3 + singleGameHardLevel)).position, Quaternion.identity, botTmpl(), 1000, 2000, "us");
+			t.gameObject.layer = (int)LAYER.AI;
+			addBot(t, singleGameHardLevel == 0 ? 1 : 2);
+			mGameUI.onPlayerJoined(-i, t.name, 0, 0, 2, "us");
+		}
+		BotAI.winMode = 1;
+		BotAI.mainPlayer = mMainPlayer;
+		gameStarted(1, 300, 20, 0, 0f, 0f);
 	}
 
 	void OnDestroy()
@@ -394,8 +448,42 @@ public class GameMaster : MonoBehaviour
 			return;
 		}
 	}
-	public void onPlayerDead(Transform killer, Transform victim) { }
-	public void onPlayerRespawn(Transform t) { }
+	protected Player playerOf(Transform t)
+	{
+		foreach (Player p in mPlayers.Values)
+			if (p.ts == t)
+				return p;
+		return null;
+	}
+
+	//a tank destroyed in a practice
+	public void onPlayerDead(Transform killer, Transform victim)
+	{
+		Player d = playerOf(victim), k = playerOf(killer);
+		if (d == null)
+			return;
+		if (k == null)
+			k = d;
+		k.kills++;
+		d.deaths++;
+		victim.GetComponent<BotAI>().onDead(killer);
+		if (victim == mMainPlayer)
+			mGameUI.showCtrlPanel(true);
+		mGameUI.onPlayerKillDeath(k.id, d.id, k.name, d.name, k.teamid, d.teamid, k.ctry, d.ctry);
+	}
+
+	//back after BotAI's respawn time, at a waypoint, with full health
+	public void onPlayerRespawn(Transform t)
+	{
+		GameData gd = t.GetComponent<GameData>();
+		t.position = RoadPoint.GetChild(Random.Range(0, RoadPoint.childCount)).position;
+		t.GetComponent<BotAI>().onRespawn();
+		gd.template.health = gd.template.maxHealth;
+		gd.onDataChanged(gd.template);
+		if (t == mMainPlayer)
+			mGameUI.showCtrlPanel(false);
+	}
+
 	public void onPlayerGhost(Transform t, Transform killer) { }
 
 	public void onPlayerStatsChanged(Transform t)

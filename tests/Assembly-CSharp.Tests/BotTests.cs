@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+// Single practice against bots: the battle scene as the Player lays it out, run by GameMaster offline.
+public class BotTests : WithServer
+{
+	[Fact]
+	public void BotsDriveAndADestroyedBotComesBack()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			g.Do("click Single Practice");
+			Assert.True(g.WaitLevel("Alamein"));
+			g.Do("wait 0.5");
+			GameMaster gm = GameMaster.Instance;
+			Assert.True(gm.singleGame);
+			Transform me = gm.getMainPlayer();
+			Assert.NotNull(me);
+			GameMaster.Player bot = gm.GetPlayer(-1);
+			Assert.Equal(2, bot.ts.GetComponent<BotAI>().aiLevel);
+			Assert.NotNull(gm.GetPlayer(-3));
+			Vector3 start = gm.GetPlayer(-2).ts.position;
+			g.Fast(3);
+			Assert.NotEqual(start, gm.GetPlayer(-2).ts.position);
+
+			// one bot stands still in front of the player's gun, nearly dead
+			bot.ts.GetComponent<BotAI>().enabled = false;
+			bot.ts.GetComponent<MoveSimulator>().runStop(me.position + me.forward * 12f, Quaternion.identity);
+			GameData gd = bot.ts.GetComponent<GameData>();
+			gd.template.health = 20;
+			me.GetComponent<FireCtrl>().resetCD();
+			g.Do("click 795 498", "wait 0.3");
+			Assert.True(gd.dead);
+			Assert.Equal(1, gm.GetPlayer(GameServer.i.myPlyData.id).kills);
+			Assert.Equal(1, bot.deaths);
+
+			bot.ts.GetComponent<BotAI>().enabled = true;
+			g.Fast(21);
+			Assert.False(gd.dead);
+			Assert.Equal(gd.template.maxHealth, gd.template.health);
+		}
+	}
+}
