@@ -46,6 +46,7 @@ public static class Program
 			case "screen": break;
 			case "wait": frames(n.Length > 0 && !float.IsNaN(n[0]) ? n[0] : 1f); break;
 			case "type": Host.Type(arg.Replace("\\b", "\b")); break;
+			case "pause": Host.Pause(arg != "off"); break;
 			case "key": Host.Key(Enum.TryParse(arg, true, out KeyCode k) ? k : KeyCode.None); break;
 			case "down": if (xy) Host.TouchDown(finger, n[0], n[1]); break;
 			case "move": if (xy) Host.TouchMove(finger, n[0], n[1]); break;
@@ -56,7 +57,7 @@ public static class Program
 				if (hits.Length == 0) { Console.WriteLine("no control \"" + arg + "\""); return true; }
 				tap(hits[0].rect.x + hits[0].rect.width / 2, hits[0].rect.y + hits[0].rect.height / 2);
 				break;
-			default: Console.WriteLine("commands: click TEXT | click X Y | type TEXT | key NAME | down/move/up X Y [FINGER] | wait SECONDS | screen | quit"); return true;
+			default: Console.WriteLine("commands: click TEXT | click X Y | type TEXT | key NAME | down/move/up X Y [FINGER] | pause [off] | wait SECONDS | screen | quit"); return true;
 		}
 		while (Host.inputPending && !Host.quitting) frames(dt);
 		frames(0.2f);

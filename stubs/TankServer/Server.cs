@@ -430,6 +430,21 @@ namespace TankServer
 				foreach (Client p in room.players) p.Send(new Reply(4615).I32(a.id).U16(a.mesh).F(c.health).F(st[0]).F(st[2]).F(st[1]).F(st[3]).I32(mesh).I32(skin));
 				return;
 			}
+			case 4116:
+			{
+				r.I32();
+				int tmpl = r.I32();
+				Slot s = a.slots.FirstOrDefault(x => x.tmpl == tmpl && x.used && x.num > 0);
+				int aura = tmpl == 3014 ? 1 : tmpl == 3015 ? 2 : tmpl == 3016 ? 3 : 0;	// the aura items of the shop
+				if (s == null || aura == 0 || c.health <= 0) return;
+				s.num--;
+				c.Send(new Reply(4651).I32(tmpl));
+				foreach (Client p in room.players) p.Send(new Reply(4645).I32(a.id).I32(aura).I32(aura == 1 ? 0 : 20));
+				if (aura == 1) c.health = Stats(a)[0];
+				else auras.Add((c, aura, DateTime.Now.AddSeconds(20)));
+				c.Send(Items(a));
+				return;
+			}
 			case 4112:
 			{
 				r.I32();

@@ -131,6 +131,8 @@ namespace UnityEngine
 		public static void RegisterScene(string name, System.Action build) { Engine.scenes[name] = build; if (!Engine.sceneOrder.Contains(name)) Engine.sceneOrder.Add(name); }
 		public static void LoadScene(string name) { Application.LoadLevel(name); Engine.loadLevel(); }
 		public static void Frame(float deltaTime) { Engine.frame(deltaTime); }
+		/// <summary>The application sent to the background and back, as a device does.</summary>
+		public static void Pause(bool paused) { Engine.broadcast("OnApplicationPause", paused); }
 		/// <summary>A prefab: an object that is not in the scene; Instantiate makes live copies of it.</summary>
 		public static GameObject Prefab(string name) { GameObject go = new GameObject(name); go.asset = true; return go; }
 		// Touch and mouse at a point of the GUI (origin top left); a touch also sends the GUI its mouse event, as on a device.

@@ -238,4 +238,52 @@ public class BattleTests : WithServer
 			Assert.True(me.hasAura((GameAura.Type)aura));
 		}
 	}
+
+	[Fact]
+	public void TheActionBarUsesAnItemOnceTheRoundRuns()
+	{
+		string prefs;
+		using (Game g = Game.InGarage(port))
+		{
+			prefs = g.prefs;
+			server.Find(GameServer.i.myPlyData.name).slots.Add(new TankServer.Slot { tmpl = 3016, num = 2, life = -1, used = true });
+		}
+		using (Game g = new Game(port, prefs))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			g.Do("click BeginPlay");
+			Assert.True(g.WaitFor("GetPrize"));
+			g.Do("click Back", "click QuickGame", "click OK");
+			Assert.True(g.WaitLevel("BrickWalls"));
+			Assert.True(g.WaitFor("2"));
+			Host.Control item = Host.drawn.Find(c => c.text == "btn3016");
+			GameData me = GameMaster.Instance.getMainPlayer().GetComponent<GameData>();
+			g.Do("click " + (item.rect.x + 5) + " " + (item.rect.y + 5), "wait 0.5");
+			Assert.True(me.hasAura(GameAura.Type.Invincible));
+			Assert.Equal(1, server.Find(GameServer.i.myPlyData.name).slots.Find(x => x.tmpl == 3016).num);
+			// the item's cooldown counts down from 30 s, and one is left
+			Assert.True(g.Shows("29") || g.Shows("30"));
+			Assert.True(g.Shows("1"));
+		}
+	}
+
+	[Fact]
+	public void APauseStopsTheTankAndALeavingPlayerIsGone()
+	{
+		using (Game g = inBattle(port))
+		{
+			Peer peer = new Peer(port, "Rival", 1);
+			Assert.True(g.WaitFor("Rival"));
+			g.Do("pause");
+			Transform me = GameMaster.Instance.getMainPlayer();
+			Assert.False(me.GetComponent<MoveCtrl>().enabled);
+			Assert.False(me.GetComponent<FireCtrl>().enabled);
+			g.Do("pause off");
+			Assert.True(me.GetComponent<MoveCtrl>().enabled);
+
+			peer.Dispose();
+			Assert.True(g.WaitFor("] Left Game."));
+			Assert.Null(GameMaster.Instance.GetPlayer(peer.id));
+		}
+	}
 }

@@ -92,10 +92,6 @@ public class GameMaster : MonoBehaviour
 		int n = RoadPoint.childCount;
 		createMainPlayer(gameServer.myPlyData.id, 1, gameServer.myPlyData.name, RoadPoint.GetChild(0).position, Quaternion.identity, pt,
 			gameServer.myPlyData.tmpl.meshID, gameServer.myPlyData.tmpl.skinID, gameServer.myPlyData.country, gameServer.myPlyData.level);
-		BotAI me = addBot(mMainPlayer, 0);
-		me.isPlayerCtrled = true;
-		me.isMainPlayer = true;
-		me.moveCtrl = mMainPlayer.GetComponent<MoveCtrl>();
 		for (int i = 1; i <= 2 + singleGameHardLevel; i++)
 		{
 			Transform t = spawn(-i, 2, "Bot" + i, RoadPoint.GetChild(i * n / (3 + singleGameHardLevel)).position, Quaternion.identity, botTmpl(), 1000, 2000, "us");
@@ -151,7 +147,10 @@ public class GameMaster : MonoBehaviour
 	{
 		mMainPlayer = spawn(id, team, name, pos, rot, pt, mesh, skin, country);
 		mMainPlayer.gameObject.layer = (int)LAYER.PLAYER;
-		mMainPlayer.gameObject.AddComponent<MoveCtrl>();
+		BotAI me = addBot(mMainPlayer, 0);
+		me.isPlayerCtrled = true;
+		me.isMainPlayer = true;
+		me.moveCtrl = mMainPlayer.gameObject.AddComponent<MoveCtrl>();
 		mMainPlayer.GetComponent<FireCtrl>().setFireCDTime(gameServer.myPlyData.hdtime);
 		mGameUI.setMainPlayer(mMainPlayer);
 		mGameUI.onGameInited();
@@ -166,7 +165,7 @@ public class GameMaster : MonoBehaviour
 			destroyPlayer(id);
 		Transform t = spawn(id, team, name, pos, rot, pt, mesh, skin, country);
 		t.gameObject.layer = (int)LAYER.AI;
-		t.gameObject.AddComponent<MoveSimulator>();
+		addBot(t, 0).isPlayerCtrled = true;
 		mGameUI.onPlayerJoined(id, name, 0, 0, team, country);
 	}
 
@@ -367,8 +366,14 @@ public class GameMaster : MonoBehaviour
 		mGameUI.onTeamBalanced(id, p.name);
 	}
 	public void misileExplode(int tmpl, int id, Vector3 pos) { }
-	public void usedActBar(int tmpl) { }
-	public void networkPaused(bool b) { }
+	public void usedActBar(int tmpl) { mGameUI.actionBarCD(tmpl); }
+	//the application paused: the tanks that run here stop with it
+	public void networkPaused(bool b)
+	{
+		foreach (Player p in mPlayers.Values)
+			if (p.ts && p.ts.GetComponent<BotAI>() != null)
+				p.ts.GetComponent<BotAI>().onPaused(b);
+	}
 
 	public Transform getMainPlayer() { return mMainPlayer; }
 
@@ -514,7 +519,17 @@ public class GameMaster : MonoBehaviour
 		}
 	}
 	public void refreshCharNames() { }
-	public void onActionBarClicked(int tmpl) { }
+	//an item of the action bar used: the server takes it and starts its aura
+	public void onActionBarClicked(int tmpl)
+	{
+		if (singleGame)
+			return;
+		Packet pkt = new Packet();
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_USE_ACTBAR);
+		pkt.writeInt32(gameServer.myPlyData.id);
+		pkt.writeInt32(tmpl);
+		gameServer.sentPacket(pkt);
+	}
 
 	//leave the battle for the menus
 	public void returnRoomList()
