@@ -126,6 +126,14 @@ public static class Scenes
 		bonus.AddComponent<MeshRenderer>();
 		bonus.AddComponent<BoxCollider>().isTrigger = true;
 		gm.bonusBox = bonus.AddComponent<BonusBox>();
+		GameObject mine = Host.Prefab("LandMine");
+		mine.tag = "Landmine";
+		mine.AddComponent<BoxCollider>().isTrigger = true;
+		LandMine landMine = mine.AddComponent<LandMine>();
+		landMine.meshRender = mine.AddComponent<MeshRenderer>();
+		landMine.meshRender.materials = new Material[] { new Material(Shader.Find("Diffuse")), new Material(Shader.Find("Blend")) };
+		landMine.lodChecker = mine.AddComponent<LodChecker>();
+		gm.landMine = landMine;
 
 		GameObject ground = new GameObject("Ground") { tag = "GroundLand" };
 		BoxCollider box = ground.AddComponent<BoxCollider>();

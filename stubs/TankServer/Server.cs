@@ -27,10 +27,11 @@ namespace TankServer
 		public int id, mode, map, maxNum, timeLimit = 300;
 		public List<Client> players = new List<Client>();
 		public List<Box> boxes = new List<Box>();
+		public List<Box> mines = new List<Box>();
 		public DateTime started;
 	}
 
-	public class Box { public int id, aura; public float x, z; }
+	public class Box { public int id, aura, owner, team; public float x, z; }
 
 	public class ShopItem { public int id, tmpl, num, money, level; public float day; }
 
@@ -40,7 +41,7 @@ namespace TankServer
 		public Account acct;
 		public Room room;
 		public int team;
-		public float health;
+		public float health, x, z;
 		public DateTime respawnAt = DateTime.MaxValue;
 		public object sendLock = new object();
 		public void Send(Reply r)
@@ -362,6 +363,7 @@ namespace TankServer
 			{
 				room.started = DateTime.Now;
 				room.boxes.Clear();
+				room.mines.Clear();
 				room.boxes.Add(new Box { id = nextBox, aura = boxAuras[nextBox++ % boxAuras.Length], x = 0, z = 6 });
 			}
 			room.players.Add(c);
@@ -398,7 +400,9 @@ namespace TankServer
 				int left = Math.Max(0, room.timeLimit - (int)(DateTime.Now - room.started).TotalSeconds);
 				Reply start = new Reply(4624).I32(0).I32(room.mode).I32(left).I32(20).I32(0).F(0).F(0).I32(room.boxes.Count);
 				foreach (Box b in room.boxes) start.I32(b.id).I32(b.aura).I32(0).F(0).F(b.x).F(0).F(b.z);
-				c.Send(start.I32(0));
+				start.I32(room.mines.Count);
+				foreach (Box m in room.mines) start.I32(m.id).I32(m.owner).I32(m.team).I32(0).F(m.x).F(0).F(m.z);
+				c.Send(start);
 				return;
 			}
 			case 4129:
@@ -435,14 +439,41 @@ namespace TankServer
 				r.I32();
 				int tmpl = r.I32();
 				Slot s = a.slots.FirstOrDefault(x => x.tmpl == tmpl && x.used && x.num > 0);
-				int aura = tmpl == 3014 ? 1 : tmpl == 3015 ? 2 : tmpl == 3016 ? 3 : 0;	// the aura items of the shop
+				int aura = tmpl == 3014 ? 1 : tmpl == 3015 ? 2 : tmpl == 3016 ? 3 : tmpl == 3017 ? -1 : 0;	// the action bar's items of the shop; 3017 a mine
 				if (s == null || aura == 0 || c.health <= 0) return;
 				s.num--;
 				c.Send(new Reply(4651).I32(tmpl));
+				if (aura < 0)
+				{
+					Box m = new Box { id = nextBox++, owner = a.id, team = c.team, x = c.x, z = c.z };
+					room.mines.Add(m);
+					foreach (Client p in room.players) p.Send(new Reply(4643).I32(m.id).I32(m.owner).I32(m.team).I32(0).F(m.x).F(0).F(m.z));
+					c.Send(Items(a));
+					return;
+				}
 				foreach (Client p in room.players) p.Send(new Reply(4645).I32(a.id).I32(aura).I32(aura == 1 ? 0 : 20));
 				if (aura == 1) c.health = Stats(a)[0];
 				else auras.Add((c, aura, DateTime.Now.AddSeconds(20)));
 				c.Send(Items(a));
+				return;
+			}
+			case 4113:
+			{
+				r.I32();
+				int id = r.I32();
+				Box m = room.mines.FirstOrDefault(x => x.id == id);
+				if (m == null || m.owner == a.id || c.health <= 0) return;
+				room.mines.Remove(m);
+				foreach (Client p in room.players) p.Send(new Reply(4644).I32(m.id));
+				c.health = Math.Max(0f, c.health - 60f);
+				foreach (Client p in room.players) p.Send(PlayerData(c));
+				if (c.health <= 0)
+				{
+					c.respawnAt = DateTime.Now.AddSeconds(3);
+					Client owner = room.players.FirstOrDefault(p => p.acct.id == m.owner);
+					if (owner != null) owner.acct.kills++;
+					foreach (Client p in room.players) p.Send(new Reply(4622).B(true).I32(m.owner).I32(0).I32(1).I32(a.id));
+				}
 				return;
 			}
 			case 4112:
@@ -485,6 +516,11 @@ namespace TankServer
 			case 4108:
 			case 4109:
 			{
+				if (cmd <= 4107)
+				{
+					Reader pos = new Reader(r.Peek(), cmd == 4106 ? 8 : 4);
+					c.x = pos.F(); pos.F(); c.z = pos.F();
+				}
 				Reply rep = new Reply(cmd == 4106 ? 4616 : cmd == 4107 ? 4617 : cmd == 4108 ? 4618 : 4619);
 				rep.Raw(r.Rest());
 				foreach (Client p in room.players) if (p != c) p.Send(rep);

@@ -24,7 +24,8 @@ namespace TankServer
 			return s;
 		}
 		public string A() { return S(Encoding.ASCII); }
-		public byte[] Rest() { byte[] b = new byte[d.Length - p]; Array.Copy(d, p, b, 0, b.Length); p = d.Length; return b; }
+		public byte[] Peek() { byte[] b = new byte[d.Length - p]; Array.Copy(d, p, b, 0, b.Length); return b; }
+		public byte[] Rest() { byte[] b = Peek(); p = d.Length; return b; }
 		public string U() { return S(Encoding.UTF8); }
 	}
 

@@ -286,4 +286,33 @@ public class BattleTests : WithServer
 			Assert.Null(GameMaster.Instance.GetPlayer(peer.id));
 		}
 	}
+
+	[Fact]
+	public void AnEnemyMineHurtsTheTankThatDrivesOntoIt()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			Assert.True(g.WaitFor("Rival"));
+			server.Find("Rival").slots.Add(new TankServer.Slot { tmpl = 3017, num = 1, life = -1, used = true });
+			Packet p = new Packet();
+			p.writeInt32(4107); p.writeInt32(peer.id); p.writeVector3(0, 0, 6); p.writeVector4(0, 0, 0, 1);
+			peer.Send(p);
+			p = new Packet();
+			p.writeInt32(4116); p.writeInt32(peer.id); p.writeInt32(3017);
+			peer.Send(p);
+			Assert.True(g.WaitFor("] has plant a landmine."));
+			GameObject mine = GameObject.Find("LandMine(Clone)");
+			Assert.False(mine.GetComponent<LandMine>().isMine);
+			Assert.False(mine.GetComponent<MeshRenderer>().enabled);
+
+			p = new Packet();
+			p.writeInt32(4107); p.writeInt32(peer.id); p.writeVector3(10, 0, 0); p.writeVector4(0, 0, 0, 1);
+			peer.Send(p);
+			GameData me = GameMaster.Instance.getMainPlayer().GetComponent<GameData>();
+			g.Do("down 140 500", "move 140 400", "wait 2", "up 140 400", "wait 0.5");
+			Assert.Equal(40f, me.template.health);
+			Assert.Null(GameObject.Find("LandMine(Clone)"));
+		}
+	}
 }

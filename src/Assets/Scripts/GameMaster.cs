@@ -24,6 +24,7 @@ public class GameMaster : MonoBehaviour
 	public int winMode = 0;
 	public Transform RoadPoint;
 	public BonusBox bonusBox;
+	public LandMine landMine;
 
 	protected Dictionary<int, Player> mPlayers = new Dictionary<int, Player>();
 	protected Transform mMainPlayer;
@@ -32,6 +33,7 @@ public class GameMaster : MonoBehaviour
 	protected bool mEnded = false;
 	protected float mTimeLeft = 0f;
 	protected Dictionary<int, BonusBox> mBoxes = new Dictionary<int, BonusBox>();
+	protected Dictionary<int, LandMine> mMines = new Dictionary<int, LandMine>();
 
 	void Awake()
 	{
@@ -250,7 +252,10 @@ public class GameMaster : MonoBehaviour
 		if (k == null)
 			k = d;
 		k.kills++;
-		mGameUI.onPlayerKillDeath(k.id, d.id, k.name, d.name, k.teamid, d.teamid, k.ctry, d.ctry);
+		if (bomb)
+			mGameUI.onPlyKillDeathByLM(GetPlayer(murder), d);
+		else
+			mGameUI.onPlayerKillDeath(k.id, d.id, k.name, d.name, k.teamid, d.teamid, k.ctry, d.ctry);
 	}
 
 	public void onShowKillInfo(int murder, int n, int money)
@@ -299,7 +304,21 @@ public class GameMaster : MonoBehaviour
 		box.createAura(time > 0);
 		mBoxes[type] = box;
 	}
-	public void createLandMine(int tmpl, int type, int team, Vector3 pos, int exced) { }
+	//a mine with the id 'tmpl', laid by the player 'type' of the team: it shows to its owner only
+	public void createLandMine(int tmpl, int type, int team, Vector3 pos, int exced)
+	{
+		removeLandMine(tmpl);
+		LandMine mine = (LandMine)Instantiate(landMine, pos, Quaternion.identity);
+		mine.id = tmpl;
+		mine.owner = type;
+		mine.layer = team;
+		mine.isMine = type == gameServer.myPlyData.id;
+		mine.setVisible(mine.isMine);
+		mMines[tmpl] = mine;
+		Player p = GetPlayer(type);
+		if (p != null)
+			mGameUI.onSetLandmine(p);
+	}
 
 	public void onGameOver(int rw, int distance, int rmove)
 	{
@@ -353,7 +372,15 @@ public class GameMaster : MonoBehaviour
 		gd.gameAuras.Remove((GameAura.Type)type);
 		gd.delAura((GameAura.Type)type);
 	}
-	public void removeLandMine(int id) { }
+	public void removeLandMine(int id)
+	{
+		LandMine mine;
+		if (!mMines.TryGetValue(id, out mine))
+			return;
+		mMines.Remove(id);
+		if (mine)
+			Destroy(mine.gameObject);
+	}
 	public void gameDrop() { mGameUI.onGameDrop(); }
 	public void needTeamBalance(float time) { mGameUI.onNeedTeamBalance(time); }
 
@@ -497,7 +524,19 @@ public class GameMaster : MonoBehaviour
 			mGameUI.onUpdateStatue(t);
 	}
 
-	public void onLandMineUsed(Transform user, Transform mine, int owner, int layer) { }
+	//the main player drove onto a mine of another's: the server applies it
+	public void onLandMineUsed(Transform user, Transform mine, int owner, int layer)
+	{
+		if (singleGame || user != mMainPlayer || owner == gameServer.myPlyData.id || user.GetComponent<GameData>().dead)
+			return;
+		if (winMode == 1 && layer == gameServer.myPlyData.team)
+			return;
+		Packet pkt = new Packet();
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_COLLIDE_LANDMINE);
+		pkt.writeInt32(gameServer.myPlyData.id);
+		pkt.writeInt32(mine.GetComponent<LandMine>().id);
+		gameServer.sentPacket(pkt);
+	}
 	//a tank drove into a box: the server hands out the main player's aura (online), or the tank takes it here
 	public void onBonusBoxUsed(Transform user, Transform box, GameAura aura)
 	{
