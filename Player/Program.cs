@@ -65,26 +65,27 @@ public static class Program
 		return !Host.quitting;
 	}
 
-	public static void Start(string ip, int port, string prefs)
+	public static void Start(string ip, int port, string prefs, int testers = 0)
 	{
 		Host.SetScreen(960, 640);
 		string data = typeof(Program).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "DataPath").Value;
 		Host.SetPaths(data, prefs);
-		Scenes.Register(ip, port);
+		Scenes.Register(ip, port, testers);
 		Host.LoadScene("MainMenu");
 	}
 
 	public static int Main(string[] args)
 	{
 		string ip = "127.0.0.1", prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".tankstrike");
-		int port = 7000;
+		int port = 7000, testers = 0;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--ip") ip = args[i + 1];
 			else if (args[i] == "--port") port = int.Parse(args[i + 1]);
 			else if (args[i] == "--prefs") prefs = args[i + 1];
+			else if (args[i] == "--testers") testers = int.Parse(args[i + 1]);
 		}
-		Start(ip, port, prefs);
+		Start(ip, port, prefs, testers);
 		BlockingCollection<string> lines = new BlockingCollection<string>();
 		new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
 		frames(0.2f);

@@ -16,14 +16,14 @@ public static class Scenes
 		return a;
 	}
 
-	public static void Register(string ip, int port)
+	public static void Register(string ip, int port, int testers)
 	{
-		Host.RegisterScene("MainMenu", () => MainMenu(ip, port));
+		Host.RegisterScene("MainMenu", () => MainMenu(ip, port, testers));
 		foreach (string name in battles) Host.RegisterScene(name, Battle);
 		foreach (string mesh in new[] { "tank1000", "tank1001", "tank1002" }) Host.RegisterPrefab(mesh, Tank);
 	}
 
-	public static void MainMenu(string ip, int port)
+	public static void MainMenu(string ip, int port, int testers)
 	{
 		GameObject server = Host.Prefab("GameServer");
 		ConfigParser cfg = server.AddComponent<ConfigParser>();
@@ -31,6 +31,14 @@ public static class Scenes
 		gs.cfg = cfg;
 		gs.ip = ip;
 		gs.port = port;
+		if (testers > 0)
+		{
+			gs.tester = server.AddComponent<NetTester>();
+			gs.tester.ip = ip;
+			gs.tester.port = port;
+			gs.tester.maxConn = testers;
+			gs.tester.gs = gs;
+		}
 
 		GameObject show = new GameObject("TankShow");
 		TankShow tankShow = show.AddComponent<TankShow>();

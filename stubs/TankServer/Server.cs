@@ -61,6 +61,13 @@ namespace TankServer
 		readonly List<(Client who, int aura, DateTime end)> auras = new List<(Client, int, DateTime)>();
 		static readonly int[] boxAuras = { 1, 2, 3, 8, 11, 12 };	// GameAura.Type: restore, power, invincible, speed, three shots, stealth
 		int nextBox = 1;
+
+		// the accounts that the client's NetTester logs in with
+		public Server()
+		{
+			for (int i = 0; i < 18; i++)
+				accounts["nettester" + i] = new Account { id = nextId++, name = "nettester" + i, pass = string.Empty };
+		}
 		int nextId = 1;
 
 		// starting data: rooms (mode 1 team, 2 free for all; map indexes MenuUI.gameScenes), shop, parts, sign-in prizes

@@ -40,4 +40,31 @@ public class BotTests : WithServer
 			Assert.Equal(gd.template.maxHealth, gd.template.health);
 		}
 	}
+
+	[Fact]
+	public void NetTestersJoinThePlayersRoomAndBotsDriveThem()
+	{
+		using (Game g = new Game(port, null, 2))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			g.Do("click BeginPlay");
+			Assert.True(g.WaitFor("GetPrize"));
+			g.Do("click Back", "click QuickGame", "click OK");
+			Assert.True(g.WaitLevel("BrickWalls"));
+			using (Peer peer = new Peer(port, "Rival", 1))
+			{
+				g.Do("click startCon");
+				Assert.True(g.WaitFor("nettester1"));
+				Assert.True(g.WaitFor("nettester0"));
+				int tester = server.Find("nettester0").id;
+				BotAI bot = GameMaster.Instance.GetPlayer(tester).ts.GetComponent<BotAI>();
+				Assert.True(bot.isNetTester);
+				// with no one to fight, the bot drives between the waypoints and tells the server
+				GameMaster.Instance.getMainPlayer().GetComponent<GameData>().dead = true;
+				g.Do("wait 2");
+				Packet moved = peer.Wait(4616);
+				while (moved.readInt32() != tester) moved = peer.Wait(4616);
+			}
+		}
+	}
 }

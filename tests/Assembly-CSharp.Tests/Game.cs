@@ -11,12 +11,12 @@ public sealed class Game : IDisposable
 {
 	public readonly string prefs = Path.Combine(Path.GetTempPath(), "tankstrike-test-" + Guid.NewGuid().ToString("N"));
 
-	public Game(int port, string prefsDir = null)
+	public Game(int port, string prefsDir = null, int testers = 0)
 	{
 		if (prefsDir != null) prefs = prefsDir;
 		Host.Reset();
 		DataMgr.lan = new Languager(); DataMgr.sfs = new SkinFonts(); DataMgr.ppd = new PropsData(); DataMgr.tkd = new TankData();
-		Program.Start("127.0.0.1", port, prefs);
+		Program.Start("127.0.0.1", port, prefs, testers);
 	}
 
 	public void Do(params string[] commands) { foreach (string c in commands) Program.Command(c); }

@@ -74,7 +74,7 @@ public class GameMaster : MonoBehaviour
 	{
 		BotAI bot = t.gameObject.AddComponent<BotAI>();
 		bot.aiLevel = aiLevel;
-		bot.isSingleGame = true;
+		bot.isSingleGame = singleGame;
 		bot.playerID = t.GetComponent<GameData>().playerID;
 		bot.gameData = t.GetComponent<GameData>();
 		bot.fireCtrl = t.GetComponent<FireCtrl>();
@@ -101,7 +101,6 @@ public class GameMaster : MonoBehaviour
 			addBot(t, singleGameHardLevel == 0 ? 1 : 2);
 			mGameUI.onPlayerJoined(-i, t.name, 0, 0, 2, "us");
 		}
-		BotAI.winMode = 1;
 		BotAI.mainPlayer = mMainPlayer;
 		gameStarted(1, 300, 20, 0, 0f, 0f);
 	}
@@ -286,6 +285,7 @@ public class GameMaster : MonoBehaviour
 	public void gameStarted(int winMode, int timeLimit, int scoreLimit, int treasureNum, float winScore, float nowScore)
 	{
 		this.winMode = winMode;
+		BotAI.winMode = winMode;
 		mStarted = true;
 		mEnded = false;
 		mTimeLeft = timeLimit;
@@ -621,5 +621,15 @@ public class GameMaster : MonoBehaviour
 		gameServer.moneyRelive(2);
 	}
 	public void onClickLandmine(Transform t) { }
-	public void createTester(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int index, int portrait, int geneSequence, string siteName, int gunTmpl) { }
+	//a NetTester connection's tank in the player's room: BotAI drives it, and its moves go to the server
+	public void createTester(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int index, int portrait, int geneSequence, string siteName, int gunTmpl)
+	{
+		if (GetPlayer(id) == null)
+			createPlayer(id, team, name, pos, rot, pt, portrait, geneSequence, siteName, 0);
+		BotAI bot = GetPlayer(id).ts.GetComponent<BotAI>();
+		bot.isPlayerCtrled = false;
+		bot.isNetTester = true;
+		bot.testerIndex = index;
+		bot.aiLevel = 2;
+	}
 }

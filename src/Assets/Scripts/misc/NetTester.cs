@@ -76,8 +76,8 @@ public class NetTester : MonoBehaviour
 		}
 
 		mConns[mCounter] = new TCPConnecter();
-		(mConns[mCounter]).connect(ip, port);
 		(mConns[mCounter]).onConnectOK += onConnectOK;
+		(mConns[mCounter]).connect(ip, port);
 		mCounter++;
 	}
 
