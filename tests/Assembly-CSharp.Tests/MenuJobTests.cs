@@ -270,13 +270,16 @@ public class MoreMenuJobTests : WithServer
 	{
 		using (Game g = Game.InGarage(port))
 		{
+			server.Find(GameServer.i.myPlyData.name).kills = 5;
 			g.Do("click UserAccount", "click Kills");
 			Assert.True(g.WaitFor(GameServer.i.myPlyData.name));
 			Assert.True(g.Shows("KillsNumber"));
-			Assert.Single(GameServer.i.topKills);
+			Assert.Equal(10, GameServer.i.topKills.Count);
+			Assert.Equal(GameServer.i.myPlyData.name, ((Top10Item)GameServer.i.topKills[0]).name);
+			Assert.Equal(5, ((Top10Item)GameServer.i.topKills[0]).kills);
 			g.Do("click Ranks");
 			Assert.True(g.Shows("Rank 1"));
-			Assert.Single(GameServer.i.topRanks);
+			Assert.Equal(10, GameServer.i.topRanks.Count);
 		}
 	}
 
