@@ -405,6 +405,7 @@ namespace TankServer
 					if (p != c) Enter(p, c);
 				}
 				int left = Math.Max(0, room.timeLimit - (int)(DateTime.Now - room.started).TotalSeconds);
+				c.Send(new Reply(4652).I32(1).U("Welcome to room " + room.id + "."));
 				Reply start = new Reply(4624).I32(0).I32(room.mode).I32(left).I32(20).I32(0).F(0).F(0).I32(room.boxes.Count);
 				foreach (Box b in room.boxes) start.I32(b.id).I32(b.aura).I32(0).F(0).F(b.x).F(0).F(b.z);
 				start.I32(room.mines.Count);

@@ -315,4 +315,20 @@ public class BattleTests : WithServer
 			Assert.Null(GameObject.Find("LandMine(Clone)"));
 		}
 	}
+
+	[Fact]
+	public void SystemMessagesAndAvatarChangesShow()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			Assert.True(g.WaitFor("Welcome to room 1."));
+			Assert.True(g.WaitFor("Rival"));
+			Packet p = new Packet();
+			p.writeInt32(4115); p.writeInt32(peer.id); p.writeInt32(1001); p.writeInt32(2002);
+			peer.Send(p);
+			g.Do("wait 0.5");
+			Assert.Equal(1001, GameMaster.Instance.GetPlayer(peer.id).meshID);
+		}
+	}
 }
