@@ -385,6 +385,18 @@ namespace TankServer
 			room.players.Remove(c);
 			c.room = null;
 			foreach (Client p in room.players) p.Send(new Reply(4613).I32(c.acct.id));
+			// a team match two or more players apart: the last player of the bigger team changes sides
+			if (room.mode == 1)
+			{
+				int t1 = room.players.Count(p => p.team == 1), t2 = room.players.Count(p => p.team == 2);
+				if (Math.Abs(t1 - t2) >= 2)
+				{
+					Client moved = room.players.Last(p => p.team == (t1 > t2 ? 1 : 2));
+					moved.team = t1 > t2 ? 2 : 1;
+					foreach (Client p in room.players) p.Send(new Reply(4648).F(3f));
+					foreach (Client p in room.players) p.Send(new Reply(4649).I32(moved.acct.id).I32(moved.team));
+				}
+			}
 		}
 
 		// the battle room: enter scene, relays of what a tank does, the round's end

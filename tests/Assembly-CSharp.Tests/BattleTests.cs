@@ -331,4 +331,26 @@ public class BattleTests : WithServer
 			Assert.Equal(1001, GameMaster.Instance.GetPlayer(peer.id).meshID);
 		}
 	}
+
+	[Fact]
+	public void TeamsTooFarApartAreBalanced()
+	{
+		using (Game g = inBattle(port))
+		{
+			// Alpha's team against the player and Bravo's, until Alpha leaves
+			Peer alpha = new Peer(port, "Alpha", 1);
+			using (Peer bravo = new Peer(port, "Bravo", 1))
+			{
+				Assert.True(g.WaitFor("Bravo"));
+				Assert.Equal(2, GameMaster.Instance.GetPlayer(alpha.id).teamid);
+				Assert.Equal(1, GameMaster.Instance.GetPlayer(bravo.id).teamid);
+				alpha.Dispose();
+				Assert.True(g.WaitFor("] Left Game."));
+				g.Do("wait 0.3");
+				Assert.Contains(Host.drawn, c => c.text.StartsWith("Team Balance will start in"));
+				Assert.True(g.Shows("Team Balanced : ["));
+				Assert.Equal(2, GameMaster.Instance.GetPlayer(bravo.id).teamid);
+			}
+		}
+	}
 }
