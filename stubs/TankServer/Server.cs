@@ -29,6 +29,7 @@ namespace TankServer
 		public List<Box> boxes = new List<Box>();
 		public List<Box> mines = new List<Box>();
 		public DateTime started;
+		public bool dropped;
 	}
 
 	public class Box { public int id, aura, owner, team; public float x, z; }
@@ -385,6 +386,12 @@ namespace TankServer
 			room.players.Remove(c);
 			c.room = null;
 			foreach (Client p in room.players) p.Send(new Reply(4613).I32(c.acct.id));
+			// the last one left waits for others: the round is dropped, and starts again when someone enters
+			if (room.players.Count == 1)
+			{
+				room.dropped = true;
+				room.players[0].Send(new Reply(4647));
+			}
 			// a team match two or more players apart: the last player of the bigger team changes sides
 			if (room.mode == 1)
 			{
@@ -416,13 +423,15 @@ namespace TankServer
 					Enter(c, p);
 					if (p != c) Enter(p, c);
 				}
+				bool restart = room.dropped;
+				if (restart) { room.dropped = false; room.started = DateTime.Now; }
 				int left = Math.Max(0, room.timeLimit - (int)(DateTime.Now - room.started).TotalSeconds);
 				c.Send(new Reply(4652).I32(1).U("Welcome to room " + room.id + "."));
 				Reply start = new Reply(4624).I32(0).I32(room.mode).I32(left).I32(20).I32(0).F(0).F(0).I32(room.boxes.Count);
 				foreach (Box b in room.boxes) start.I32(b.id).I32(b.aura).I32(0).F(0).F(b.x).F(0).F(b.z);
 				start.I32(room.mines.Count);
 				foreach (Box m in room.mines) start.I32(m.id).I32(m.owner).I32(m.team).I32(0).F(m.x).F(0).F(m.z);
-				c.Send(start);
+				foreach (Client p in room.players) if (p == c || restart) p.Send(start);
 				return;
 			}
 			case 4129:

@@ -353,4 +353,26 @@ public class BattleTests : WithServer
 			}
 		}
 	}
+
+	[Fact]
+	public void ARoundLeftAloneIsDroppedUntilSomeoneComes()
+	{
+		using (Game g = inBattle(port))
+		{
+			Peer peer = new Peer(port, "Rival", 1);
+			Assert.True(g.WaitFor("Rival"));
+			peer.Dispose();
+			Assert.True(g.WaitFor("] Left Game."));
+			g.Do("wait 0.3");
+			Assert.False(GameMaster.Instance.isGameStarted());
+			Assert.DoesNotContain(Host.drawn, c => c.text.StartsWith("04:"));
+			using (Peer next = new Peer(port, "Next", 1))
+			{
+				Assert.True(g.WaitFor("Next"));
+				g.Do("wait 0.3");
+				Assert.True(GameMaster.Instance.isGameStarted());
+				Assert.Contains(Host.drawn, c => c.text.StartsWith("05:") || c.text.StartsWith("04:"));
+			}
+		}
+	}
 }

@@ -381,7 +381,12 @@ public class GameMaster : MonoBehaviour
 		if (mine)
 			Destroy(mine.gameObject);
 	}
-	public void gameDrop() { mGameUI.onGameDrop(); }
+	//the others left: the round waits for new players
+	public void gameDrop()
+	{
+		mStarted = false;
+		mGameUI.onGameDrop();
+	}
 	public void needTeamBalance(float time) { mGameUI.onNeedTeamBalance(time); }
 
 	public void changeGroup(int id, int team)
