@@ -93,4 +93,37 @@ public class RuleTests : WithServer
 			Assert.NotEqual(at, me.position);
 		}
 	}
+
+	[Fact]
+	public void BoxAurasLastTheirTimeAndMinesSpareTheirOwnerInPractice()
+	{
+		using (Game g = practice(port))
+		{
+			GameMaster gm = GameMaster.Instance;
+			Transform me = gm.getMainPlayer(), bot = gm.GetPlayer(-1).ts;
+			GameAura got = null;
+			foreach (GameAura.Type type in new[] { GameAura.Type.Restore, GameAura.Type.Powerful })
+			{
+				BonusBox box = (BonusBox)Object.Instantiate(gm.bonusBox, bot.position, Quaternion.identity);
+				box.auraType = type;
+				box.createAura(false);
+				box.callback = (user, b, aura) => got = aura;
+				g.Fast(0.1f);
+				Assert.Equal(type, got.type);
+				Assert.Equal(type == GameAura.Type.Restore ? 0f : 20f, got.remain);
+				Object.Destroy(box.gameObject);
+				g.Fast(0.1f);
+			}
+
+			Transform user = null;
+			LandMine mine = (LandMine)Object.Instantiate(gm.landMine, me.position, Quaternion.identity);
+			mine.owner = GameServer.i.myPlyData.id;
+			mine.callback = (u, m, owner, layer) => user = u;
+			g.Fast(0.1f);
+			Assert.Null(user);
+			mine.transform.position = bot.position;
+			g.Fast(0.1f);
+			Assert.Equal(bot, user);
+		}
+	}
 }
