@@ -208,6 +208,34 @@ public class GarageJobTests : WithServer
 	}
 
 	[Fact]
+	public void MaintainingABoughtTankNeedsMoney()
+	{
+		string prefs;
+		TankServer.Account me;
+		using (Game g = Game.InGarage(port))
+		{
+			prefs = g.prefs;
+			me = server.Find(GameServer.i.myPlyData.name);
+			g.Do("click BuySeniorTank");
+			Assert.True(g.WaitFor("Medium Tank"));
+			g.Do("click Medium Tank", "click Buy");
+			Assert.True(g.WaitFor("Bought."));
+			g.Do("click Back", "click BeginPlay", "click Medium Tank", "click ToUse", "wait 0.5");
+		}
+		me.money = 3;
+		using (Game g = new Game(port, prefs))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			g.Do("click BeginPlay");
+			Assert.True(g.WaitFor("GetPrize"));
+			g.Do("click Back", "click QuickGame", "click OK");
+			Assert.True(g.WaitFor("Not enough money to maintain."));
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Equal(3, me.money);
+		}
+	}
+
+	[Fact]
 	public void TheSkinPageEquipsASkin()
 	{
 		using (Game g = Game.InGarage(port))
