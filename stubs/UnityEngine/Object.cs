@@ -102,7 +102,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string method, object value, SendMessageOptions options) { Engine.send(this, method, value, options); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
