@@ -248,12 +248,9 @@ public class BattleTests : WithServer
 			prefs = g.prefs;
 			server.Find(GameServer.i.myPlyData.name).slots.Add(new TankServer.Slot { tmpl = 3016, num = 2, life = -1, used = true });
 		}
-		using (Game g = new Game(port, prefs))
+		using (Game g = Game.InGarage(port, prefs))
 		{
-			Assert.True(g.WaitFor("BeginPlay"));
-			g.Do("click BeginPlay");
-			Assert.True(g.WaitFor("GetPrize"));
-			g.Do("click Back", "click QuickGame", "click OK");
+			g.Do("click QuickGame", "click OK");
 			Assert.True(g.WaitLevel("BrickWalls"));
 			Assert.True(g.WaitFor("2"));
 			Host.Control item = Host.drawn.Find(c => c.text == "btn3016");

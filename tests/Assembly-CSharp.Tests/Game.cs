@@ -41,10 +41,10 @@ public sealed class Game : IDisposable
 		return Application.loadedLevelName == level;
 	}
 
-	// A new user started, registered and in the garage.
-	public static Game InGarage(int port)
+	// A user started (a new one, or the one of the saved settings), logged in and in the garage.
+	public static Game InGarage(int port, string prefsDir = null)
 	{
-		Game g = new Game(port);
+		Game g = new Game(port, prefsDir);
 		Assert.True(g.WaitFor("BeginPlay"));
 		g.Do("click BeginPlay");
 		Assert.True(g.WaitFor("GetPrize"));

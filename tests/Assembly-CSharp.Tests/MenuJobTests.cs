@@ -183,6 +183,15 @@ public class ShopJobTests : WithServer
 
 public class GarageJobTests : WithServer
 {
+	// the tank shop's Medium Tank, bought for money; back at the sub menu
+	static void buyMediumTank(Game g)
+	{
+		g.Do("click BuySeniorTank");
+		Assert.True(g.WaitFor("Medium Tank"));
+		g.Do("click Medium Tank", "click Buy");
+		Assert.True(g.WaitFor("Bought."));
+		g.Do("click Back");
+	}
 
 	[Fact]
 	public void ABoughtTankIsUsedPutAwayAndSold()
@@ -190,11 +199,8 @@ public class GarageJobTests : WithServer
 		using (Game g = Game.InGarage(port))
 		{
 			TankServer.Account me = server.Find(GameServer.i.myPlyData.name);
-			g.Do("click BuySeniorTank");
-			Assert.True(g.WaitFor("Medium Tank"));
-			g.Do("click Medium Tank", "click Buy");
-			Assert.True(g.WaitFor("Bought."));
-			g.Do("click Back", "click BeginPlay");
+			buyMediumTank(g);
+			g.Do("click BeginPlay");
 			Assert.True(g.WaitFor("QuickGame"));
 
 			g.Do("click Medium Tank", "click ToUse", "wait 0.5");
@@ -216,19 +222,13 @@ public class GarageJobTests : WithServer
 		{
 			prefs = g.prefs;
 			me = server.Find(GameServer.i.myPlyData.name);
-			g.Do("click BuySeniorTank");
-			Assert.True(g.WaitFor("Medium Tank"));
-			g.Do("click Medium Tank", "click Buy");
-			Assert.True(g.WaitFor("Bought."));
-			g.Do("click Back", "click BeginPlay", "click Medium Tank", "click ToUse", "wait 0.5");
+			buyMediumTank(g);
+			g.Do("click BeginPlay", "click Medium Tank", "click ToUse", "wait 0.5");
 		}
 		me.money = 3;
-		using (Game g = new Game(port, prefs))
+		using (Game g = Game.InGarage(port, prefs))
 		{
-			Assert.True(g.WaitFor("BeginPlay"));
-			g.Do("click BeginPlay");
-			Assert.True(g.WaitFor("GetPrize"));
-			g.Do("click Back", "click QuickGame", "click OK");
+			g.Do("click QuickGame", "click OK");
 			Assert.True(g.WaitFor("Not enough money to maintain."));
 			Assert.Equal("MainMenu", Application.loadedLevelName);
 			Assert.Equal(3, me.money);
@@ -404,12 +404,9 @@ public class MoreMenuJobTests : WithServer
 			me = server.Find(GameServer.i.myPlyData.name);
 		}
 		me.exp = 150;
-		using (Game g = new Game(port, prefs))
+		using (Game g = Game.InGarage(port, prefs))
 		{
-			Assert.True(g.WaitFor("BeginPlay"));
-			g.Do("click BeginPlay");
-			Assert.True(g.WaitFor("GetPrize"));
-			g.Do("click Back", "wait 0.5");
+			g.Do("wait 0.5");
 			Assert.Equal(2, me.level);
 			Assert.Equal(2, GameServer.i.myPlyData.level);
 			Assert.Equal(50, GameServer.i.myPlyData.exp);
