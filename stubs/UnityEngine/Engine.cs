@@ -146,6 +146,14 @@ namespace UnityEngine
 			}
 		}
 
+		// A component's Start comes before anything else that the frame loop calls on it.
+		static bool start(MonoBehaviour mb)
+		{
+			if (!mb.started) { mb.started = true; call(mb, "Start"); }
+			return mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy;
+		}
+		internal static IEnumerable<MonoBehaviour> running() { return live().Where(start); }
+
 		internal static void broadcast(string name, params object[] args)
 		{
 			foreach (MonoBehaviour mb in live()) call(mb, name, args);
@@ -269,11 +277,11 @@ namespace UnityEngine
 			Time.time += dt;
 			Time.frameCount++;
 			Input.beginFrame();
-			foreach (MonoBehaviour mb in live()) if (!mb.started) { mb.started = true; call(mb, "Start"); }
-			foreach (MonoBehaviour mb in live()) call(mb, "FixedUpdate");
+			foreach (MonoBehaviour mb in live()) start(mb);
+			foreach (MonoBehaviour mb in running()) call(mb, "FixedUpdate");
 			Physics.step(dt);
-			foreach (MonoBehaviour mb in live()) call(mb, "Update");
-			foreach (MonoBehaviour mb in live())
+			foreach (MonoBehaviour mb in running()) call(mb, "Update");
+			foreach (MonoBehaviour mb in running())
 			{
 				foreach (Invocation inv in mb.invokes.ToArray())
 				{
@@ -285,7 +293,7 @@ namespace UnityEngine
 					if (!r.done && !r.waiting) r.step();
 				mb.routines.RemoveAll(r => r.done);
 			}
-			foreach (MonoBehaviour mb in live()) call(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in running()) call(mb, "LateUpdate");
 			visibility();
 			GUI.frame();
 			foreach (Object o in destroyLater.ToArray()) destroyNow(o);

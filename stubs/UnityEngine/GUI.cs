@@ -116,7 +116,7 @@ namespace UnityEngine
 		static void pass(Event e)
 		{
 			Event.current = e;
-			foreach (MonoBehaviour mb in Engine.live())
+			foreach (MonoBehaviour mb in Engine.running())
 			{
 				skin = defaultSkin; color = Color.white; contentColor = Color.white; enabled = true; groups.Clear(); layoutY = 0;
 				Engine.call(mb, "OnGUI");

@@ -157,6 +157,7 @@ namespace UnityEngine
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
 				Vector3 min = b.min - Vector3.one * radius, max = b.max + Vector3.one * radius;
+				if (origin.x >= min.x && origin.x <= max.x && origin.y >= min.y && origin.y <= max.y && origin.z >= min.z && origin.z <= max.z) continue;
 				float tmin = 0f, tmax = best;
 				bool miss = false;
 				for (int k = 0; k < 3 && !miss; k++)

@@ -153,6 +153,12 @@ public class BattleTests : WithServer
 			g.Do("click 836 36", "click 755 36");
 			Assert.True(TelescopeViewport.bUseTelescope);
 			Assert.True(ChangeViewPort.bUseTurretViewPort);
+			// the telescope put away, the turret view's sight is on the screen
+			g.Do("click 755 36", "click 836 36");
+			Host.Control sight = Host.drawn.Find(c => c.text == "cross" && c.rect.width == 256);
+			Assert.InRange(sight.rect.x, 0, Screen.width);
+			Assert.InRange(sight.rect.y, 0, Screen.height);
+			g.Do("click 755 36");
 
 			g.Do("click 43 36");
 			Assert.False(TelescopeViewport.bUseTelescope);

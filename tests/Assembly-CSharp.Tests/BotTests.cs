@@ -23,8 +23,8 @@ public class BotTests : WithServer
 			g.Fast(3);
 			Assert.NotEqual(start, gm.GetPlayer(-2).ts.position);
 
-			// one bot stands still in front of the player's gun, nearly dead
-			bot.ts.GetComponent<BotAI>().enabled = false;
+			// one bot stands still in front of the player's gun, nearly dead; the others rest
+			foreach (int id in new[] { -1, -2, -3 }) gm.GetPlayer(id).ts.GetComponent<BotAI>().enabled = false;
 			bot.ts.GetComponent<MoveSimulator>().runStop(me.position + me.forward * 12f, Quaternion.identity);
 			GameData gd = bot.ts.GetComponent<GameData>();
 			gd.template.health = 20;
@@ -38,6 +38,16 @@ public class BotTests : WithServer
 			g.Fast(21);
 			Assert.False(gd.dead);
 			Assert.Equal(gd.template.maxHealth, gd.template.health);
+
+			// the bot that came back drives to the player far off, and fires at it near
+			me.position = bot.ts.position + new Vector3(0, 0, 60);
+			start = bot.ts.position;
+			g.Fast(2);
+			Assert.True((bot.ts.position - start).magnitude > 2f);
+			me.position = bot.ts.position + new Vector3(0, 0, 15);
+			bool fired = false;
+			for (int i = 0; i < 60 && !fired; i++) { g.Fast(0.1f); fired = GameObject.Find(bot.name + "_missile_0") != null; }
+			Assert.True(fired);
 		}
 	}
 

@@ -81,6 +81,21 @@ public class RuleTests : WithServer
 	}
 
 	[Fact]
+	public void AShellLeavesItsOwnTankWhateverItsHeading()
+	{
+		using (Game g = practice(port))
+		{
+			Transform me = GameMaster.Instance.getMainPlayer(), bot = GameMaster.Instance.GetPlayer(-1).ts;
+			Vector3 at = me.position + new Vector3(8, 0, 8);
+			bot.GetComponent<MoveSimulator>().runStop(at, Quaternion.Euler(0, 225, 0));
+			bot.GetComponent<FireCtrl>().autoFire(me.position);
+			g.Fast(0.5f);
+			GameData mine = me.GetComponent<GameData>();
+			Assert.True(mine.template.health < mine.template.maxHealth);
+		}
+	}
+
+	[Fact]
 	public void TheJoystickHasADeadZone()
 	{
 		using (Game g = practice(port))
