@@ -43,6 +43,7 @@ namespace TankServer
 		public Room room;
 		public int team;
 		public float health, x, z;
+		public bool inScene;
 		public DateTime respawnAt = DateTime.MaxValue;
 		public object sendLock = new object();
 		public void Send(Reply r)
@@ -364,6 +365,7 @@ namespace TankServer
 			Leave(c);
 			Account a = c.acct;
 			c.room = room;
+			c.inScene = false;
 			c.team = room.mode == 1 ? room.players.Count(p => p.team == 1) <= room.players.Count(p => p.team == 2) ? 1 : 2 : 0;
 			float[] st = Stats(a);
 			c.health = st[0];
@@ -418,11 +420,15 @@ namespace TankServer
 			{
 				r.I32();
 				int mesh = r.I32(), skin = r.I32();
+				// the newcomer's own entry first, then each entry once to each player in the scene
+				Enter(c, c);
 				foreach (Client p in room.players)
-				{
-					Enter(c, p);
-					if (p != c) Enter(p, c);
-				}
+					if (p != c && p.inScene)
+					{
+						Enter(c, p);
+						Enter(p, c);
+					}
+				c.inScene = true;
 				bool restart = room.dropped;
 				if (restart) { room.dropped = false; room.started = DateTime.Now; }
 				int left = Math.Max(0, room.timeLimit - (int)(DateTime.Now - room.started).TotalSeconds);
@@ -533,6 +539,7 @@ namespace TankServer
 					v.respawnAt = DateTime.Now.AddSeconds(3);
 				}
 				foreach (Client p in room.players) p.Send(PlayerData(v));
+				foreach (Client p in room.players) p.Send(new Reply(4650).I32(0).I32(a.id).F(v.x).F(0).F(v.z));
 				if (v.health <= 0)
 				{
 					foreach (Client p in room.players) p.Send(new Reply(4622).B(false).I32(a.id).I32(50).I32(1).I32(victim));

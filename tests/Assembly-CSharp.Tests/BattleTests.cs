@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,7 @@ public class BattleTests : WithServer
 			Assert.NotNull(GameMaster.Instance.GetPlayer(peer.id).ts);
 			Assert.Equal(PlayerTeam.Self, GameMaster.Instance.checkPlayerTeam(me));
 			// the peer sees the player's tank in its enter-scene replies
+			Assert.Equal(peer.id, peer.Wait(4614).readInt32());
 			Assert.Equal(GameServer.i.myPlyData.id, peer.Wait(4614).readInt32());
 		}
 	}
@@ -114,20 +116,104 @@ public class BattleTests : WithServer
 	}
 
 	[Fact]
-	public void TheRoundEndsAndExitLeavesTheRoom()
+	public void TheSecondToEnterSeesTheFirstAndARepeatedEntryIsNoNewTank()
+	{
+		using (Peer peer = new Peer(port, "Rival", 1))
+		using (Game g = Game.InGarage(port))
+		{
+			g.Do("click QuickGame", "click OK");
+			Assert.True(g.WaitLevel("BrickWalls"));
+			Assert.True(g.WaitFor("Rival"));
+			g.Do("click 286 36");
+			Assert.Equal(2, Host.drawn.Count(c => c.text == "Light Tank"));
+			g.Do("click X");
+
+			Transform rival = GameMaster.Instance.GetPlayer(peer.id).ts;
+			Packet p = new Packet();
+			p.writeInt32(4105); p.writeInt32(peer.id); p.writeInt32(1000); p.writeInt32(2000);
+			peer.Send(p);
+			g.Do("wait 0.5");
+			Assert.Same(rival, GameMaster.Instance.GetPlayer(peer.id).ts);
+			Assert.False(g.Shows("] Left Game."));
+		}
+	}
+
+	[Fact]
+	public void TheRoundEndsAndExitLeavesTheRoomForTheGarage()
 	{
 		server.rooms[0].timeLimit = 2;
 		using (Game g = inBattle(port))
 		{
+			Peer peer = new Peer(port, "Rival", 1);
 			Assert.True(g.WaitFor("Exit"));
 			Assert.True(GameMaster.Instance.isGameEnded());
+			// the other leaves the round that is over: it stays over
+			peer.Dispose();
+			g.Do("wait 1");
+			Assert.True(g.Shows("Exit"));
 			g.Do("click Rank");
 			Assert.Contains(Host.drawn, c => c.text == GameServer.i.myPlyData.name);
 			// closing the score board of an ended round leaves it, as its Exit does
 			g.Do("click X");
 			Assert.True(g.WaitLevel("MainMenu"));
-			g.Do("wait 0.5");
+			Assert.True(g.WaitFor("GetPrize"));
+			g.Do("click Back");
+			Assert.True(g.Shows("gameEndInfo1"));
 			Assert.Empty(server.rooms[0].players);
+		}
+	}
+
+	[Fact]
+	public void NameTagsShowTheOthersAndTeammatesByTheOption()
+	{
+		using (Game g = inBattle(port))
+		{
+			g.Do("click 124 36");
+			Host.Control toggle = Host.drawn.Find(c => c.kind.StartsWith("Toggle"));
+			g.Do("click " + (toggle.rect.x + 2) + " " + (toggle.rect.y + 2), "click X");
+			using (Peer enemy = new Peer(port, "Enemy", 1))
+			using (Peer mate = new Peer(port, "Mate", 1))
+			{
+				Assert.True(g.WaitFor("Mate"));
+				TextMesh e = GameMaster.Instance.GetPlayer(enemy.id).ts.GetComponent<GameData>().charName;
+				TextMesh m = GameMaster.Instance.GetPlayer(mate.id).ts.GetComponent<GameData>().charName;
+				Assert.Equal("Enemy", e.text);
+				Assert.True(e.renderer.enabled);
+				Assert.Equal("Mate", m.text);
+				Assert.False(m.renderer.enabled);
+			}
+		}
+	}
+
+	static Vector3 behind(Transform t) { return t.position - t.forward * 16f + Vector3.up * 12f; }
+
+	[Fact]
+	public void ADeadPlayerWatchesTheOthersUntilItComesBack()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			Assert.True(g.WaitFor("Rival"));
+			Transform me = GameMaster.Instance.getMainPlayer(), rival = GameMaster.Instance.GetPlayer(peer.id).ts;
+			Assert.True((behind(me) - Camera.main.transform.position).magnitude < 0.01f);
+			server.Find(GameServer.i.myPlyData.name).money = 1234;
+			server.rooms[0].players.Find(c => c.acct.id == GameServer.i.myPlyData.id).health = 1;
+			Packet p = new Packet();
+			p.writeInt32(4110); p.writeInt32(peer.id); p.writeInt32(GameServer.i.myPlyData.id);
+			peer.Send(p);
+			GameData gd = me.GetComponent<GameData>();
+			for (int i = 0; i < 20 && !gd.dead; i++) g.Do("wait 0.1");
+			Assert.True(gd.dead);
+			// the hit bursts where the tank stands, and the money is the server's
+			Assert.True((GameObject.Find("explodeHit(Clone)").transform.position - me.position).magnitude < 0.01f);
+			Assert.Equal(1234, GameServer.i.myPlyData.money);
+
+			Host.Control next = Host.drawn.Where(c => c.kind == "Button" && c.rect.width == 110).OrderBy(c => c.rect.x).Last();
+			g.Do("click " + (next.rect.x + 5) + " " + (next.rect.y + 5));
+			Assert.True((behind(rival) - Camera.main.transform.position).magnitude < 0.01f);
+			for (int i = 0; i < 25 && gd.dead; i++) g.Do("wait 0.2");
+			Assert.False(gd.dead);
+			Assert.True((behind(me) - Camera.main.transform.position).magnitude < 0.01f);
 		}
 	}
 
@@ -158,6 +244,8 @@ public class BattleTests : WithServer
 			Host.Control sight = Host.drawn.Find(c => c.text == "cross" && c.rect.width == 256);
 			Assert.InRange(sight.rect.x, 0, Screen.width);
 			Assert.InRange(sight.rect.y, 0, Screen.height);
+			// the gun is loaded: its bar is full
+			Assert.Contains(Host.drawn, c => c.text == "cross" && c.rect.width == 10 && c.rect.height == -128);
 			g.Do("click 755 36");
 
 			g.Do("click 43 36");

@@ -96,6 +96,18 @@ public class RuleTests : WithServer
 	}
 
 	[Fact]
+	public void ADestroyedPlayersGhostWatchesItsKiller()
+	{
+		using (Game g = practice(port))
+		{
+			Transform me = GameMaster.Instance.getMainPlayer(), bot = GameMaster.Instance.GetPlayer(-1).ts;
+			me.GetComponent<GameData>().onDamaged(bot, 1000f);
+			g.Fast(4.5f);
+			Assert.True((bot.position - bot.forward * 16f + Vector3.up * 12f - Camera.main.transform.position).magnitude < 0.01f);
+		}
+	}
+
+	[Fact]
 	public void TheJoystickHasADeadZone()
 	{
 		using (Game g = practice(port))

@@ -12,6 +12,7 @@ public class GameMaster : MonoBehaviour
 		public string ctry = string.Empty;
 		public Transform ts;
 		public int meshID = 1000;
+		public int grade;
 		public int kills;
 		public int deaths;
 	}
@@ -28,6 +29,7 @@ public class GameMaster : MonoBehaviour
 
 	protected Dictionary<int, Player> mPlayers = new Dictionary<int, Player>();
 	protected Transform mMainPlayer;
+	protected Transform mWatched;
 	protected GameUI mGameUI;
 	protected bool mStarted = false;
 	protected bool mEnded = false;
@@ -96,11 +98,12 @@ public class GameMaster : MonoBehaviour
 			gameServer.myPlyData.tmpl.meshID, gameServer.myPlyData.tmpl.skinID, gameServer.myPlyData.country, gameServer.myPlyData.level);
 		for (int i = 1; i <= 2 + singleGameHardLevel; i++)
 		{
-			Transform t = spawn(-i, 2, "Bot" + i, RoadPoint.GetChild(i * n / (3 + singleGameHardLevel)).position, Quaternion.identity, botTmpl(), 1000, 2000, "us");
+			Transform t = spawn(-i, 2, "Bot" + i, RoadPoint.GetChild(i * n / (3 + singleGameHardLevel)).position, Quaternion.identity, botTmpl(), 1000, 2000, "us", 0);
 			t.gameObject.layer = (int)LAYER.AI;
 			addBot(t, singleGameHardLevel == 0 ? 1 : 2);
 			mGameUI.onPlayerJoined(-i, t.name, 0, 0, 2, "us");
 		}
+		refreshCharNames();
 		BotAI.mainPlayer = mMainPlayer;
 		gameStarted(1, 300, 20, 0, 0f, 0f);
 	}
@@ -123,7 +126,7 @@ public class GameMaster : MonoBehaviour
 	public void onSvrMsgRec(int lvl, string msg) { mGameUI.addMessage(msg); }
 
 	//a tank of the mesh and skin, at the spawn point
-	protected Transform spawn(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int mesh, int skin, string country)
+	protected Transform spawn(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int mesh, int skin, string country, int grade)
 	{
 		TankSkin ts = DataMgr.tank(mesh, skin);
 		if (ts == null)
@@ -140,13 +143,14 @@ public class GameMaster : MonoBehaviour
 		p.ctry = country;
 		p.ts = go.transform;
 		p.meshID = mesh;
+		p.grade = grade;
 		mPlayers[id] = p;
 		return go.transform;
 	}
 
 	public void createMainPlayer(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int mesh, int skin, string country, int grade)
 	{
-		mMainPlayer = spawn(id, team, name, pos, rot, pt, mesh, skin, country);
+		mMainPlayer = spawn(id, team, name, pos, rot, pt, mesh, skin, country, grade);
 		mMainPlayer.gameObject.layer = (int)LAYER.PLAYER;
 		BotAI me = addBot(mMainPlayer, 0);
 		me.isPlayerCtrled = true;
@@ -163,11 +167,12 @@ public class GameMaster : MonoBehaviour
 	public void createPlayer(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int mesh, int skin, string country, int grade)
 	{
 		if (mPlayers.ContainsKey(id))
-			destroyPlayer(id);
-		Transform t = spawn(id, team, name, pos, rot, pt, mesh, skin, country);
+			return;
+		Transform t = spawn(id, team, name, pos, rot, pt, mesh, skin, country, grade);
 		t.gameObject.layer = (int)LAYER.AI;
 		addBot(t, 0).isPlayerCtrled = true;
 		mGameUI.onPlayerJoined(id, name, 0, 0, team, country);
+		refreshCharNames();
 	}
 
 	public void destroyPlayer(int id)
@@ -231,6 +236,11 @@ public class GameMaster : MonoBehaviour
 		GameData gd = part<GameData>(id);
 		if (gd != null)
 			gd.onDataChanged(pt);
+		if (id == gameServer.myPlyData.id)
+		{
+			gameServer.myPlyData.money = cash;
+			gameServer.myPlyData.kills = kills;
+		}
 	}
 
 	public void onPlayerDead(int murder, int victim, bool bomb)
@@ -277,6 +287,7 @@ public class GameMaster : MonoBehaviour
 		p.ts.GetComponent<FireCtrl>().enabled = true;
 		if (p.ts == mMainPlayer)
 		{
+			mWatched = null;
 			mMainPlayer.GetComponent<MoveCtrl>().onPlayerRespawn();
 			mGameUI.showCtrlPanel(false);
 		}
@@ -289,7 +300,7 @@ public class GameMaster : MonoBehaviour
 		mStarted = true;
 		mEnded = false;
 		mTimeLeft = timeLimit;
-		mGameUI.onGameStarted(winMode, 0, 0, scoreLimit, timeLimit);
+		mGameUI.onGameStarted(winMode, (int)winScore, (int)nowScore, scoreLimit, timeLimit);
 	}
 
 	//a box of the aura 'num', with the id 'type' that the server gives it
@@ -384,6 +395,8 @@ public class GameMaster : MonoBehaviour
 	//the others left: the round waits for new players
 	public void gameDrop()
 	{
+		if (mEnded)
+			return;
 		mStarted = false;
 		mGameUI.onGameDrop();
 	}
@@ -397,7 +410,10 @@ public class GameMaster : MonoBehaviour
 		p.teamid = team;
 		mGameUI.onTeamBalanced(id, p.name);
 	}
-	public void misileExplode(int tmpl, int id, Vector3 pos) { }
+	public void misileExplode(int tmpl, int id, Vector3 pos)
+	{
+		Instantiate(Camera.main.GetComponent<StaticPrefabs>().explode2, pos, Quaternion.identity);
+	}
 	public void usedActBar(int tmpl) { mGameUI.actionBarCD(tmpl); }
 	//the application paused: the tanks that run here stop with it
 	public void networkPaused(bool b)
@@ -518,10 +534,18 @@ public class GameMaster : MonoBehaviour
 		gd.template.health = gd.template.maxHealth;
 		gd.onDataChanged(gd.template);
 		if (t == mMainPlayer)
+		{
+			mWatched = null;
 			mGameUI.showCtrlPanel(false);
+		}
 	}
 
-	public void onPlayerGhost(Transform t, Transform killer) { }
+	//the main player's ghost watches its killer
+	public void onPlayerGhost(Transform t, Transform killer)
+	{
+		if (t == mMainPlayer && killer && killer != t)
+			mWatched = killer;
+	}
 
 	public void onPlayerStatsChanged(Transform t)
 	{
@@ -562,7 +586,13 @@ public class GameMaster : MonoBehaviour
 			gameServer.sentPacket(pkt);
 		}
 	}
-	public void refreshCharNames() { }
+	//each tank's name tag, as the teammate-name option has it
+	public void refreshCharNames()
+	{
+		foreach (Player p in mPlayers.Values)
+			if (p.ts)
+				p.ts.GetComponent<GameData>().showCharName(p.name, p.teamid, winMode, p.grade);
+	}
 	//an item of the action bar used: the server takes it and starts its aura
 	public void onActionBarClicked(int tmpl)
 	{
@@ -580,10 +610,27 @@ public class GameMaster : MonoBehaviour
 	{
 		if (!singleGame)
 			gameServer.exitRoom();
+		gameServer.mode = 1;
 		Application.LoadLevel("MainMenu");
 	}
 
-	public void toggleWatchedPlayer(bool b) { }
+	//the tank that the camera follows: the main player's, or while it is dead another living one
+	public Transform getWatchedPlayer() { return mWatched ? mWatched : mMainPlayer; }
+
+	//the previous (false) or next (true) living tank
+	public void toggleWatchedPlayer(bool b)
+	{
+		List<Transform> alive = new List<Transform>();
+		foreach (Player p in mPlayers.Values)
+			if (p.ts && !p.ts.GetComponent<GameData>().dead)
+				alive.Add(p.ts);
+		if (alive.Count == 0)
+			return;
+		int i = alive.IndexOf(getWatchedPlayer());
+		if (i < 0)
+			i = b ? -1 : alive.Count;
+		mWatched = alive[(i + (b ? 1 : -1) + alive.Count) % alive.Count];
+	}
 	public void sendChatMessage(ChatTarget ct, string msg)
 	{
 		if (ct.id > 0 && GetPlayer(ct.id) == null)

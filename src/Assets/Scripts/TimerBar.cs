@@ -24,10 +24,10 @@ public class TimerBar : UIElement
 			onTimeEnd(this);
 	}
 
-	//0 when it starts, 1 when the time is up
+	//the part still to run: 1 when it starts, 0 when the time is up
 	public float GetRate()
 	{
-		return mLength <= 0f ? 1f : Mathf.Min(mTimer / mLength, 1f);
+		return mTimer >= mLength ? 0f : 1f - mTimer / mLength;
 	}
 
 	public void draw()
