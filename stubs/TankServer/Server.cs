@@ -15,7 +15,8 @@ namespace TankServer
 	{
 		public int id, money = 5000, gold, kills, level = 1, exp, maxExp = 100, vip, driver, signedDays;
 		public string name, pass, mail, country = "us";
-		public bool signedToday;
+		public DateTime signedOn;
+		public bool signedToday { get { return signedOn == DateTime.Today; } }
 		public List<Slot> slots = new List<Slot> { new Slot { tmpl = 1000, num = 1, life = 30, used = true }, new Slot { tmpl = 2000, num = 1, life = 30, used = true } };
 		public int[] parts = new int[4];	// level*10 + level in use, for armor, eye, body, radio
 		public int mesh { get { return slots.Where(s => s.used && s.tmpl >= 1000 && s.tmpl < 2000).Select(s => s.tmpl).DefaultIfEmpty(1000).First(); } }
@@ -24,7 +25,8 @@ namespace TankServer
 
 	public class Room
 	{
-		public int id, mode, map, maxNum, timeLimit = 300;
+		public int id, mode, map, maxNum, timeLimit = 300, scoreLimit = 20;
+		public Dictionary<int, int> score = new Dictionary<int, int>();	// the round's kills of each side: a team, or a player in a free for all
 		public List<Client> players = new List<Client>();
 		public List<Box> boxes = new List<Box>();
 		public List<Box> mines = new List<Box>();
@@ -91,7 +93,16 @@ namespace TankServer
 			new ShopItem { id = 9, tmpl = 3003, num = 1, day = 0, money = 0, level = 1 },
 		};
 		const string tankLevelRmb = "1,2;2,4;3,6;";
+		// a sign-in day's items besides its money: a tank every 7th day, a driver every 5th
+		static int[] Prize(int day) { return new[] { day % 7 == 0 ? 1001 : 0, day % 5 == 0 ? 3201 : 0 }; }
+		static void Give(Account a, int tmpl)
+		{
+			Slot have = a.slots.FirstOrDefault(s => s.tmpl == tmpl);
+			if (have != null) have.life += 30;
+			else a.slots.Add(new Slot { tmpl = tmpl, num = 1, life = 30 });
+		}
 		static int partPrice(int level) { return 500 * level; }
+		const int PartLevels = 4;	// as many as ComponentSystem lays out
 		public int BagSize = 20;
 
 		public Account Find(string name) { lock (sync) return accounts.TryGetValue(name, out Account a) ? a : null; }
@@ -291,14 +302,20 @@ namespace TankServer
 			}
 			case 4142: r.I32(); a.driver = r.I32(); c.Send(Items(a)); return;
 			case 4143:
-				if (!a.signedToday) { a.signedToday = true; a.signedDays++; a.money += 100 * a.signedDays; }
+				if (!a.signedToday)
+				{
+					a.signedOn = DateTime.Today;
+					a.signedDays++;
+					a.money += 100 * a.signedDays;
+					foreach (int tmpl in Prize(a.signedDays).Where(t => t > 0)) Give(a, tmpl);
+				}
 				c.Send(new Reply(4653).U16(a.signedToday ? 1 : 0).I32(a.signedDays));
 				c.Send(Items(a));
 				c.Send(Info(a));
 				return;
 			case 4144:
 			{
-				string prizes = string.Concat(Enumerable.Range(1, a.signedDays + 9).Select(d => d + "," + 100 * d + "," + (d % 7 == 0 ? "1001" : "0") + "," + (d % 5 == 0 ? "3201" : "0") + ";"));
+				string prizes = string.Concat(Enumerable.Range(1, a.signedDays + 9).Select(d => d + "," + 100 * d + "," + string.Join(",", Prize(d)) + ";"));
 				c.Send(new Reply(4654).U16(a.signedToday ? 1 : 0).I32(a.signedDays).A(prizes));
 				return;
 			}
@@ -309,7 +326,7 @@ namespace TankServer
 				r.I32();
 				int tank = r.I32(), type = r.U16(), level = r.U16();
 				int reply = cmd == 4146 ? 4656 : 4657;
-				if (type < 1 || type > 4 || level < 1 || level > 5) { c.Send(new Reply(reply, 22)); return; }
+				if (type < 1 || type > 4 || level < 1 || level > PartLevels) { c.Send(new Reply(reply, 22)); return; }
 				int have = a.parts[type - 1] / 10;
 				if (cmd == 4146)
 				{
@@ -341,7 +358,7 @@ namespace TankServer
 		{
 			Account a = c.acct;
 			string have = string.Join(",", a.parts);
-			string goods = string.Concat(Enumerable.Range(1, 4).SelectMany(t => Enumerable.Range(1, 5).Select(l => (t * 10 + l) + "," + partPrice(l) + "," + (t * 10 + l) + ";")));
+			string goods = string.Concat(Enumerable.Range(1, 4).SelectMany(t => Enumerable.Range(1, PartLevels).Select(l => (t * 10 + l) + "," + partPrice(l) + "," + (t * 10 + l) + ";")));
 			c.Send(new Reply(4655).A(have).A(goods).U16(a.slots.Any(s => s.tmpl == tank) ? 1 : 0));
 		}
 
@@ -372,6 +389,7 @@ namespace TankServer
 			if (room.players.Count == 0)
 			{
 				room.started = DateTime.Now;
+				room.score.Clear();
 				room.boxes.Clear();
 				room.mines.Clear();
 				room.boxes.Add(new Box { id = nextBox, aura = boxAuras[nextBox++ % boxAuras.Length], x = 0, z = 6 });
@@ -430,10 +448,11 @@ namespace TankServer
 					}
 				c.inScene = true;
 				bool restart = room.dropped;
-				if (restart) { room.dropped = false; room.started = DateTime.Now; }
+				if (restart) { room.dropped = false; room.started = DateTime.Now; room.score.Clear(); }
 				int left = Math.Max(0, room.timeLimit - (int)(DateTime.Now - room.started).TotalSeconds);
 				c.Send(new Reply(4652).I32(1).U("Welcome to room " + room.id + "."));
-				Reply start = new Reply(4624).I32(0).I32(room.mode).I32(left).I32(20).I32(0).F(0).F(0).I32(room.boxes.Count);
+				Reply start = new Reply(4624).I32(0).I32(room.mode).I32(left).I32(room.scoreLimit).I32(0)
+					.F(room.mode == 1 ? room.score.GetValueOrDefault(1) : 0).F(room.mode == 1 ? room.score.GetValueOrDefault(2) : 0).I32(room.boxes.Count);
 				foreach (Box b in room.boxes) start.I32(b.id).I32(b.aura).I32(0).F(0).F(b.x).F(0).F(b.z);
 				start.I32(room.mines.Count);
 				foreach (Box m in room.mines) start.I32(m.id).I32(m.owner).I32(m.team).I32(0).F(m.x).F(0).F(m.z);
@@ -506,8 +525,9 @@ namespace TankServer
 				{
 					c.respawnAt = DateTime.Now.AddSeconds(3);
 					Client owner = room.players.FirstOrDefault(p => p.acct.id == m.owner);
-					if (owner != null) owner.acct.kills++;
+					if (owner != null) Killed(owner, c, 0);
 					foreach (Client p in room.players) p.Send(new Reply(4622).B(true).I32(m.owner).I32(0).I32(1).I32(a.id));
+					Scored(room);
 				}
 				return;
 			}
@@ -530,12 +550,13 @@ namespace TankServer
 				int victim = r.I32();
 				Client v = room.players.FirstOrDefault(p => p.acct.id == victim);
 				if (v == null || v.health <= 0) return;
-				v.health -= Math.Max(0f, Stats(a)[1] - Stats(v.acct)[2]);
+				// the auras that the server started: Powerful (2) adds to the damage, Invincible (3) to the armour
+				float damage = Stats(a)[1] + (Has(c, 2) ? 100f : 0f), armor = Stats(v.acct)[2] + (Has(v, 3) ? 100f : 0f);
+				v.health -= Math.Max(0f, damage - armor);
 				if (v.health <= 0)
 				{
 					v.health = 0;
-					a.kills++;
-					a.money += 50;
+					Killed(c, v, 50);
 					v.respawnAt = DateTime.Now.AddSeconds(3);
 				}
 				foreach (Client p in room.players) p.Send(PlayerData(v));
@@ -544,6 +565,7 @@ namespace TankServer
 				{
 					foreach (Client p in room.players) p.Send(new Reply(4622).B(false).I32(a.id).I32(50).I32(1).I32(victim));
 					foreach (Client p in room.players) p.Send(PlayerData(c));
+					Scored(room);
 				}
 				return;
 			}
@@ -554,8 +576,12 @@ namespace TankServer
 			{
 				if (cmd <= 4107)
 				{
-					Reader pos = new Reader(r.Peek(), cmd == 4106 ? 8 : 4);
-					c.x = pos.F(); pos.F(); c.z = pos.F();
+					// a NetTester's tank moves over the player's own connection, with the tester's id
+					Reader pos = new Reader(r.Peek(), 0);
+					int id = pos.I32();
+					Client mover = room.players.FirstOrDefault(p => p.acct.id == id) ?? c;
+					if (cmd == 4106) pos.F();
+					mover.x = pos.F(); pos.F(); mover.z = pos.F();
 				}
 				Reply rep = new Reply(cmd == 4106 ? 4616 : cmd == 4107 ? 4617 : cmd == 4108 ? 4618 : 4619);
 				rep.Raw(r.Rest());
@@ -563,6 +589,38 @@ namespace TankServer
 				return;
 			}
 			}
+		}
+
+		bool Has(Client c, int aura) { return auras.Any(x => x.who == c && x.aura == aura); }
+
+		// a kill: the killer's money and experience, and a point for its side unless it killed a teammate
+		static void Killed(Client killer, Client victim, int money)
+		{
+			Account k = killer.acct;
+			k.kills++;
+			k.money += money;
+			k.exp += 50;
+			killer.Send(new Reply(4630).I32(k.money).I32(k.exp));
+			killer.Send(Items(k));
+			Room room = killer.room;
+			if (room.mode == 1 && killer.team == victim.team) return;
+			int side = room.mode == 1 ? killer.team : k.id;
+			room.score[side] = room.score.GetValueOrDefault(side) + 1;
+		}
+
+		static void Scored(Room room)
+		{
+			if (room.score.Values.Any(n => n >= room.scoreLimit)) RoundOver(room);
+		}
+
+		// the best side's kills, the next side's, and the winning side (0 on a draw)
+		static void RoundOver(Room room)
+		{
+			var sides = room.score.OrderByDescending(x => x.Value).ToList();
+			int best = sides.Count > 0 ? sides[0].Value : 0, next = sides.Count > 1 ? sides[1].Value : 0;
+			foreach (Client p in room.players) p.Send(new Reply(4625).I32(best).I32(next).I32(best > next ? sides[0].Key : 0));
+			room.started = DateTime.Now;
+			room.score.Clear();
 		}
 
 		static Reply PlayerData(Client who)
@@ -605,11 +663,7 @@ namespace TankServer
 							auras.Remove(au);
 							foreach (Client p in room.players) p.Send(new Reply(4646).I32(au.who.acct.id).I32(au.aura).I32(0));
 						}
-						if (room.players.Count > 0 && (DateTime.Now - room.started).TotalSeconds >= room.timeLimit)
-						{
-							foreach (Client p in room.players) p.Send(new Reply(4625).I32(0).I32(0).I32(0));
-							room.started = DateTime.Now;
-						}
+						if (room.players.Count > 0 && (DateTime.Now - room.started).TotalSeconds >= room.timeLimit) RoundOver(room);
 					}
 			}
 		}

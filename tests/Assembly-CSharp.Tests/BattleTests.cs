@@ -83,22 +83,28 @@ public class BattleTests : WithServer
 		}
 	}
 
+	// the rival stops in front of the player's gun, nearly dead, and the player fires
+	Transform shootRival(Game g, Peer peer)
+	{
+		Assert.True(g.WaitFor("Rival"));
+		Packet p = new Packet();
+		p.writeInt32(4107); p.writeInt32(peer.id); p.writeVector3(0, 0, 12); p.writeVector4(0, 0, 0, 1);
+		peer.Send(p);
+		g.Do("wait 0.5");
+		Transform rival = GameMaster.Instance.GetPlayer(peer.id).ts;
+		Assert.Equal(new Vector3(0, 0, 12), rival.position);
+		server.rooms[0].players.Find(c => c.acct.id == peer.id).health = 20;
+		g.Do("click 795 498", "wait 0.5");
+		return rival;
+	}
+
 	[Fact]
 	public void AShotThatHitsDestroysTheTankWhichComesBack()
 	{
 		using (Game g = inBattle(port))
 		using (Peer peer = new Peer(port, "Rival", 1))
 		{
-			Assert.True(g.WaitFor("Rival"));
-			Packet p = new Packet();
-			p.writeInt32(4107); p.writeInt32(peer.id); p.writeVector3(0, 0, 12); p.writeVector4(0, 0, 0, 1);
-			peer.Send(p);
-			g.Do("wait 0.5");
-			Transform rival = GameMaster.Instance.GetPlayer(peer.id).ts;
-			Assert.Equal(new Vector3(0, 0, 12), rival.position);
-
-			server.rooms[0].players.Find(c => c.acct.id == peer.id).health = 20;
-			g.Do("click 795 498", "wait 0.5");
+			Transform rival = shootRival(g, peer);
 			Packet shot = peer.Wait(4619);
 			Assert.Equal(GameServer.i.myPlyData.id, shot.readInt32());
 			Assert.True(GameMaster.Instance.getMainPlayer().GetComponent<FireCtrl>().cding());
@@ -112,6 +118,79 @@ public class BattleTests : WithServer
 			for (int i = 0; i < 25 && rival.GetComponent<GameData>().dead; i++) g.Do("wait 0.2");
 			Assert.False(rival.GetComponent<GameData>().dead);
 			Assert.Equal(rival.GetComponent<GameData>().template.maxHealth, rival.GetComponent<GameData>().template.health);
+		}
+	}
+
+	[Fact]
+	public void KillsEarnExperienceUntilThePromotion()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			server.Find(GameServer.i.myPlyData.name).exp = 50;
+			shootRival(g, peer);
+			Assert.Equal(100, GameServer.i.myPlyData.exp);
+			g.Do("click 43 36", "click OK");
+			Assert.True(g.WaitLevel("MainMenu"));
+			Assert.True(g.WaitFor("GetPrize"));
+			g.Do("click Back", "click OK", "wait 0.5");
+			Assert.Equal(2, GameServer.i.myPlyData.level);
+		}
+	}
+
+	[Fact]
+	public void ThePowerfulAuraCountsInTheDamage()
+	{
+		using (Game g = inBattle(port))
+		using (Peer peer = new Peer(port, "Rival", 1))
+		{
+			Assert.True(g.WaitFor("Rival"));
+			TankServer.Box box = server.rooms[0].boxes[0];
+			Assert.Equal(2, box.aura);
+			Packet p = new Packet();
+			p.writeInt32(4112); p.writeInt32(peer.id); p.writeInt32(box.id);
+			peer.Send(p);
+			peer.Wait(4645);
+			p = new Packet();
+			p.writeInt32(4110); p.writeInt32(peer.id); p.writeInt32(GameServer.i.myPlyData.id);
+			peer.Send(p);
+			// 30 and 100 damage less 5 armour take all of 100 health
+			GameData me = GameMaster.Instance.getMainPlayer().GetComponent<GameData>();
+			for (int i = 0; i < 20 && !me.dead; i++) g.Do("wait 0.1");
+			Assert.True(me.dead);
+		}
+	}
+
+	static void kill(TankServer.Server server, Peer killer, Peer victim)
+	{
+		server.rooms[0].players.Find(c => c.acct.id == victim.id).health = 1;
+		Packet p = new Packet();
+		p.writeInt32(4110); p.writeInt32(killer.id); p.writeInt32(victim.id);
+		killer.Send(p);
+		victim.Wait(4622);
+	}
+
+	[Fact]
+	public void AnEntrantSeesTheRoundsKillsAndTheScoreLimitEndsIt()
+	{
+		server.rooms[0].scoreLimit = 2;
+		using (Peer alpha = new Peer(port, "Alpha", 1))
+		using (Peer bravo = new Peer(port, "Bravo", 1))
+		{
+			kill(server, alpha, bravo);
+			using (Game g = Game.InGarage(port))
+			{
+				g.Do("click QuickGame", "click OK");
+				Assert.True(g.WaitLevel("BrickWalls"));
+				Assert.True(g.WaitFor("Bravo"));
+				Assert.Contains(Host.drawn, c => c.text == "1" && c.rect.x == 359);
+				kill(server, alpha, bravo);
+				Assert.True(g.WaitFor("Exit"));
+				Packet over = alpha.Wait(4625);
+				Assert.Equal(2, over.readInt32());
+				Assert.Equal(0, over.readInt32());
+				Assert.Equal(1, over.readInt32());
+			}
 		}
 	}
 

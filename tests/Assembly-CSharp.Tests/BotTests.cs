@@ -45,8 +45,9 @@ public class BotTests : WithServer
 			g.Fast(2);
 			Assert.True((bot.ts.position - start).magnitude > 2f);
 			me.position = bot.ts.position + new Vector3(0, 0, 15);
+			FireCtrl gun = bot.ts.GetComponent<FireCtrl>();
 			bool fired = false;
-			for (int i = 0; i < 60 && !fired; i++) { g.Fast(0.1f); fired = GameObject.Find(bot.name + "_missile_0") != null; }
+			for (int i = 0; i < 120 && !fired; i++) { g.Fast(1f / 30f); fired = gun.cding(); }
 			Assert.True(fired);
 		}
 	}
@@ -74,6 +75,13 @@ public class BotTests : WithServer
 				g.Do("wait 2");
 				Packet moved = peer.Wait(4616);
 				while (moved.readInt32() != tester) moved = peer.Wait(4616);
+				// the testers' moves are theirs: the player, hit, bursts where its own tank stands
+				Packet p = new Packet();
+				p.writeInt32(4110); p.writeInt32(peer.id); p.writeInt32(GameServer.i.myPlyData.id);
+				peer.Send(p);
+				g.Do("wait 0.5");
+				Vector3 burst = GameObject.Find("explodeHit(Clone)").transform.position - GameMaster.Instance.getMainPlayer().position;
+				Assert.True(new Vector3(burst.x, 0, burst.z).magnitude < 0.5f);
 			}
 		}
 	}
