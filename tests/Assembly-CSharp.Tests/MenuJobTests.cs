@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -236,7 +237,7 @@ public class GarageJobTests : WithServer
 	}
 
 	[Fact]
-	public void TheSkinPageEquipsASkin()
+	public void TheSkinPageEquipsASkinThatABoughtTankWears()
 	{
 		using (Game g = Game.InGarage(port))
 		{
@@ -249,6 +250,10 @@ public class GarageJobTests : WithServer
 			Assert.Equal(2002, me.skin);
 			g.Do("click Back");
 			Assert.True(g.Shows("QuickGame"));
+			buyMediumTank(g);
+			g.Do("click BeginPlay", "click Medium Tank", "click ToUse", "wait 0.5");
+			Assert.Equal(1001, me.mesh);
+			Assert.NotNull(GameObject.Find("TankBody"));
 		}
 	}
 }
@@ -257,18 +262,34 @@ public class MoreMenuJobTests : WithServer
 {
 
 	[Fact]
-	public void TheDailyPrizeIsTakenOnce()
+	public void TheDailyPrizeIsTakenOnceADayWithItsItem()
 	{
+		string prefs;
+		TankServer.Account me;
 		using (Game g = new Game(port))
 		{
+			prefs = g.prefs;
 			Assert.True(g.WaitFor("BeginPlay"));
 			g.Do("click BeginPlay");
 			Assert.True(g.WaitFor("GetPrize"));
 			Assert.True(g.Shows("Today"));
 			g.Do("click GetPrize", "wait 0.5");
 			Assert.Equal(1, GameServer.i.myPlyData.nays);
-			Assert.Equal(5100, server.Find(GameServer.i.myPlyData.name).money);
+			me = server.Find(GameServer.i.myPlyData.name);
+			Assert.Equal(5100, me.money);
 			Assert.Equal(5100, GameServer.i.myPlyData.money);
+		}
+		// the next day is the seventh, whose prize is a tank
+		me.signedOn = System.DateTime.Today.AddDays(-1);
+		me.signedDays = 6;
+		using (Game g = new Game(port, prefs))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			g.Do("click BeginPlay");
+			Assert.True(g.WaitFor("GetPrize"));
+			g.Do("click GetPrize", "wait 0.5");
+			Assert.Equal(7, GameServer.i.myPlyData.nays);
+			Assert.Contains(GameServer.i.slots.Cast<Slot>(), s => s.tmpl == 1001);
 		}
 	}
 
@@ -280,6 +301,7 @@ public class MoreMenuJobTests : WithServer
 			TankServer.Account me = server.Find(GameServer.i.myPlyData.name);
 			g.Do("click Resourch");
 			Assert.True(g.WaitFor("Armor 1 500"));
+			Assert.All(Host.drawn.Where(c => c.text.StartsWith("Armor ")), c => Assert.InRange(c.rect.x, 0, Screen.width - 1));
 			g.Do("click Armor 1 500", "click Buy");
 			Assert.True(g.WaitFor("Bought."));
 			Assert.Equal(11, me.parts[0]);
@@ -330,8 +352,10 @@ public class MoreMenuJobTests : WithServer
 	[Fact]
 	public void OptionsAboutHelpAndExit()
 	{
+		string prefs;
 		using (Game g = new Game(port))
 		{
+			prefs = g.prefs;
 			Assert.True(g.WaitFor("BeginPlay"));
 			g.Do("click DisplayOptions", "click Option");
 			Assert.True(g.Shows("ShowTeammateName"));
@@ -343,6 +367,11 @@ public class MoreMenuJobTests : WithServer
 			Assert.Contains(Host.drawn, c => c.kind == "Toggle[ ]");
 			g.Do("click X");
 			Assert.True(g.Shows("BeginPlay"));
+			// the options are kept
+			g.Do("click DisplayOptions", "click Option");
+			Assert.Contains(Host.drawn, c => c.kind == "Toggle[ ]");
+			Assert.InRange(AudioListener.volume, 0.2f, 0.3f);
+			g.Do("click X");
 
 			g.Do("click CustomService");
 			Assert.Contains(Host.drawn, c => c.text.StartsWith("Tank Strike\nAn online tank battle game.") && c.text.Contains("Version: tank1.0.9"));
@@ -353,6 +382,12 @@ public class MoreMenuJobTests : WithServer
 
 			g.Do("click Quit");
 			Assert.True(Host.quitting);
+		}
+		using (Game g = new Game(port, prefs))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			g.Do("click DisplayOptions", "click Option");
+			Assert.Contains(Host.drawn, c => c.kind == "Toggle[ ]");
 		}
 	}
 

@@ -116,14 +116,14 @@ public class OptionMenu : UIElement
 
         if (GUI.Button(mCloseRect, " X ", skin.button))
         {
+            if (onBtnClicked != null)
+                onBtnClicked("OptionMenu_Back");
             if (prevFrame != null)
             {
                 visible = false;
                 prevFrame.visible = true;
                 return;
             }
-            if (onBtnClicked != null)
-                onBtnClicked("OptionMenu_Back");
 
             mode = 1;
             visible = false;
