@@ -75,7 +75,13 @@ public class TCPConnecter
 
     protected void connectOver(IAsyncResult ar)
     {
-        try { connecter.EndConnect(ar); } catch (Exception) { }
+        try
+        {
+            connecter.EndConnect(ar);
+        }
+        catch (Exception)
+        {
+        }
         if (!connecter.Connected)
         {
             if (onConnectFailed != null)
@@ -242,7 +248,13 @@ public class TCPConnecter
     protected void receiveData(IAsyncResult ar)
     {
         int sizel = 0;
-        try { sizel = stream.EndRead(ar); } catch (Exception) { }
+        try
+        {
+            sizel = stream.EndRead(ar);
+        }
+        catch (Exception)
+        {
+        }
 
 
         if (sizel < 1 || !connecter.Connected)

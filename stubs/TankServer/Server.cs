@@ -17,6 +17,7 @@ namespace TankServer
 		public string name, pass, mail, country = "us";
 		public DateTime signedOn;
 		public bool signedToday { get { return signedOn == DateTime.Today; } }
+		public List<string> orders = new List<string>();	// recharges and SMS orders, never paid here
 		public List<Slot> slots = new List<Slot> { new Slot { tmpl = 1000, num = 1, life = 30, used = true }, new Slot { tmpl = 2000, num = 1, life = 30, used = true } };
 		public int[] parts = new int[4];	// level*10 + level in use, for armor, eye, body, radio
 		public int mesh { get { return slots.Where(s => s.used && s.tmpl >= 1000 && s.tmpl < 2000).Select(s => s.tmpl).DefaultIfEmpty(1000).First(); } }
@@ -61,7 +62,7 @@ namespace TankServer
 		readonly object sync = new object();
 		readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 		readonly List<Client> clients = new List<Client>();
-		readonly List<string> board = new List<string>();
+		public readonly List<string> board = new List<string>();
 		readonly List<(Client who, int aura, DateTime end)> auras = new List<(Client, int, DateTime)>();
 		static readonly int[] boxAuras = { 1, 2, 3, 8, 11, 12 };	// GameAura.Type: restore, power, invincible, speed, three shots, stealth
 		int nextBox = 1;
@@ -288,7 +289,7 @@ namespace TankServer
 				if (a.exp >= a.maxExp) { a.exp -= a.maxExp; a.level++; a.maxExp = 100 * a.level; }
 				c.Send(new Reply(4639).U16(a.level).I32(a.exp).I32(a.maxExp));
 				return;
-			case 4135: return;	// an SMS or recharge order: never paid here
+			case 4135: r.I32(); r.I32(); a.orders.Add(r.A()); return;	// an SMS or recharge order: never paid here
 			case 4136: r.I32(); a.pass = r.A(); return;
 			case 4139: r.I32(); board.Add(a.name + ": " + r.U()); return;
 			case 4140:

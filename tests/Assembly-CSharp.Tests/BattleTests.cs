@@ -113,7 +113,7 @@ public class BattleTests : WithServer
 			Assert.Equal(GameServer.i.myPlyData.id, death.readInt32());
 			Assert.True(rival.GetComponent<GameData>().dead);
 			Assert.Contains(Host.drawn, c => c.text == "Rival");
-			Assert.Equal(1, GameMaster.Instance.GetPlayer(GameServer.i.myPlyData.id).kills);
+			Assert.Equal(1, server.Find(GameServer.i.myPlyData.name).kills);
 
 			for (int i = 0; i < 25 && rival.GetComponent<GameData>().dead; i++) g.Do("wait 0.2");
 			Assert.False(rival.GetComponent<GameData>().dead);
@@ -428,12 +428,13 @@ public class BattleTests : WithServer
 			Assert.True(g.WaitFor("2"));
 			Host.Control item = Host.drawn.Find(c => c.text == "btn3016");
 			GameData me = GameMaster.Instance.getMainPlayer().GetComponent<GameData>();
+			Assert.Contains(Host.drawn, c => c.text == "2" && c.rect.x == item.rect.x && c.rect.width == 32);
 			g.Do("click " + (item.rect.x + 5) + " " + (item.rect.y + 5), "wait 0.5");
 			Assert.True(me.hasAura(GameAura.Type.Invincible));
 			Assert.Equal(1, server.Find(GameServer.i.myPlyData.name).slots.Find(x => x.tmpl == 3016).num);
-			// the item's cooldown counts down from 30 s, and one is left
-			Assert.True(g.Shows("29") || g.Shows("30"));
-			Assert.True(g.Shows("1"));
+			// the item's cooldown counts down from 30 s over it, and its count says one is left
+			Assert.Contains(Host.drawn, c => (c.text == "29" || c.text == "30") && c.rect.x == item.rect.x && c.rect.width == item.rect.width);
+			Assert.Contains(Host.drawn, c => c.text == "1" && c.rect.x == item.rect.x && c.rect.width == 32);
 		}
 	}
 

@@ -31,8 +31,9 @@ public class BotTests : WithServer
 			me.GetComponent<FireCtrl>().resetCD();
 			g.Do("click 795 498", "wait 0.3");
 			Assert.True(gd.dead);
-			Assert.Equal(1, gm.GetPlayer(GameServer.i.myPlyData.id).kills);
-			Assert.Equal(1, bot.deaths);
+			g.Do("click 286 36");
+			Assert.True(g.Shows("1/0") && g.Shows("0/1"));
+			g.Do("click X");
 
 			bot.ts.GetComponent<BotAI>().enabled = true;
 			g.Fast(21);

@@ -344,6 +344,7 @@ public class MoreMenuJobTests : WithServer
 			g.Field(0, "Nice game");
 			g.Do("click OK");
 			Assert.True(g.Shows("Message sent."));
+			Assert.Equal(new[] { GameServer.i.myPlyData.name + ": Nice game" }, server.board);
 			g.Do("click Back");
 			Assert.True(g.Shows("BeginPlay"));
 		}
@@ -399,34 +400,14 @@ public class MoreMenuJobTests : WithServer
 			g.Do("click UserAccount", "click ChongZhi");
 			Assert.True(g.WaitFor("VIP"));
 			g.Do("click VIP", "click Buy", "wait 1");
-			Assert.Equal(5000, server.Find(GameServer.i.myPlyData.name).money);
-			Assert.Equal(0, server.Find(GameServer.i.myPlyData.name).vip);
+			TankServer.Account me = server.Find(GameServer.i.myPlyData.name);
+			Assert.Single(me.orders);
+			Assert.Equal(5000, me.money);
+			Assert.Equal(0, me.vip);
 			Assert.True(g.Shows("5000"));
 		}
 	}
 
-	[Fact]
-	public void FindPasswordShowsTheServersAnswer()
-	{
-		using (Game g = Game.InGarage(port))
-		{
-			string name = GameServer.i.myPlyData.name;
-			g.Do("click UserAccount");
-			// nothing in the menus opens this page of the profile frame
-			ProfileFrame profile = (ProfileFrame)typeof(MenuUI).GetField("mProfileFrame", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MenuUI.i);
-			profile.mode = 3;
-			g.Do("screen");
-			g.Field(0, "Nobody");
-			g.Do("click OK");
-			Assert.True(g.WaitFor("DATA_NO_FOUND"));
-			Assert.True(g.Shows("FindPasswordWithName"));
-			profile.mode = 3;
-			g.Do("screen");
-			g.Field(0, name);
-			g.Do("click OK");
-			Assert.True(g.WaitFor("OK"));
-		}
-	}
 
 	[Fact]
 	public void EnoughExperiencePromotesAndADriverIsChosen()

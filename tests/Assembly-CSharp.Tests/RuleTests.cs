@@ -30,8 +30,8 @@ public class RuleTests : WithServer
 			gd.onDamaged(me, 100f);
 			Assert.Equal(0f, gd.template.health);
 			Assert.True(gd.dead);
-			Assert.Equal(1, bot.deaths);
-			Assert.Equal(1, GameMaster.Instance.GetPlayer(GameServer.i.myPlyData.id).kills);
+			g.Do("click 286 36");
+			Assert.True(g.Shows("1/0") && g.Shows("0/1"));
 		}
 	}
 

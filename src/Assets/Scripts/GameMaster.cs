@@ -13,8 +13,6 @@ public class GameMaster : MonoBehaviour
 		public Transform ts;
 		public int meshID = 1000;
 		public int grade;
-		public int kills;
-		public int deaths;
 	}
 
 	public static GameMaster Instance;
@@ -121,8 +119,11 @@ public class GameMaster : MonoBehaviour
 	}
 
 	public void onConnectedFailed(string msg) { mGameUI.onConnectionLost(); }
+
 	public void onDisconnect(string msg) { mGameUI.onConnectionLost(); }
+
 	public void onMyItemsChanged(string msg) { mGameUI.onMyItemsChanged(); }
+
 	public void onSvrMsgRec(int lvl, string msg) { mGameUI.addMessage(msg); }
 
 	//a tank of the mesh and skin, at the spawn point
@@ -248,7 +249,6 @@ public class GameMaster : MonoBehaviour
 		Player k = GetPlayer(murder), d = GetPlayer(victim);
 		if (d == null || !d.ts)
 			return;
-		d.deaths++;
 		d.ts.GetComponent<GameData>().onPlayerDead();
 		d.ts.GetComponent<FireCtrl>().enabled = false;
 		if (d.ts == mMainPlayer)
@@ -260,7 +260,6 @@ public class GameMaster : MonoBehaviour
 			d.ts.GetComponent<MoveSimulator>().reset();
 		if (k == null)
 			k = d;
-		k.kills++;
 		if (bomb)
 			mGameUI.onPlyKillDeathByLM(GetPlayer(murder), d);
 		else
@@ -315,6 +314,7 @@ public class GameMaster : MonoBehaviour
 		box.createAura(time > 0);
 		mBoxes[type] = box;
 	}
+
 	//a mine with the id 'tmpl', laid by the player 'type' of the team: it shows to its owner only
 	public void createLandMine(int tmpl, int type, int team, Vector3 pos, int exced)
 	{
@@ -352,6 +352,7 @@ public class GameMaster : MonoBehaviour
 			return;
 		mGameUI.receChatMsg(from.name, to != null ? to.name : string.Empty, msg);
 	}
+
 	public void removeBonusBox(int id, bool taken)
 	{
 		BonusBox box;
@@ -383,6 +384,7 @@ public class GameMaster : MonoBehaviour
 		gd.gameAuras.Remove((GameAura.Type)type);
 		gd.delAura((GameAura.Type)type);
 	}
+
 	public void removeLandMine(int id)
 	{
 		LandMine mine;
@@ -392,6 +394,7 @@ public class GameMaster : MonoBehaviour
 		if (mine)
 			Destroy(mine.gameObject);
 	}
+
 	//the others left: the round waits for new players
 	public void gameDrop()
 	{
@@ -400,6 +403,7 @@ public class GameMaster : MonoBehaviour
 		mStarted = false;
 		mGameUI.onGameDrop();
 	}
+
 	public void needTeamBalance(float time) { mGameUI.onNeedTeamBalance(time); }
 
 	public void changeGroup(int id, int team)
@@ -410,11 +414,14 @@ public class GameMaster : MonoBehaviour
 		p.teamid = team;
 		mGameUI.onTeamBalanced(id, p.name);
 	}
+
 	public void misileExplode(int tmpl, int id, Vector3 pos)
 	{
 		Instantiate(Camera.main.GetComponent<StaticPrefabs>().explode2, pos, Quaternion.identity);
 	}
+
 	public void usedActBar(int tmpl) { mGameUI.actionBarCD(tmpl); }
+
 	//the application paused: the tanks that run here stop with it
 	public void networkPaused(bool b)
 	{
@@ -448,8 +455,11 @@ public class GameMaster : MonoBehaviour
 	}
 
 	public bool isGameStarted() { return mStarted; }
+
 	public bool isGameEnded() { return mEnded; }
+
 	public bool needNetWork(Transform t) { return !singleGame && t == mMainPlayer; }
+
 	//a shot: fired here, and told to the others
 	public void onFire(Vector3 target, Transform shooter, Quaternion aim)
 	{
@@ -501,6 +511,7 @@ public class GameMaster : MonoBehaviour
 			return;
 		}
 	}
+
 	protected Player playerOf(Transform t)
 	{
 		foreach (Player p in mPlayers.Values)
@@ -517,8 +528,6 @@ public class GameMaster : MonoBehaviour
 			return;
 		if (k == null)
 			k = d;
-		k.kills++;
-		d.deaths++;
 		victim.GetComponent<BotAI>().onDead(killer);
 		if (victim == mMainPlayer)
 			mGameUI.showCtrlPanel(true);
@@ -566,6 +575,7 @@ public class GameMaster : MonoBehaviour
 		pkt.writeInt32(mine.GetComponent<LandMine>().id);
 		gameServer.sentPacket(pkt);
 	}
+
 	//a tank drove into a box: the server hands out the main player's aura (online), or the tank takes it here
 	public void onBonusBoxUsed(Transform user, Transform box, GameAura aura)
 	{
@@ -586,6 +596,7 @@ public class GameMaster : MonoBehaviour
 			gameServer.sentPacket(pkt);
 		}
 	}
+
 	//each tank's name tag, as the teammate-name option has it
 	public void refreshCharNames()
 	{
@@ -593,6 +604,7 @@ public class GameMaster : MonoBehaviour
 			if (p.ts)
 				p.ts.GetComponent<GameData>().showCharName(p.name, p.teamid, winMode, p.grade);
 	}
+
 	//an item of the action bar used: the server takes it and starts its aura
 	public void onActionBarClicked(int tmpl)
 	{
@@ -631,6 +643,7 @@ public class GameMaster : MonoBehaviour
 			i = b ? -1 : alive.Count;
 		mWatched = alive[(i + (b ? 1 : -1) + alive.Count) % alive.Count];
 	}
+
 	public void sendChatMessage(ChatTarget ct, string msg)
 	{
 		if (ct.id > 0 && GetPlayer(ct.id) == null)
@@ -672,7 +685,9 @@ public class GameMaster : MonoBehaviour
 			return;
 		gameServer.moneyRelive(2);
 	}
+
 	public void onClickLandmine(Transform t) { }
+
 	//a NetTester connection's tank in the player's room: BotAI drives it, and its moves go to the server
 	public void createTester(int id, int team, string name, Vector3 pos, Quaternion rot, PlayerTmpl pt, int index, int portrait, int geneSequence, string siteName, int gunTmpl)
 	{

@@ -61,10 +61,6 @@ public class UIElement
 	public Rect rect = new Rect(0, 0, 0, 0);
 	public bool visible = true;
 
-	public UIElement()
-	{
-	}
-
 	//p is a screen point (origin bottom left), as Input gives it
 	public bool contains(Vector2 p)
 	{

@@ -13,11 +13,8 @@ public class EnemyBloodUI : MonoBehaviour
 //the camera's effect when the main player is shot
 public class CameraMessage : MonoBehaviour
 {
-	public float shottedTime = -1f;
-
 	public void SendPlayShottedEffectMSG()
 	{
-		shottedTime = Time.time;
 	}
 }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 public class XmlNode
 {
-	public string name = string.Empty;
 	public string value = string.Empty;
 	public ArrayList attrValues = new ArrayList();
 	public List<XmlNode> childs = new List<XmlNode>();
@@ -12,10 +11,6 @@ public class XmlNode
 public class XmlParser
 {
 	public XmlNode root = null;
-
-	public XmlParser()
-	{
-	}
 
 	public void readString(string text)
 	{
@@ -27,7 +22,6 @@ public class XmlParser
 	private XmlNode read(System.Xml.XmlElement e)
 	{
 		XmlNode node = new XmlNode();
-		node.name = e.Name;
 		foreach (System.Xml.XmlAttribute a in e.Attributes)
 			node.attrValues.Add(a.Value);
 		foreach (System.Xml.XmlNode c in e.ChildNodes)
