@@ -96,11 +96,11 @@ namespace TankServer
 		const string tankLevelRmb = "1,2;2,4;3,6;";
 		// a sign-in day's items besides its money: a tank every 7th day, a driver every 5th
 		static int[] Prize(int day) { return new[] { day % 7 == 0 ? 1001 : 0, day % 5 == 0 ? 3201 : 0 }; }
-		static void Give(Account a, int tmpl)
+		static void Give(Account a, int tmpl, int num, float day)
 		{
 			Slot have = a.slots.FirstOrDefault(s => s.tmpl == tmpl);
-			if (have != null) have.life += 30;
-			else a.slots.Add(new Slot { tmpl = tmpl, num = 1, life = 30 });
+			if (have != null) { have.num += num; have.life += day; }
+			else a.slots.Add(new Slot { tmpl = tmpl, num = num, life = day > 0 ? day : -1 });
 		}
 		static int partPrice(int level) { return 500 * level; }
 		const int PartLevels = 4;	// as many as ComponentSystem lays out
@@ -256,8 +256,7 @@ namespace TankServer
 				Slot have = a.slots.FirstOrDefault(s => s.tmpl == it.tmpl);
 				if (have == null && a.slots.Count >= BagSize) { c.Send(new Reply(4633, 16)); return; }
 				a.money -= it.money;
-				if (have != null) { have.num += it.num; have.life += it.day; }
-				else a.slots.Add(new Slot { tmpl = it.tmpl, num = it.num, life = it.day > 0 ? it.day : -1 });
+				Give(a, it.tmpl, it.num, it.day);
 				c.Send(new Reply(4633).I32(a.money).I32(a.gold));
 				c.Send(Items(a));
 				return;
@@ -308,7 +307,7 @@ namespace TankServer
 					a.signedOn = DateTime.Today;
 					a.signedDays++;
 					a.money += 100 * a.signedDays;
-					foreach (int tmpl in Prize(a.signedDays).Where(t => t > 0)) Give(a, tmpl);
+					foreach (int tmpl in Prize(a.signedDays).Where(t => t > 0)) Give(a, tmpl, 1, 30);
 				}
 				c.Send(new Reply(4653).U16(a.signedToday ? 1 : 0).I32(a.signedDays));
 				c.Send(Items(a));
