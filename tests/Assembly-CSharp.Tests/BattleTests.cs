@@ -151,9 +151,7 @@ public class BattleTests : WithServer
 			p.writeInt32(4112); p.writeInt32(peer.id); p.writeInt32(box.id);
 			peer.Send(p);
 			peer.Wait(4645);
-			p = new Packet();
-			p.writeInt32(4110); p.writeInt32(peer.id); p.writeInt32(GameServer.i.myPlyData.id);
-			peer.Send(p);
+			peer.Hit(GameServer.i.myPlyData.id);
 			// 30 and 100 damage less 5 armour take all of 100 health
 			GameData me = GameMaster.Instance.getMainPlayer().GetComponent<GameData>();
 			for (int i = 0; i < 20 && !me.dead; i++) g.Do("wait 0.1");
@@ -164,9 +162,7 @@ public class BattleTests : WithServer
 	static void kill(TankServer.Server server, Peer killer, Peer victim)
 	{
 		server.rooms[0].players.Find(c => c.acct.id == victim.id).health = 1;
-		Packet p = new Packet();
-		p.writeInt32(4110); p.writeInt32(killer.id); p.writeInt32(victim.id);
-		killer.Send(p);
+		killer.Hit(victim.id);
 		victim.Wait(4622);
 	}
 
@@ -277,9 +273,7 @@ public class BattleTests : WithServer
 			Assert.True((behind(me) - Camera.main.transform.position).magnitude < 0.01f);
 			server.Find(GameServer.i.myPlyData.name).money = 1234;
 			server.rooms[0].players.Find(c => c.acct.id == GameServer.i.myPlyData.id).health = 1;
-			Packet p = new Packet();
-			p.writeInt32(4110); p.writeInt32(peer.id); p.writeInt32(GameServer.i.myPlyData.id);
-			peer.Send(p);
+			peer.Hit(GameServer.i.myPlyData.id);
 			GameData gd = me.GetComponent<GameData>();
 			for (int i = 0; i < 20 && !gd.dead; i++) g.Do("wait 0.1");
 			Assert.True(gd.dead);
@@ -383,9 +377,7 @@ public class BattleTests : WithServer
 		{
 			Assert.True(g.WaitFor("Rival"));
 			server.rooms[0].players.Find(c => c.acct.id == GameServer.i.myPlyData.id).health = 1;
-			Packet p = new Packet();
-			p.writeInt32(4110); p.writeInt32(peer.id); p.writeInt32(GameServer.i.myPlyData.id);
-			peer.Send(p);
+			peer.Hit(GameServer.i.myPlyData.id);
 			GameData me = GameMaster.Instance.getMainPlayer().GetComponent<GameData>();
 			for (int i = 0; i < 20 && !me.dead; i++) g.Do("wait 0.1");
 			Assert.True(me.dead);

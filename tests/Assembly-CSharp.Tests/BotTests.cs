@@ -77,9 +77,7 @@ public class BotTests : WithServer
 				Packet moved = peer.Wait(4616);
 				while (moved.readInt32() != tester) moved = peer.Wait(4616);
 				// the testers' moves are theirs: the player, hit, bursts where its own tank stands
-				Packet p = new Packet();
-				p.writeInt32(4110); p.writeInt32(peer.id); p.writeInt32(GameServer.i.myPlyData.id);
-				peer.Send(p);
+				peer.Hit(GameServer.i.myPlyData.id);
 				g.Do("wait 0.5");
 				Vector3 burst = GameObject.Find("explodeHit(Clone)").transform.position - GameMaster.Instance.getMainPlayer().position;
 				Assert.True(new Vector3(burst.x, 0, burst.z).magnitude < 0.5f);

@@ -33,6 +33,14 @@ public sealed class Peer : IDisposable
 		tcp.GetStream().Write(b, 0, b.Length);
 	}
 
+	// This player's shell hit the victim: the server applies the damage.
+	public void Hit(int victim)
+	{
+		Packet p = new Packet();
+		p.writeInt32(4110); p.writeInt32(id); p.writeInt32(victim);
+		Send(p);
+	}
+
 	void read()
 	{
 		try
