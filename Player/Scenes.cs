@@ -119,7 +119,9 @@ public static class Scenes
 		data.charName = text;
 		data.charRank = rank.transform;
 		data.openFireSound = new AudioClip[] { new AudioClip { name = "fire0" }, new AudioClip { name = "fire1" } };
-		t.gameObject.AddComponent<FireCtrl>().missileObj = missile;
+		FireCtrl fireCtrl = t.gameObject.AddComponent<FireCtrl>();
+		fireCtrl.missileObj = missile;
+		fireCtrl.fireCDTime = 4;
 	}
 
 	public static void Battle()

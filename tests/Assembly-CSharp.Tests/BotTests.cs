@@ -50,6 +50,8 @@ public class BotTests : WithServer
 			bool fired = false;
 			for (int i = 0; i < 120 && !fired; i++) { g.Fast(1f / 30f); fired = gun.cding(); }
 			Assert.True(fired);
+			// and is not ready again before its reload is over
+			for (int i = 0; i < 110; i++) { g.Fast(1f / 30f); Assert.True(gun.cding()); }
 		}
 	}
 
