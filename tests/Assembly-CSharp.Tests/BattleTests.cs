@@ -260,7 +260,7 @@ public class BattleTests : WithServer
 		}
 	}
 
-	static Vector3 behind(Transform t) { return t.position - t.forward * 16f + Vector3.up * 12f; }
+	internal static Vector3 behind(Transform t) { return t.position - t.forward * 16f + Vector3.up * 12f; }
 
 	[Fact]
 	public void ADeadPlayerWatchesTheOthersUntilItComesBack()

@@ -408,7 +408,6 @@ public class MoreMenuJobTests : WithServer
 		}
 	}
 
-
 	[Fact]
 	public void EnoughExperiencePromotesAndADriverIsChosen()
 	{

@@ -103,7 +103,7 @@ public class RuleTests : WithServer
 			Transform me = GameMaster.Instance.getMainPlayer(), bot = GameMaster.Instance.GetPlayer(-1).ts;
 			me.GetComponent<GameData>().onDamaged(bot, 1000f);
 			g.Fast(4.5f);
-			Assert.True((bot.position - bot.forward * 16f + Vector3.up * 12f - Camera.main.transform.position).magnitude < 0.01f);
+			Assert.True((BattleTests.behind(bot) - Camera.main.transform.position).magnitude < 0.01f);
 		}
 	}
 
