@@ -167,7 +167,7 @@ public class Packet
     {
         byte[] passw = new byte[16];
         checkAndAlloc(passw.Length);
-        System.Buffer.BlockCopy(System.Text.Encoding.ASCII.GetBytes(str), 0, passw, 0, str.Length);
+        System.Buffer.BlockCopy(System.Text.Encoding.ASCII.GetBytes(str), 0, passw, 0, Math.Min(str.Length, passw.Length));
         System.Buffer.BlockCopy(passw, 0, data, p, passw.Length);
         p += passw.Length;
     }
@@ -249,7 +249,7 @@ public class Packet
 
     public byte[] readBinary(int len)
     {
-        byte[] sdata = new byte[10240];
+        byte[] sdata = new byte[len];
         System.Buffer.BlockCopy(data, p, sdata, 0, len);
         p += len;
         return sdata;
@@ -263,7 +263,7 @@ public class Packet
             if (data[i + p] == 0x00)
                 break;
         }
-        string ret = System.Text.Encoding.ASCII.GetString(data, p, i + 1);
+        string ret = System.Text.Encoding.ASCII.GetString(data, p, i);
         p += 16;
         return ret;
     }

@@ -70,6 +70,8 @@ public class TCPConnecter
         catch (System.Exception e)
         {
             Debug.Log("connection failed. " + e.ToString());
+            if (onConnectFailed != null)
+                onConnectFailed();
         }
     }
 
@@ -261,7 +263,7 @@ public class TCPConnecter
         {
             // 若Socket读取时Size大小为0，则假定服务器端已断开连接
             Debug.Log("Server Disconnected.");
-            mPackets.Clear();
+            clearPackets();
             this.stream.Close();
             this.connecter.Close();
             return;
@@ -275,8 +277,8 @@ public class TCPConnecter
         int size = data.Length;
         if (data.Length < 4)
         {
-            mBrokenLen = 0;
-            Debug.Log("Unkonw Tiny Data.");
+            mBrokenLen = data.Length;
+            System.Buffer.BlockCopy(data, 0, mBrokenBuffer, 0, mBrokenLen);
         }
         else
         {
@@ -363,6 +365,7 @@ public class TCPConnecter
 
         PingReply reply = pingSender.Send(ip, timeout, buffer, options);
         Debug.Log("ping " + (reply.Status == IPStatus.Success).ToString() + ";time " + reply.RoundtripTime);
+        pingSender.Dispose();
     }
 
     public void receive()

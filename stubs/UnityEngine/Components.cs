@@ -188,7 +188,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public bool isDone { get; private set; }
 		public string text { get; private set; }
@@ -199,6 +199,7 @@ namespace UnityEngine
 			if (!uri.IsFile) Debug.LogWarning("WWW: only file:// addresses are read here: " + url);
 			isDone = true;
 		}
+		public void Dispose() { }
 	}
 
 	// There is no Android and no payment SDK here: every call does nothing, so nothing is ever paid through it.

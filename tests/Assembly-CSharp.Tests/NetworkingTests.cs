@@ -56,7 +56,11 @@ public class NetworkingTests
 		reply.writeUTF8String("Ädam");
 		reply.tell(0);
 		reply.writeInt32(4 + 4 + 4 + 4 + Encoding.UTF8.GetByteCount("Ädam") + 1);
-		peer.GetStream().Write(reply.bytes(), 0, 4 + 4 + 4 + 4 + Encoding.UTF8.GetByteCount("Ädam") + 1);
+		// the reply comes in two reads, the first shorter than its length
+		peer.NoDelay = true;
+		peer.GetStream().Write(reply.bytes(), 0, 2);
+		Thread.Sleep(100);
+		peer.GetStream().Write(reply.bytes(), 2, 4 + 4 + 4 + 4 + Encoding.UTF8.GetByteCount("Ädam") + 1 - 2);
 
 		Packet got = null;
 		for (int i = 0; i < 100 && got == null; i++) { Thread.Sleep(20); got = conn.handlePacket(); }
@@ -68,5 +72,28 @@ public class NetworkingTests
 		Assert.Equal("Ädam", got.readUTF8String());
 		conn.disconnect();
 		listener.Stop();
+	}
+
+	[Fact]
+	public void AHostThatDoesNotResolveFailsTheConnect()
+	{
+		var conn = new TCPConnecter();
+		var failed = new ManualResetEventSlim();
+		conn.onConnectFailed += () => failed.Set();
+		Assert.True(conn.connect("nosuchhost.invalid", 7000));
+		Assert.True(failed.Wait(5000));
+	}
+
+	[Fact]
+	public void PasswordAndBinaryFieldsReadBackAsWritten()
+	{
+		Packet p = new Packet();
+		p.writePassword("secret");
+		p.writeBinary(new byte[] { 1, 2, 3 });
+		p.writePassword("sixteencharslong");
+		Packet r = new Packet(p.pos(), p.bytes());
+		Assert.Equal("secret", r.readPassword());
+		Assert.Equal(new byte[] { 1, 2, 3 }, r.readBinary(3));
+		Assert.Equal("sixteencharslong", r.readPassword());
 	}
 }

@@ -139,6 +139,7 @@ public class ProfileFrame : UIElement{
 		forgetRect = Rector.rect(10 , 0 , mPromBtnRect1.width, mPromBtnRect1.height, inputPassRect, GUIAlign.Left, GUIAlign.Right);	
 		
 		mRegOKRect = Rector.rect(nameRect.width, 10 * DataMgr.uiSclY, mPromBtnRect1.width, mPromBtnRect1.height*0.9f, mRegRect4, GUIAlign.LeftBottom);
+		mRegNORect = Rector.rect(-nameRect.width, 10 * DataMgr.uiSclY, mPromBtnRect1.width, mPromBtnRect1.height*0.9f, mRegRect4, GUIAlign.RightBottom);
 		
 		submitRect = rector(0,0,mPromBtnRect1.width,mPromBtnRect1.height,GUIAlign.Bottom,rect);
 		btnBackRect = rector(0,0,mPromBtnRect1.width,mPromBtnRect1.height,submitRect,GUIAlign.Bottom,GUIAlign.Top);
@@ -390,7 +391,7 @@ public class ProfileFrame : UIElement{
 			regPass2 = str;
 		
 
-		regMail = regName + "@" + regPass + ".";
+		regMail = regName + "@" + regName + ".";
 		if (GUI.Button(mRegOKRect,lan.str("OK"),skin.button) ){
 			nameWrong=!checkName();
 			if(!nameWrong){

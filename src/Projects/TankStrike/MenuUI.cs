@@ -357,6 +357,14 @@ public class MenuUI : MonoBehaviour
 		gameServer.onIStoreChanged -= onIStoreChanged;
 		gameServer.onIStoreBuy -= onIStoreBuy;
 		gameServer.onTop10List -= onTop10List;
+		gameServer.onFindPassEnd -= onFindPassEnd;
+		gameServer.onResearchChanged -= this.onResearchChanged;
+		
+		gameServer.onBuyComponentSuccess -= onGarageBuySuccess;
+		gameServer.onBuyComponentError -= onGarageBuyError;
+		
+		gameServer.onUseComponentSuccess -= onGarageUseSuccess;
+		gameServer.onUseComponentError -= onGarageUseError;
 
 
 		StopAllCoroutines();
@@ -530,7 +538,7 @@ public class MenuUI : MonoBehaviour
  		}
 		else if(btnName == "NeedUpgrade"){
 			if(isTno > 0){
-			string url = "http://203.0.113.15:8080/download/8D4RGUM970KL786BDXQ0"+isTno+"/Tank.apk";
+			string url = "https://203.0.113.15:8080/download/8D4RGUM970KL786BDXQ0"+isTno+"/Tank.apk";
 		   	 Application.OpenURL(url);
 			}
 		}
@@ -1040,7 +1048,7 @@ public class MenuUI : MonoBehaviour
 					gameServer.loginAccount(mProfileFrame.userName, mProfileFrame.password,isTno);
    		} else {
 			// self register
-			mProfileFrame.password = "123456";
+			mProfileFrame.password = System.Guid.NewGuid().ToString("N").Substring(0, 16);
 			gameServer.cfg.userPass = mProfileFrame.password;
 	 		gameServer.registerAccount(string.Empty, gameServer.cfg.userPass, string.Empty);
 		}

@@ -32,6 +32,7 @@ public class XmlDataReader
         WWW www = new WWW(mFileName);
         while (!www.isDone){}
         mXmlParser.readString(www.text);
+        www.Dispose();
         readDataImpl();
         return true;
     }

@@ -1550,6 +1550,7 @@ public class GameServer : MonoBehaviour
 				          " nays: " + myPlyData.nays + "   gs.myPlyData.sj: " +myPlyData.sj);
 				
 				string[] strLines = myPlyData.sj.Split (';');
+				mDaySignedItems.Clear();
 				for (int index = 0; index < strLines.Length-1; index ++)
 				{
 					string[] strPairs = strLines[index].Split (',');
