@@ -53,7 +53,7 @@ public class SimpleButton : UIElement {
         if (Input.touchCount <= 0) {
             mFrontTex = hoverTex;
             mLastPressedFinger = -1;
-            if (onClickedCallback != null && !eventWhenDown) onClickedCallback ();
+            if (onClickedCallback != null && !eventWhenDown && contains (Input.mousePosition)) onClickedCallback ();
             return;
         }
         foreach (Touch t in Input.touches) {

@@ -7,7 +7,7 @@ public class TurrentRotate : MonoBehaviour {
     private Transform gunMain = null;
     void Start()
     {
-        gunMain = gameObject.transform.Find("body/Turret/GunMain").transform;
+        gunMain = gameObject.transform.Find("body/Turret/GunMain");
     }
 
     void OnGUI()
@@ -15,7 +15,7 @@ public class TurrentRotate : MonoBehaviour {
         if (!gunMain)
         {
             // gun lost it. find again.
-            gunMain = transform.Find("body/Turret/GunMain").transform;
+            gunMain = transform.Find("body/Turret/GunMain");
             return;
         }
 

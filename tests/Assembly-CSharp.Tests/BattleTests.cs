@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,10 @@ public class BattleTests : WithServer
 			Assert.NotNull(me.Find("body/Turret/GunMain/FirePoint"));
 			Assert.True(GameMaster.Instance.isGameStarted());
 			Assert.Contains(Host.drawn, c => c.text.StartsWith("04:"));
+			// the clock's large font is the clock's alone
+			GUISkin skin = GameServer.i.lan.skin();
+			Assert.NotEqual(28, skin.customStyles[0].fontSize);
+			Assert.NotEqual(28, skin.label.fontSize);
 			Assert.True(g.WaitFor("Rival"));
 			Assert.NotNull(GameMaster.Instance.GetPlayer(peer.id).ts);
 			Assert.Equal(PlayerTeam.Self, GameMaster.Instance.checkPlayerTeam(me));
@@ -235,6 +240,9 @@ public class BattleTests : WithServer
 			g.Do("click Back");
 			Assert.True(g.Shows("gameEndInfo1"));
 			Assert.Empty(server.rooms[0].players);
+			// the menu that the battle replaced no longer hears the server
+			foreach (string e in new[] { "onFindPassEnd", "onResearchChanged", "onBuyComponentSuccess", "onUseComponentError" })
+				Assert.Single(((System.Delegate)typeof(GameServer).GetField(e, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameServer.i)).GetInvocationList());
 		}
 	}
 

@@ -77,6 +77,15 @@ public class RuleTests : WithServer
 			Assert.True(fc.missileAllBusy());
 			g.Fast(1.5f);
 			Assert.False(fc.missileAllBusy());
+			// a body without a second fire point fires from the first
+			Object.DestroyImmediate(fc.transform.Find("body/Turret/GunMain/FirePoint2").gameObject);
+			fc.refreshTransform();
+			fc.fire(); fc.fire(); fc.fire();
+			Assert.True(fc.missileAllBusy());
+			// a triple shot's next shell waits for a free missile
+			fc.setMissileType(Missile.Type.Shoot3);
+			fc.shootContinued();
+			Assert.True(fc.missileAllBusy());
 		}
 	}
 

@@ -86,7 +86,7 @@ public class GameInfoPanel:UIElement{
 
 				skin.label.alignment=TextAnchor.MiddleRight;
 				skin.label.normal.textColor=Color.green;
-				skin.label.fontSize=fontSize;
+				skin.customStyles[0].fontSize=fontSize;
 				skin.customStyles[0].fontStyle=fontStyle;
 				GUI.Label(rect1,kills1.ToString(),skin.label);
 				skin.label.alignment=TextAnchor.MiddleLeft;
@@ -117,8 +117,10 @@ public class GameInfoPanel:UIElement{
 
 				skin.label.alignment=TextAnchor.MiddleRight;
 				skin.label.normal.textColor=Color.green;
-				skin.label.fontSize=fontSize2;
+				skin.customStyles[0].fontSize=fontSize2;
 				skin.customStyles[0].fontStyle=fontStyle2;
+				skin.label.alignment=newAnchor2;
+				skin.label.normal.textColor=newColor2;
 
 				drawGameStart(skin);
 			break;

@@ -670,7 +670,7 @@ public class GameMaster : MonoBehaviour
 		foreach (Player p in mPlayers.Values)
 			if (p.ts != mMainPlayer)
 				ids.Add(p.id);
-		int next = ids[(ids.IndexOf(ct.id) + 1) % ids.Count];
+		int next = ids[(ids.LastIndexOf(ct.id) + 1) % ids.Count];
 		ChatTarget t = new ChatTarget();
 		t.id = next;
 		t.name = next == -1 ? gameServer.lan.str("Team") : next == 0 ? string.Empty : GetPlayer(next).name;

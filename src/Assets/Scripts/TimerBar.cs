@@ -34,7 +34,10 @@ public class TimerBar : UIElement
 	{
 		if (!visible || !uiTex)
 			return;
+		Color c = GUI.color;
+		GUI.color = new Color(c.r, c.g, c.b, c.a * 0.3f);
 		GUI.DrawTexture(rect, uiTex);
+		GUI.color = c;
 		GUI.DrawTexture(new Rect(rect.x, rect.y, rect.width * GetRate(), rect.height), uiTex);
 	}
 }

@@ -65,6 +65,7 @@ public class MessageFrame : UIElement
         next.text = str;
         next.empty = false;
         next.color = messageColor(t);
+        next.type = t;
         for (int i = 0; i < mMsgs.Length; ++i)
         {
             last = mMsgs[i];

@@ -265,7 +265,7 @@ public class ScoreFrame : UIElement {
 			}
 			ScoreItem item = mSortedItems[j];
 
-            Color color=  GUI.color;
+            Color color=  GUI.contentColor;
             if (item.id == GameServer.i.myPlyData.id)
                 GUI.contentColor = Color.red;
             tr.width = 40*DataMgr.uiSclX;

@@ -183,14 +183,14 @@ public class FireCtrl : MonoBehaviour
         df.y = 0;
         df.Normalize();
 
-        Vector3 af = mAimTransform.TransformDirection(mAimTransform.forward);
+        Vector3 af = mAimTransform.forward;
         af.y = 0;
         af.Normalize();
         af *= -1;
         Vector3 ai = mAimTransform.InverseTransformDirection(transform.TransformDirection(Vector3.up));
         float fAngle = Vector3.Angle(af, df);
         mAimTransform.localRotation = Quaternion.Euler(mAimTransform.localRotation.eulerAngles + ai * fAngle);
-        af = mAimTransform.TransformDirection(mAimTransform.forward);
+        af = mAimTransform.forward;
         af.y = 0;
         af.Normalize();
         af *= -1;
@@ -232,6 +232,7 @@ public class FireCtrl : MonoBehaviour
         if (mFirePoint2 == null)
         {
             Debug.Log("mFirePoint2 == null ====================");
+            mFirePoint2 = mMainMissile;
         }
         m.shoot(mFirePoint2.position, mMainMissile.forward * 400);
 
@@ -246,6 +247,10 @@ public class FireCtrl : MonoBehaviour
 
     public void shootContinued()
     {
+        if (missileAllBusy())
+        {
+            return;
+        }
         GetComponent<GameData>().playFireEffect(mMainMissile.position);
         Missile m = getFreeMissile();
         m.gameObject.layer = gameObject.layer + 2;
@@ -309,7 +314,7 @@ public class FireCtrl : MonoBehaviour
         df.y = 0;
         df.Normalize();
 
-        Vector3 af = mAimTransform.TransformDirection(mAimTransform.forward);
+        Vector3 af = mAimTransform.forward;
         af.y = 0;
         af.Normalize();
         af *= -1;
@@ -317,7 +322,7 @@ public class FireCtrl : MonoBehaviour
         float fAngle = Vector3.Angle(af, df);
         Vector3 tmpaimlocalRotation = mAimTransform.localRotation.eulerAngles;
         mAimTransform.localRotation = Quaternion.Euler(mAimTransform.localRotation.eulerAngles + ai * fAngle);
-        af = mAimTransform.TransformDirection(mAimTransform.forward);
+        af = mAimTransform.forward;
         af.y = 0;
         af.Normalize();
         af *= -1;
@@ -352,7 +357,7 @@ public class FireCtrl : MonoBehaviour
 
     public void adjustRoatation(float offsetX, float offsetY)
     {
-        if (Mathf.Abs(offsetX) <= 0)
+        if (Mathf.Abs(offsetX) <= 0 && Mathf.Abs(offsetY) <= 0)
         {
             return;
         }

@@ -78,7 +78,8 @@ public class SightBead : MonoBehaviour {
 		innerRadius = outterRadius - space;
 		innerRadius2 = outterRadius2 - space2;
 		//创建材质
-		mat = new Material(Shader.Find("Transparent/Diffuse"));
+		if (!mat)
+			mat = new Material(Shader.Find("Transparent/Diffuse"));
 		mat.color = Color.red;
 		gunMain=GameMaster.Instance.getMainPlayer().Find("body/Turret/GunMain");
 

@@ -84,7 +84,7 @@ public class MoveCtrl : MonoBehaviour
             curTurnSpd = offsetX * 0.01f;
             if (Mathf.Abs(curTurnSpd) < 0.1f)
             {
-                return;
+                curTurnSpd = 0;
             }
             Quaternion rotQ = Quaternion.Euler(0, curTurnSpd, 0);
             rigidbody.MoveRotation(rigidbody.rotation * rotQ);
@@ -169,7 +169,7 @@ public class MoveCtrl : MonoBehaviour
 
     public bool isRunning()
     {
-        return (curMoveSpd > 0);
+        return (curMoveSpd != 0);
     }
 
     public void moveTo(Vector3 tp, float spd)
@@ -253,6 +253,7 @@ public class MoveCtrl : MonoBehaviour
         pack.writeInt32((int)PositionOP.POS_GROUED);
         pack.writeVector3(transform.position.x, transform.position.y, transform.position.z);
         pack.writeVector4(transform.rotation.x, transform.rotation.y, transform.rotation.z, transform.rotation.w);
+        GameMaster.Instance.gameServer.sentPacket(pack);
     }
 
     private void sendFixPosition()
@@ -261,6 +262,7 @@ public class MoveCtrl : MonoBehaviour
         pack.writeInt32((int)PositionOP.POS_FIX);
         pack.writeVector3(transform.position.x, transform.position.y, transform.position.z);
         pack.writeVector4(transform.rotation.x, transform.rotation.y, transform.rotation.z, transform.rotation.w);
+        GameMaster.Instance.gameServer.sentPacket(pack);
     }
 
     #endregion

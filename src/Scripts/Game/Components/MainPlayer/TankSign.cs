@@ -15,7 +15,7 @@ public class TankSign : MonoBehaviour {
 	
 	
 	//l是否可见
-	public static  bool bVisible = true;
+	public bool bVisible = true;
 	
 	//标记贴图
 	public Texture2D  signTex;
@@ -95,6 +95,8 @@ public class TankSign : MonoBehaviour {
 		
 		if(angle>60){
 			bVisible = false;
+		}else{
+			bVisible = true;
 		}
 		//为友
 		PlayerTeam tmpteam=GameMaster.Instance.checkPlayerTeam(transform);

@@ -143,7 +143,7 @@ public class GameData : MonoBehaviour
     public void onDataChanged(PlayerTmpl t)
     {
 		template = t;
-		if (template.health <= 100f)
+		if (template.health <= 30)
 		{
 			playDamageEffect(true);
 		}
@@ -515,7 +515,7 @@ public class GameData : MonoBehaviour
         //开炮时候的效果器
 		fireEffect.position = pos;
         fireEffect.particleEmitter.Emit();
-        int soundKind = GameServer.i.myPlyData.tmpl.mCmptAura[1].used_id % 10;
+        int soundKind = template.mCmptAura[1].used_id % 10;
         if (transform == GameMaster.Instance.getMainPlayer())
         {
             Debug.Log("=============================== Begin ==============================");
@@ -849,7 +849,7 @@ public class GameData : MonoBehaviour
 		effectPlaying = true;
 		pe.target.position -= pe.impulse;
 		
-		yield return new WaitForSeconds(0.2f);
+		yield return new WaitForSeconds(pe.time);
 		
 		if (pe.target != null)
 		{
