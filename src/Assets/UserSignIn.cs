@@ -100,7 +100,7 @@ public class UserSignIn : UIElement
 
         rPrizeFrame = rector(GUIAlign.Center, new Rect(0, 0, fBoxWidth * oneLine + fpaddingX * (oneLine - 1) + fMarginLeft + fMarginRight,
                 fBoxHeight * 2 + fpaddingY * (row - 1) + fMarginTop + fMarginButtom + fBtnHeight * 2), rect);
-        rWelcome = rector(GUIAlign.RightTop, new Rect( -DataMgr.x(30), DataMgr.y(-50), fWelcomeLabelWidth, fWelcomeLabelWidth), rPrizeFrame);
+        rWelcome = rector(GUIAlign.RightTop, new Rect( -DataMgr.x(30), DataMgr.y(-50), fWelcomeLabelWidth, fWelcomeLabelHeight), rPrizeFrame);
         rDayPrize = rector(GUIAlign.Bottom, new Rect(0, 0, fDayPrizeLabelWidth, fDayPrizeLabelHeight), rPrizeFrame);
         rBox = rector(GUIAlign.LeftTop, new Rect(fPosX, fPosY, fBoxWidth,fBoxHeight + fBtnHeight), rPrizeFrame);
         rGirl = rector(GUIAlign.Top, new Rect(fBoxWidth + fpaddingX, -fGirlHeight, fGirlWidth, fGirlHeight), rBox);
@@ -229,7 +229,7 @@ public class UserSignIn : UIElement
         rEachPrize.x = rBox.x + 10 + fBoxWidth + fpaddingX;
 
         Debug.Log(rEachPrize.ToString() + "\t\t" + mp + "\t\t" + rEachPrize.Contains(mp));
-        if (rEachPrize.Contains(mp))
+        if (rEachPrize.Contains(mp) && gs.myPlyData.iSigned != 1)
         {
             GameServer.i.UserSignUp();
 
@@ -318,7 +318,7 @@ public class UserSignIn : UIElement
 					itemAniTex = bgTex;
                 }
 
-                if (curDay == 14)
+                if (index == 14)
                 {
 					itemAniTex = sign14;
                 }

@@ -135,7 +135,7 @@ public class PlayerNetData
         topnumber = 0;
         buytanklevel = "0;0;0;0;0;0";
         jcl       = 0;
-        jcl       = 0;
+        tdl       = 0;
         hdtime    = 4;
         tanklevel = 0;
         drivers   = string.Empty;
@@ -193,6 +193,7 @@ public class Item
 	    num  = m.num ;
 	    day  = m.day ;
 	    money = m.money ;
+	    level = m.level ;
     }
 
     public Item(int i_id, int i_tmpl, int i_num, float i_day, int i_money)

@@ -9,14 +9,22 @@ public class MenuJobTests : WithServer
 	[Fact]
 	public void FirstStartRegistersThenTheSavedNameLogsIn()
 	{
-		string prefs, name;
+		string prefs, name, pass;
 		using (Game g = new Game(port))
 		{
 			Assert.True(g.WaitFor("BeginPlay"));
-			Assert.Equal("123456", PlayerPrefs.GetString("userpass"));
+			pass = PlayerPrefs.GetString("userpass");
+			Assert.Equal(server.Find(PlayerPrefs.GetString("username")).pass, pass);
 			Assert.StartsWith("Tank", PlayerPrefs.GetString("username"));
 			prefs = g.prefs;
 			name = PlayerPrefs.GetString("username");
+		}
+		// each new account has a password of its own
+		using (Game g = new Game(port))
+		{
+			Assert.True(g.WaitFor("BeginPlay"));
+			Assert.NotEqual(pass, PlayerPrefs.GetString("userpass"));
+			Assert.True(PlayerPrefs.GetString("userpass").Length > 5);
 		}
 		using (Game g = new Game(port, prefs))
 		{
@@ -50,10 +58,12 @@ public class ProfileJobTests : WithServer
 			g.Do("click OK");
 			Assert.True(g.WaitFor("Wrong password."));
 
-			g.Field(1, "123456");
+			g.Field(1, server.Find(name).pass);
 			g.Do("click OK");
 			Assert.True(g.WaitFor("QuickGame"));
 			Assert.Equal(name, GameServer.i.myPlyData.name);
+			// the sign-in days of this login only
+			Assert.Equal(server.Find(name).signedDays + 9, GameServer.i.mDaySignedItems.Count);
 		}
 	}
 
@@ -87,6 +97,7 @@ public class ProfileJobTests : WithServer
 			Assert.True(g.WaitFor("BeginPlay"));
 			Assert.Equal("Rita", GameServer.i.myPlyData.name);
 			Assert.Equal("abcdefg", PlayerPrefs.GetString("userpass"));
+			Assert.DoesNotContain("abcdefg", server.Find("Rita").mail);
 		}
 	}
 
@@ -145,6 +156,10 @@ public class RoomJobTests : WithServer
 			server.rooms[1].maxNum = 8;
 			g.Do("click Room.2", "click Join");
 			Assert.True(g.WaitLevel("Alamein"));
+			// a free for all's clock: its large font is the clock's alone
+			Assert.True(g.WaitFor("] Joined Game."));
+			Assert.NotEqual(28, GameServer.i.lan.skin().customStyles[0].fontSize);
+			Assert.NotEqual(28, GameServer.i.lan.skin().label.fontSize);
 		}
 	}
 }
@@ -215,6 +230,26 @@ public class GarageJobTests : WithServer
 	}
 
 	[Fact]
+	public void TheTankListTakesATouchOnAnItemAndScrollsByADrag()
+	{
+		using (Game g = Game.InGarage(port))
+		{
+			// the top edge of the first item
+			g.Do("click BeginPlay", "click 850 90");
+			Assert.True(g.Shows("A fast light tank."));
+			g.Do("click X");
+			// five tanks: the buy button is the list's sixth item, under the page
+			TankServer.Account me = server.Find(GameServer.i.myPlyData.name);
+			for (int i = 0; i < 4; i++) me.slots.Add(new TankServer.Slot { tmpl = 1001, num = 1, life = 30 });
+			GameServer.i.requestMyItems();
+			Assert.True(g.WaitFor("Medium Tank"));
+			Assert.False(g.Shows("BuyTank"));
+			g.Do("down 850 400", "move 850 300", "wait 1", "up 850 300");
+			Assert.True(g.Shows("BuyTank"));
+		}
+	}
+
+	[Fact]
 	public void MaintainingABoughtTankNeedsMoney()
 	{
 		string prefs;
@@ -254,6 +289,12 @@ public class GarageJobTests : WithServer
 			g.Do("click BeginPlay", "click Medium Tank", "click ToUse", "wait 0.5");
 			Assert.Equal(1001, me.mesh);
 			Assert.NotNull(GameObject.Find("TankBody"));
+			// the server takes back the tank and the skin in use: the first ones are used again
+			me.slots.RemoveAll(s => s.tmpl == 1001 || s.tmpl == 2002);
+			GameServer.i.requestMyItems();
+			g.Do("wait 1");
+			Assert.Contains(me.slots, s => s.tmpl == 1000 && s.used);
+			Assert.Contains(me.slots, s => s.tmpl == 2000 && s.used);
 		}
 	}
 }

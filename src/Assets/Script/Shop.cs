@@ -545,7 +545,9 @@ public class Shop : UIElement {
 			Item item = gs.items[i] as Item;
 			PropData pd = DataMgr.prop(item.tmpl);
 			if (pd != null && pd.type.Equals("mesh") && item.tmpl>1000 && item.tmpl <2000) {
-					i2++;
+					if((item.tmpl - 1000) / 100 == curStatetype && item.num > -1){
+						i2++;
+					}
 					if(bShowNexTank){
 						if(i2 <= 16){
 							continue;

@@ -155,6 +155,8 @@ public class ScrollView
     public void onGUI(GUISkin skin) {
         if(Event.current.type == EventType.MouseDown) {
             onScrollStart(Event.current.button);
+        } else if(Event.current.type == EventType.MouseDrag) {
+            onScrolling(Event.current.button);
         } else if(Event.current.type == EventType.MouseUp) {
             onScrollEnd(Event.current.button);
         }
@@ -184,7 +186,8 @@ public class ScrollView
             return;
         }
 
-        if(mShowIndex <= 0 || mShowIndex >= mScrollItems.Count - pageSize) {
+        if((mShowIndex <= 0 && mAutoMoveDirection < 0) || (mShowIndex >= mScrollItems.Count - pageSize && mAutoMoveDirection > 0)) {
+            mAutoMoveStarted = false;
             return;
         }
 
@@ -255,7 +258,7 @@ public class ScrollView
         mPressedPos = Vector2.zero;
 
         foreach(Touch touch in Input.touches) {
-            if(mLastPressedFinger == -1 && touch.phase == TouchPhase.Began && mListRect.Contains(touch.position)) {
+            if(mLastPressedFinger == -1 && touch.phase == TouchPhase.Began && mListRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y))) {
                 mMoveStarted = true;
                 mLastPressedFinger = touch.fingerId;
                 mMoveStartedY = touch.position.y;
@@ -291,7 +294,7 @@ public class ScrollView
 
         foreach(Touch touch in Input.touches) {
             if(touch.fingerId == mLastPressedFinger && touch.phase == TouchPhase.Moved) {
-                if(mListRect.Contains(touch.position)) {
+                if(mListRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y))) {
                     if(touch.position.y - mMoveStartedY >= 0.5f) {   // 手往上拉.
                         mShowIndex ++;
                         mMoveStartedY = touch.position.y;
@@ -328,7 +331,7 @@ public class ScrollView
         float releaseTime = Time.realtimeSinceStartup - mAutoMoveTimer;
 
         foreach(Touch touch in Input.touches) {
-            if(touch.fingerId == mLastPressedFinger && mListRect.Contains(touch.position)) {
+            if(touch.fingerId == mLastPressedFinger && mListRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y))) {
                 if((touch.position - mPressedPos).sqrMagnitude <= 300 && releaseTime <= 0.2f) {
                     pressScrollItem(touch.position);
                 }

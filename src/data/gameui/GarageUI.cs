@@ -973,10 +973,10 @@ public class Garage : UIElement {
 	            if(pd.type == pd1.type && it.used) 
 				{
 	                takeID = pd1.tmpl;
-	                onItemEquiped(putID, takeID);
 	                break;
 	            }
 	        }
+	        onItemEquiped(putID, takeID);
 	    }
         //饰品试佩
         else if(pd.type.Equals("aura")) 

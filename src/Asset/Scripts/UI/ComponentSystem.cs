@@ -146,7 +146,7 @@ public class ComponentSystem : UIElement {
         {
             gs = MenuUI.i.getGameServer();
         }
-        if (null == skin)
+        if (null != skin)
         {
             cmpSkin = skin;
         }
@@ -561,6 +561,7 @@ public class ComponentSystem : UIElement {
                 break;
             case "TANK_PARTS_UNKNOW":
                 str = gs.lan.str("PARTS_UNKNOW");
+                mode = 2;
                 break;
         }
         Debug.Log("BuyComponentError+++++++++++++++++++++++++++++++=");

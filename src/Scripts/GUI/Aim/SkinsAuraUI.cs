@@ -66,7 +66,8 @@ public class SkinsAuraUI : UIElement
 		}
 		DrawSkinsAura(skin);
 		
-		deltaTime += Time.deltaTime;
+		if(Event.current.type == EventType.Repaint)
+			deltaTime += Time.deltaTime;
 	}
 
 	private void DrawSkinsAura(GUISkin skin)
@@ -139,10 +140,9 @@ public class SkinsAuraUI : UIElement
 					for(int k = 0; k < mMySkinsAura.Count; k++){
 						if(((Garage.SlotItem)mMySkinsAura[k]).slot.used && ((Garage.SlotItem)mMySkinsAura[k]).id != propId){
 							otherPropId = mMySkinsAura[k].id;
-							
-							onItemEquiped(mMySkinsAura[i].id, otherPropId);
 						}
 					}
+					onItemEquiped(mMySkinsAura[i].id, otherPropId);
 				}
 				
 				rBox.y += mSlotSize.y + fMarginY;

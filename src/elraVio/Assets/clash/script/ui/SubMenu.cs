@@ -555,7 +555,7 @@ public class SubMenu : UIElement
                 mode = 3;
             }
         }
-        if (selected >= 0 && selected <= items.Count)
+        if (selected >= 0 && selected < items.Count)
         {
             Item info = items[selected] as Item;
             PropData ss = DataMgr.prop(info.tmpl);
@@ -587,7 +587,7 @@ public class SubMenu : UIElement
             }
             GUI.DrawTexture(itemIconRect, ss.icon1);
         }
-        if (iSmsSelected >= 0 && iSmsSelected <= smsitems.Count)
+        if (iSmsSelected >= 0 && iSmsSelected < smsitems.Count)
         {
             SmsItem info = smsitems[iSmsSelected] as SmsItem;
             GUI.Label(iti1Rect, info.id.ToString() + lan.str("GoldCoin"), skin.label);
