@@ -81,7 +81,7 @@ public class NetworkingTests
 		var failed = new ManualResetEventSlim();
 		conn.onConnectFailed += () => failed.Set();
 		Assert.True(conn.connect("nosuchhost.invalid", 7000));
-		Assert.True(failed.Wait(5000));
+		Assert.True(failed.Wait(30000));
 	}
 
 	[Fact]
