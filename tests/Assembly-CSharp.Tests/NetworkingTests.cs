@@ -54,13 +54,14 @@ public class NetworkingTests
 		reply.writeInt32(0);
 		reply.writeInt32(7);
 		reply.writeUTF8String("Ädam");
+		int len = 4 + 4 + 4 + 4 + Encoding.UTF8.GetByteCount("Ädam") + 1;
 		reply.tell(0);
-		reply.writeInt32(4 + 4 + 4 + 4 + Encoding.UTF8.GetByteCount("Ädam") + 1);
+		reply.writeInt32(len);
 		// the reply comes in two reads, the first shorter than its length
 		peer.NoDelay = true;
 		peer.GetStream().Write(reply.bytes(), 0, 2);
 		Thread.Sleep(100);
-		peer.GetStream().Write(reply.bytes(), 2, 4 + 4 + 4 + 4 + Encoding.UTF8.GetByteCount("Ädam") + 1 - 2);
+		peer.GetStream().Write(reply.bytes(), 2, len - 2);
 
 		Packet got = null;
 		for (int i = 0; i < 100 && got == null; i++) { Thread.Sleep(20); got = conn.handlePacket(); }
