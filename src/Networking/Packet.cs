@@ -103,7 +103,7 @@ public class Packet
     }
     public void writeVector3(float x, float y, float z)
     {
-        int len = (int)(sizeof(float) * 3);
+        int len = sizeof(float) * 3;
         checkAndAlloc(len);
         System.Buffer.BlockCopy(BitConverter.GetBytes(x), 0, data, p, 4);
         p += 4;
@@ -115,7 +115,7 @@ public class Packet
 
     public void writeVector4(float x, float y, float z, float w)
     {
-        int len = (int)(sizeof(float) * 4);
+        int len = sizeof(float) * 4;
         checkAndAlloc(len);
         System.Buffer.BlockCopy(BitConverter.GetBytes(x), 0, data, p, 4);
         p += 4;
@@ -174,7 +174,7 @@ public class Packet
 
     public int readInt8()
     {
-        int ret = (int)BitConverter.ToChar(data, p);
+        int ret = BitConverter.ToChar(data, p);
         p += 2;
         return ret;
     }

@@ -13,7 +13,7 @@ public class TCPConnecter
     TcpClient connecter = null;
     private NetworkStream stream = null;
 
-    private const int cahceSize = 10240;
+    private const int cacheSize = 10240;
 
     
     protected ArrayList mPackets;
@@ -36,8 +36,8 @@ public class TCPConnecter
         mPackets     = new ArrayList();
         connecter    = null;
         stream       = null;
-        mReadBuffer  = new byte[cahceSize];
-        mBrokenBuffer= new byte[cahceSize];
+        mReadBuffer  = new byte[cacheSize];
+        mBrokenBuffer= new byte[cacheSize];
         mBrokenLen   = 0;
     }
 
@@ -302,7 +302,7 @@ public class TCPConnecter
 
                 lock (mPackets)
                 {
-                    if (BitConverter.ToInt32(data, 4) == 4609)
+                    if (BitConverter.ToInt32(data, 4) == (int)NetCode.CMD_RECV.USER_HEART_BEAT)
                     {
                         onReadPacket(new Packet(size, data));
                     }
@@ -333,7 +333,7 @@ public class TCPConnecter
                     {
 
 
-                        if (BitConverter.ToInt32(singlePacket, 4) == 4609)
+                        if (BitConverter.ToInt32(singlePacket, 4) == (int)NetCode.CMD_RECV.USER_HEART_BEAT)
                         {
                             onReadPacket(new Packet(size, singlePacket));
                         }

@@ -104,7 +104,7 @@ public class NetTester : MonoBehaviour
 	void loginAccount(string userName, string password, TCPConnecter con, int tno)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32(4099);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_LOGIN);
         pkt.writeString(gs.ver);
 		pkt.writeString(userName);
 		pkt.writeString(password);
@@ -117,7 +117,7 @@ public class NetTester : MonoBehaviour
 		int[] meshArray = new int[]{1000,1001,1002,1003,1004};
 		int[] skinArray = new int[]{2000,2001,2002,2003,2004};
 		Packet pkt = new Packet();
-		pkt.writeInt32(4105);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_ENTER_SCENE);
 		pkt.writeInt32(id);
 		pkt.writeInt32(meshArray[Random.Range(0,meshArray.Length)]);
 		pkt.writeInt32(skinArray[Random.Range(0,skinArray.Length)]);
@@ -127,7 +127,7 @@ public class NetTester : MonoBehaviour
 	public void joinRndmRoom(int id, int index)
 	{
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4103);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_QUICK_JOIN_ROOM);
 		pkt.writeInt32(id);
 		pkt.writeString(testName + index.ToString());
 		(mConns[index]).send(pkt);
@@ -136,7 +136,7 @@ public class NetTester : MonoBehaviour
 	public void joinRoom(int id, int index)
 	{
 		Packet pkt = new Packet(12);
-		pkt.writeInt32(4102);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_JOIN_ROOM);
 		pkt.writeInt32(id);
 		pkt.writeInt32(gs.myPlyData.roomid);
 		pkt.writeString(testName + index.ToString());
@@ -150,7 +150,7 @@ public class NetTester : MonoBehaviour
 				continue;
 			
 			Packet pkt = new Packet(8);
-			pkt.writeInt32(4104);
+			pkt.writeInt32((int)NetCode.CMD_SEND.USER_EXIT_ROOM);
 			pkt.writeInt32(mTesterIDs[i]);
 			(mConns[i]).send(pkt);
 		}
@@ -164,7 +164,7 @@ public class NetTester : MonoBehaviour
 				continue;
 
 			Packet pkt = new Packet(8);
-			pkt.writeInt32(4100);
+			pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_LOGOUT);
 			pkt.writeInt32(mTesterIDs[i]);
 			(mConns[i]).sendAndBlock(pkt);
 		}
@@ -195,7 +195,7 @@ public class NetTester : MonoBehaviour
 
 		pkt.readInt32();
 		NetCode.CMD_RECV nCmd = (NetCode.CMD_RECV)pkt.readInt32();
-		int nErr = (int)pkt.readInt32();
+		int nErr = pkt.readInt32();
 
 		if (nErr != 0)
 		{
@@ -206,8 +206,8 @@ public class NetTester : MonoBehaviour
 		{
 			case NetCode.CMD_RECV.USER_MASTER_LOGIN:
 			{
-				int pid = (int)pkt.readInt32();
-				int myroomid = (int)pkt.readInt32();
+				int pid = pkt.readInt32();
+				int myroomid = pkt.readInt32();
                 int diamond = pkt.readInt32();
 
 				mTesterIDs[index] = pid;
@@ -217,9 +217,9 @@ public class NetTester : MonoBehaviour
 			
 			case NetCode.CMD_RECV.USER_MASTER_JOIN_ROOM:
 			{
-				int playerid = (int)pkt.readInt32();
-				int mapid =(int) pkt.readInt32();
-				int n_index =(int) pkt.readInt8();
+				int playerid = pkt.readInt32();
+				int mapid = pkt.readInt32();
+				int n_index = pkt.readInt8();
 				string playerName = pkt.readString();
 				int n_color = pkt.readInt8();
 				int n_rank = pkt.readInt8();
@@ -241,9 +241,9 @@ public class NetTester : MonoBehaviour
 			{
 				if(GameMaster.Instance == null)
 					return;
-				int playerid = (int)pkt.readInt32();
-				int forcePartyID = (int)pkt.readInt8();
-                int partyID = (int)pkt.readInt8();
+				int playerid = pkt.readInt32();
+				int forcePartyID = pkt.readInt8();
+                int partyID = pkt.readInt8();
                 string playerName = pkt.readUTF8String();
                 string siteName = pkt.readString();
 				Vector3 pos;
@@ -255,9 +255,9 @@ public class NetTester : MonoBehaviour
 				rot.y = pkt.readFloat();
 				rot.z = pkt.readFloat();
 				rot.w = pkt.readFloat();
-				int portrait = (int)pkt.readInt32();
-				int geneSequence = (int)pkt.readInt32();
-				int gunTmpl =(int) pkt.readInt8();
+				int portrait = pkt.readInt32();
+				int geneSequence = pkt.readInt32();
+				int gunTmpl = pkt.readInt8();
 				PlayerTmpl pt = new PlayerTmpl();
 				pt.tmpl = pkt.readInt8();
 				pt.health = pkt.readFloat();

@@ -252,7 +252,7 @@ public class GameServer : MonoBehaviour
 	void heartbeat()
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32(4097);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_HEART_BEAT);
 		pkt.writeBinary(BitConverter.GetBytes(DateTime.Now.ToBinary()));
 		mConn.send(pkt);
 	}
@@ -340,7 +340,7 @@ public class GameServer : MonoBehaviour
 	public void Authentica()
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32(4130);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_AUTH);
 		pkt.writeString(ver);
 		pkt.writeDESString("");
 		mConn.send(pkt);
@@ -350,7 +350,7 @@ public class GameServer : MonoBehaviour
 	public void registerAccount(string userName, string password,string mail)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32(4098);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REGISTER);
 		pkt.writeString(ver);
 		pkt.writeUTF8String(userName);
 		pkt.writeString(password);
@@ -363,7 +363,7 @@ public class GameServer : MonoBehaviour
 	{
 			myPlyData.name = userName;
 			Packet pkt = new Packet();
-			pkt.writeInt32(4099);
+			pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_LOGIN);
 			pkt.writeString(ver);
 			pkt.writeUTF8String(userName);
 			pkt.writeString(password);
@@ -380,7 +380,7 @@ public class GameServer : MonoBehaviour
 	public void paused(bool b)
 	{
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4101);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_PAUSED);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeBool(b);
 		mConn.send(pkt);
@@ -389,7 +389,7 @@ public class GameServer : MonoBehaviour
 	public void enterScene(int id)
 	{
 		Packet pkt = new Packet(16);
-		pkt.writeInt32(4105);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_ENTER_SCENE);
 		pkt.writeInt32(id);
         pkt.writeInt32(myPlyData.tmpl.meshID);
         pkt.writeInt32(myPlyData.tmpl.skinID);
@@ -398,7 +398,7 @@ public class GameServer : MonoBehaviour
 	
 	public void joinRoom(int id, int roomId, string name){
 		Packet pkt = new Packet(12);
-		pkt.writeInt32(4102);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_JOIN_ROOM);
 		pkt.writeInt32(id);
 		pkt.writeInt32(roomId);
 		pkt.writeUTF8String(name);
@@ -407,7 +407,7 @@ public class GameServer : MonoBehaviour
 	
 	public void joinRoom(int roomId){
 		Packet pkt = new Packet(12);
-		pkt.writeInt32(4102);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_JOIN_ROOM);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(roomId);
 		pkt.writeUTF8String(myPlyData.name);
@@ -416,7 +416,7 @@ public class GameServer : MonoBehaviour
 	
 	public void joinRandomRoom(int id, string name){
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4103);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_QUICK_JOIN_ROOM);
 		pkt.writeInt32(id);
 		pkt.writeUTF8String(name);
 		Debug.Log(pkt.ToString());
@@ -425,7 +425,7 @@ public class GameServer : MonoBehaviour
 	
 	public void joinRandomRoomTeam(int id, string name){
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4137);
+		pkt.writeInt32((int)NetCode.CMD_SEND.QUICK_JOIN_ROOM_TEAM);
 		pkt.writeInt32(id);
 		pkt.writeUTF8String(name);
 		Debug.Log(pkt.ToString());
@@ -434,7 +434,7 @@ public class GameServer : MonoBehaviour
 	
 	public void joinRandomRoomDie(int id, string name){
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4138);
+		pkt.writeInt32((int)NetCode.CMD_SEND.QUICK_JOIN_ROOM_DIE);
 		pkt.writeInt32(id);
 		pkt.writeUTF8String(name);
 		Debug.Log(pkt.ToString());
@@ -443,14 +443,14 @@ public class GameServer : MonoBehaviour
 	
 	public void exitRoom(){
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4104);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_EXIT_ROOM);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
 	
 	public void logout(){
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4100);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_LOGOUT);
 		pkt.writeInt32(myPlyData.id);
 		mConn.sendAndBlock(pkt);	
 	}
@@ -461,7 +461,7 @@ public class GameServer : MonoBehaviour
 			return;
 		
 		Packet pkt = new Packet(16);
-		pkt.writeInt32(4141);
+		pkt.writeInt32((int)NetCode.CMD_SEND.CHECK_CLIENT);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(myPlyData.roomid);
 		pkt.writeFloat(ltime);
@@ -472,7 +472,7 @@ public class GameServer : MonoBehaviour
 	public void requestRoomList(int start, int end)
 	{
 		Packet pkt = new Packet(16);
-		pkt.writeInt32(4119);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_ROOM_LIST);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(start);
 		pkt.writeInt32(end);
@@ -483,7 +483,7 @@ public class GameServer : MonoBehaviour
 	public void requestMyItems()
 	{
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4120);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_MY_ITEMS);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -491,7 +491,7 @@ public class GameServer : MonoBehaviour
 	public void requestShop()
 	{
 		Packet pkt = new Packet(16);
-		pkt.writeInt32(4121);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_SHOP);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -501,7 +501,7 @@ public class GameServer : MonoBehaviour
 			msg = msg.Substring(0 ,100);
 		}
 		Packet pkt = new Packet();
-		pkt.writeInt32(4139);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MSGBROAD);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeUTF8String(msg);
 		mConn.send(pkt);
@@ -509,7 +509,7 @@ public class GameServer : MonoBehaviour
 	
 	public void requestShopBuy(int id, bool money){
 		Packet pkt = new Packet(16);
-		pkt.writeInt32(4122);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_SHOP_BUY);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(id);
 		pkt.writeBool(money);
@@ -518,7 +518,7 @@ public class GameServer : MonoBehaviour
 	
 	public void equipItem(int on, int off){
 		Packet pkt = new Packet(16);
-		pkt.writeInt32(4114);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_EQUIP_ITEM);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(on);
 		pkt.writeInt32(off);
@@ -527,7 +527,7 @@ public class GameServer : MonoBehaviour
 	
 	public void changeAvatar(int mesh, int skin){
 		Packet pkt = new Packet(16);
-		pkt.writeInt32(4115);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_CHANGE_AVATAR);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(mesh);
 		pkt.writeInt32(skin);
@@ -536,7 +536,7 @@ public class GameServer : MonoBehaviour
 	
 	public void abandonItems(int itemTmpl){
 		Packet pkt = new Packet(12);
-		pkt.writeInt32(4123);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_ABANDON_ITEMS);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(itemTmpl);
 		mConn.send(pkt);
@@ -544,14 +544,14 @@ public class GameServer : MonoBehaviour
 
 	public void requestServerInfo(){
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4118);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_SVR_INFO);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
 	
 	public void requestIphoneStore(){
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4124);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_IPHONE_STORE);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -559,7 +559,7 @@ public class GameServer : MonoBehaviour
 	public void requestFindPassword(string name, string mail)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32(4125);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_FIND_PASS);
 		pkt.writeUTF8String(name);
 		pkt.writeUTF8String(mail);
 		mConn.send(pkt);
@@ -567,14 +567,14 @@ public class GameServer : MonoBehaviour
 	
 	public void requestTop10(){
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4127);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_TOP10);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
 
 	public void moneySmsRelive(int money, string id){
 		Packet pkt = new Packet();
-		pkt.writeInt32(4135);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_SMS_BUY_MONEY);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(money);
 		pkt.writeString(id);
@@ -584,7 +584,7 @@ public class GameServer : MonoBehaviour
 	public void changePwd(string newPwd)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32(4136);
+		pkt.writeInt32((int)NetCode.CMD_SEND.CHANGE_PASSWORD);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeString(newPwd);
 		mConn.send(pkt);
@@ -592,13 +592,13 @@ public class GameServer : MonoBehaviour
 	
 	public void promotionRank(){
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4128);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_RANK_PROMO);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
 	public void moneyRelive(int money){
 		Packet pkt = new Packet(4 +8 +24);
-		pkt.writeInt32(4111);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_PLY_RESPAWN);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(money);
 		Debug.Log("auto:"+money);
@@ -608,7 +608,7 @@ public class GameServer : MonoBehaviour
 	public void moneySmsBuyRelive(int money)
 	{
 		Packet pkt = new Packet(4 +8 +24);
-		pkt.writeInt32(4111);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_PLY_RESPAWN);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(money);
 		Debug.Log(""+money);
@@ -617,7 +617,7 @@ public class GameServer : MonoBehaviour
 	
 	public void moneyMaintain(int money){
 		Packet pkt = new Packet(4 +8 +24);
-		pkt.writeInt32(4140);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MAINTAIN);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(money);
 		mConn.send(pkt);
@@ -626,7 +626,7 @@ public class GameServer : MonoBehaviour
 	public void UserSetDirver(int mlevel)
 	{
 		Packet pkt = new Packet(4+4+4);
-		pkt.writeInt32(4142);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_SET_DIRVER);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(mlevel);
 		mConn.send(pkt);
@@ -634,14 +634,14 @@ public class GameServer : MonoBehaviour
 	public void UserSignUp()
 	{
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4143);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_SIGN_IN);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
 	public void UserSignINS()
 	{
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4144);
+		pkt.writeInt32((int)NetCode.CMD_SEND.SIGNINS);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -649,7 +649,7 @@ public class GameServer : MonoBehaviour
 	{
 		Debug.Log ("GetUserTankParts");
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4145);
+		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_PARTS);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(tankid);
 		mConn.send(pkt);
@@ -657,7 +657,7 @@ public class GameServer : MonoBehaviour
 	public void BuyUserTankParts(int tankid,int parttype,int partnum)
 	{
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4146);
+		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_BUY_PART);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(tankid);
 		pkt.writeInt8(parttype);
@@ -668,7 +668,7 @@ public class GameServer : MonoBehaviour
 	{
 		Debug.Log("++++++++++++++++++++: "+ partnum);
 		Packet pkt = new Packet(8);
-		pkt.writeInt32(4147);
+		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_USE_PART);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(tankid);
 		pkt.writeInt8(parttype);
