@@ -135,7 +135,7 @@ public class UserSignIn : UIElement
 
     private void DrawSize2(GUISkin skin)
     {
-        int iSignDay = gs.myPlyData.nays;
+        int iSignDay = gs.myPlyData.signedDays;
         bool bDaySigned = gs.myPlyData.iSigned == 1 ? true:false;
         int curDay = (bDaySigned) ? iSignDay - 1 : iSignDay;
         string szMoney = gs.mDaySignedItems[curDay].iMoney.ToString();
@@ -245,7 +245,7 @@ public class UserSignIn : UIElement
     {
         if (gs.mDaySignedItems.Count <= 0)
             return;
-        GUI.Box(rPrizeFrame, lan.str("SignedIn") + gs.myPlyData.nays + lan.str("daystring"), skin.box);
+        GUI.Box(rPrizeFrame, lan.str("SignedIn") + gs.myPlyData.signedDays + lan.str("daystring"), skin.box);
         // drawing the message welcome.
         Color color = GUI.skin.label.normal.textColor;
         int fontSize = GUI.skin.label.fontSize;
@@ -269,7 +269,7 @@ public class UserSignIn : UIElement
         string szMoney = string.Empty;
         Texture2D itemAniTex = null;
 
-        int iSignDay = gs.myPlyData.nays;
+        int iSignDay = gs.myPlyData.signedDays;
         bool bDaySigned = gs.myPlyData.iSigned == 1 ? true:false;
         int curDay = (bDaySigned) ? iSignDay - 1 : iSignDay;
         for (int eIx = 0; eIx < row; ++eIx)

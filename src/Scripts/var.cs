@@ -108,7 +108,7 @@ public class PlayerNetData
 
     public int weight;
 
-    public int nays;
+    public int signedDays;
 
     public int iSigned;
 

@@ -315,7 +315,7 @@ public class MoreMenuJobTests : WithServer
 			Assert.True(g.WaitFor("GetPrize"));
 			Assert.True(g.Shows("Today"));
 			g.Do("click GetPrize", "wait 0.5");
-			Assert.Equal(1, GameServer.i.myPlyData.nays);
+			Assert.Equal(1, GameServer.i.myPlyData.signedDays);
 			me = server.Find(GameServer.i.myPlyData.name);
 			Assert.Equal(5100, me.money);
 			Assert.Equal(5100, GameServer.i.myPlyData.money);
@@ -329,7 +329,7 @@ public class MoreMenuJobTests : WithServer
 			g.Do("click BeginPlay");
 			Assert.True(g.WaitFor("GetPrize"));
 			g.Do("click GetPrize", "wait 0.5");
-			Assert.Equal(7, GameServer.i.myPlyData.nays);
+			Assert.Equal(7, GameServer.i.myPlyData.signedDays);
 			Assert.Contains(GameServer.i.slots.Cast<Slot>(), s => s.tmpl == 1001);
 		}
 	}

@@ -604,12 +604,12 @@ public class ProfileFrame : UIElement{
 		if (regName.Length < 2)
 			return _setErrorMessage(lan.str("Please Enter More Than 2 Chars"));
 		
-		string[] suckNames = {"nettest", "tankman"};
+		string[] forbiddenWords = {"nettest", "tankman"};
 		
-		string boyName = regName.ToLower();
+		string nameInLower = regName.ToLower();
 		
-		foreach (string suckName in suckNames) {
-			if (boyName.Contains(suckName)) {
+		foreach (string word in forbiddenWords) {
+			if (nameInLower.Contains(word)) {
 				return _setErrorMessage("[" + regName + "] " + lan.str("WRONG_PASSWORD"));
 			}
 		}

@@ -31,8 +31,8 @@ public class DataMgr
 		
 	public static void preConfig()
 	{
-		if (Screen.width < 960)	uiSclX = (float)Screen.width/960f;
-		if (Screen.height < 640) uiSclY = (float)Screen.height/640f;	
+		if (Screen.width < 960)	uiSclX = Screen.width/960f;
+		if (Screen.height < 640) uiSclY = Screen.height/640f;	
 		
 		if(Screen.width < 800 || Screen.height < 480)
 			useSmallFont = true;

@@ -1535,8 +1535,8 @@ public class GameServer : MonoBehaviour
 			case NetCode.CMD_RECV.GAME_SIGN_UP:
 			{
 				myPlyData.iSigned = pkt.readInt8();
-				myPlyData.nays = pkt.readInt32();
-				Debug.Log ("CMD_RECV.GAME_SIGN_UP    iSigned: " + myPlyData.iSigned + "\tgs.myPlyData.nays: " + myPlyData.nays + "\t\t" +
+				myPlyData.signedDays = pkt.readInt32();
+				Debug.Log ("CMD_RECV.GAME_SIGN_UP    iSigned: " + myPlyData.iSigned + "\tgs.myPlyData.signedDays: " + myPlyData.signedDays + "\t\t" +
 				           "gs.myPlyData.sj: " + myPlyData.sj);
 				
 				break;
@@ -1544,10 +1544,10 @@ public class GameServer : MonoBehaviour
 			case NetCode.CMD_RECV.SIGNINS:
 			{
 				myPlyData.iSigned = pkt.readInt8();
-				myPlyData.nays = pkt.readInt32();	
+				myPlyData.signedDays = pkt.readInt32();	
 				myPlyData.sj = pkt.readString();
 				Debug.Log("CMD_RECV.SIGNINS myPlyData.iSigned: " + myPlyData.iSigned +
-				          " nays: " + myPlyData.nays + "   gs.myPlyData.sj: " +myPlyData.sj);
+				          " signedDays: " + myPlyData.signedDays + "   gs.myPlyData.sj: " +myPlyData.sj);
 				
 				string[] strLines = myPlyData.sj.Split (';');
 				mDaySignedItems.Clear();
