@@ -1337,10 +1337,10 @@ public class GameServer : MonoBehaviour
 					it.name = pkt.readUTF8String();
 					it.tex = lan.ctryFlag(pkt.readString());
 					it.kills = pkt.readInt32();
-					int Tkills = pkt.readInt32();
-					it.rankName = lan.str("level" + Tkills + "name");
-					Tkills /=3;
-					it.rank = lan.rankIcon("level" + Tkills);
+					int rankid = pkt.readInt32();
+					it.rankName = lan.str("level" + rankid + "name");
+					rankid /=3;
+					it.rank = lan.rankIcon("level" + rankid);
 					it.style.font = lan.strFont(it.name);
 					it.style.alignment = TextAnchor.MiddleLeft;
 					it.style.normal.textColor = Color.white;
