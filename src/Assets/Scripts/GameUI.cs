@@ -140,7 +140,7 @@ public class GameUI : MonoBehaviour
     {
         this.playSoundScript = GameObject.Find("BattleSound").GetComponent<PlayChineseSound>();
         this.mAboutBox = new AboutBox();
-        this.mAboutBox.setLayout(0f, 0f, (float)Screen.width, (float)Screen.height, GUIAlign.Center);
+        this.mAboutBox.setLayout(0f, 0f, Screen.width, Screen.height, GUIAlign.Center);
         this.mAboutBox.onBtnClickedEvent += new Action<string>(this.onBtnClicked);
         this.mAboutBox.visible = false;
 
@@ -159,12 +159,12 @@ public class GameUI : MonoBehaviour
         this.mScoreFrame = new ScoreFrame();
         this.mScoreFrame.visible = false;
         this.mScoreFrame.onBtnClicked += new ScoreFrame.OnBtnClicked(this.onBtnClicked);
-        this.mScoreFrame.setLayout(0f, 0f, (float)Screen.width * 0.6f, (float)Screen.height * 0.75f, GUIAlign.Center);
+        this.mScoreFrame.setLayout(0f, 0f, Screen.width * 0.6f, Screen.height * 0.75f, GUIAlign.Center);
 
         this.mOptionMenu = new OptionMenu();
         this.mOptionMenu.visible = false;
         this.mOptionMenu.onBtnClicked += new OptionMenu.OnBtnClicked(this.onBtnClicked);
-        this.mOptionMenu.setLayout(0f, 0f, (float)Screen.width * 0.4f, (float)Screen.height * 0.8f, GUIAlign.Center);
+        this.mOptionMenu.setLayout(0f, 0f, Screen.width * 0.4f, Screen.height * 0.8f, GUIAlign.Center);
 
         this.mCtrlPanel = new CtrlPanel();
         this.mCtrlPanel.visible = false;
@@ -185,7 +185,7 @@ public class GameUI : MonoBehaviour
         this.mGameInfoPanel.logos = this.groupLogo;
         this.mGameInfoPanel.title = this.gameTitle;
         this.mGameInfoPanel.onBtnClicked += new GameInfoPanel.OnBtnClicked(this.onBtnClicked);
-        this.mGameInfoPanel.setLayout(0f, 0f, (float)Screen.width, (float)Screen.height, GUIAlign.Center);
+        this.mGameInfoPanel.setLayout(0f, 0f, Screen.width, Screen.height, GUIAlign.Center);
 
         this.mPauseBtn = new SimpleButton();
         this.mPauseBtn.normalTex = this.mapBtn_normal;
@@ -202,7 +202,7 @@ public class GameUI : MonoBehaviour
         float btnWidth = 76f * DataMgr.uiSclX;
         float btnHeight = 76f * DataMgr.uiSclY;
 
-        this.gameuibg = new Rect(0f, 0f, (float)Screen.width, btnHeight + 20f * DataMgr.uiSclY);
+        this.gameuibg = new Rect(0f, 0f, Screen.width, btnHeight + 20f * DataMgr.uiSclY);
         this.timeRect = new Rect((float)(Screen.width / 2) - 50f * DataMgr.uiSclX, -15f * DataMgr.uiSclY, 110f * DataMgr.uiSclX, 110f * DataMgr.uiSclY);
 
         this.mExitButton = new SimpleButton();
@@ -285,7 +285,7 @@ public class GameUI : MonoBehaviour
         this.mActionBar.labelTex = (Resources.Load("ui/label") as Texture2D);
         this.mActionBar.onActionBtn += new ActionBar.OnActionBtn(this.onActionBtn);
         this.mActionBar.disable((Resources.Load("ui/EmptySlot") as Texture2D));
-        this.mActionBar.setLayout(0f, 0f, (float)Screen.width, (float)Screen.height, GUIAlign.Right);
+        this.mActionBar.setLayout(0f, 0f, Screen.width, Screen.height, GUIAlign.Right);
 
         this.mBulletSwitchBtn = new SimpleButton();
         this.mBulletSwitchBtn.normalTex = this.bullet_switch1;
@@ -302,13 +302,13 @@ public class GameUI : MonoBehaviour
         this.mRichMsgFrame = new RichMsgFrame();
         this.mRichMsgFrame.visible = true;
         this.mRichMsgFrame.onBtnClicked += new RichMsgFrame.OnBtnClicked(this.onBtnClicked);
-        this.mRichMsgFrame.setLayout(0f, 10f, (float)Screen.width, 120f, this.mStatusPanel, GUIAlign.LeftTop, GUIAlign.LeftBottom);
+        this.mRichMsgFrame.setLayout(0f, 10f, Screen.width, 120f, this.mStatusPanel, GUIAlign.LeftTop, GUIAlign.LeftBottom);
 
         this.mSubMenu = new SubMenu();
         this.mSubMenu.visible = false;
         this.mSubMenu.maps = null;
         this.mSubMenu.onBtnClicked += new SubMenu.OnBtnClicked(this.onBtnClicked);
-        this.mSubMenu.setLayout(0f, 0f, (float)Screen.width, (float)Screen.height, GUIAlign.Center);
+        this.mSubMenu.setLayout(0f, 0f, Screen.width, Screen.height, GUIAlign.Center);
         this.mMainPlayer = null;
     }
 

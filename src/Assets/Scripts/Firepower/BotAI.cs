@@ -293,7 +293,7 @@ public class BotAI : MonoBehaviour
 
     protected void randomAction()
     {
-        const int mask = ~((1 << 8) | (1 << 9));
+        const int mask = ~((1 << (int)LAYER.PLAYER) | (1 << (int)LAYER.AI));
         RaycastHit info;
         Vector3 dir = mTargetPosition - transform.position;
         dir.y = 0;
@@ -341,7 +341,7 @@ public class BotAI : MonoBehaviour
         {
             return;
         }
-        if (c.gameObject.layer != 8 && c.gameObject.layer != 9 && c.gameObject.tag != "GroundLand")
+        if (c.gameObject.layer != (int)LAYER.PLAYER && c.gameObject.layer != (int)LAYER.AI && c.gameObject.tag != "GroundLand")
         {
             Vector3 p = Vector3.zero, fp = transform.position;
             for (int i = 0; i < GameMaster.Instance.RoadPoint.childCount; i++)
@@ -352,7 +352,7 @@ public class BotAI : MonoBehaviour
 
                 if ((p - transform.position).sqrMagnitude > 10)
                 {
-                    const int mask = ~((1 << 8) | (1 << 9));
+                    const int mask = ~((1 << (int)LAYER.PLAYER) | (1 << (int)LAYER.AI));
                     RaycastHit info;
                     if(!Physics.Linecast(fp, p, out info, mask))
                     {
@@ -387,7 +387,7 @@ public class BotAI : MonoBehaviour
         {
             return;
         }
-        int mask = ~((1 << 8) | (1 << 9));
+        int mask = ~((1 << (int)LAYER.PLAYER) | (1 << (int)LAYER.AI));
         GameData gd = null;
         Vector3 fp = transform.position + new Vector3(0,1.5f,0);
         Vector3 dis = Vector3.zero;
@@ -435,7 +435,7 @@ public class BotAI : MonoBehaviour
 
     protected void randomTestAction()
     {
-        const int mask = ~((1 << 8) | (1 << 9));
+        const int mask = ~((1 << (int)LAYER.PLAYER) | (1 << (int)LAYER.AI));
         Vector3 dir = mTargetPosition - transform.position;
         dir.y = 0;
         if (mTargetPosition.sqrMagnitude == 0 || dir.sqrMagnitude <= 1)

@@ -194,10 +194,10 @@ public class SightGun : MonoBehaviour {
 		worldPos=FirePoint.position;
 		RaycastHit hit;
 		int tmplayer=0;
-		if(mainPlayer.gameObject.layer==8)
-			tmplayer=9;
-		else if(mainPlayer.gameObject.layer==9)
-			tmplayer=8;
+		if(mainPlayer.gameObject.layer==(int)LAYER.PLAYER)
+			tmplayer=(int)LAYER.AI;
+		else if(mainPlayer.gameObject.layer==(int)LAYER.AI)
+			tmplayer=(int)LAYER.PLAYER;
 		if(Physics.Raycast(worldPos,FirePoint.forward,out hit, 500,1<<tmplayer)){
 
 			if(mode==1){

@@ -39,7 +39,7 @@ public class LandMine : MonoBehaviour
 
     private void OnTriggerEnter(Collider col)
     {
-        if (col.gameObject.layer == 8 || col.gameObject.layer == 9)
+        if (col.gameObject.layer == (int)LAYER.PLAYER || col.gameObject.layer == (int)LAYER.AI)
         {
             if (col.transform.GetComponent<GameData>().playerID == this.owner && GameMaster.Instance.singleGame)
             {

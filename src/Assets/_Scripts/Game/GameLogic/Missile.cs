@@ -66,7 +66,7 @@ public class Missile : MonoBehaviour
         {
             mHitObjs.Add(hit.transform);
             StartCoroutine(PlayExplodeEffect(hit));
-            if (mHitObjs.Count >= maxHitCount || (hit.transform.gameObject.layer != 8 && hit.transform.gameObject.layer != 9))
+            if (mHitObjs.Count >= maxHitCount || (hit.transform.gameObject.layer != (int)LAYER.PLAYER && hit.transform.gameObject.layer != (int)LAYER.AI))
             {
                 transform.position = hit.point;
                 explode();

@@ -577,8 +577,8 @@ public class GameData : MonoBehaviour
         fixRankPosition();
 		//rank
 		charRank.renderer.enabled 	= charName.renderer.enabled;
-		int rankkk					= (rank - 1) / 3;
-		charRank.renderer.material.mainTexture	= Resources.Load("ranks/level" + rankkk) as Texture2D;
+		int level					= (rank - 1) / 3;
+		charRank.renderer.material.mainTexture	= Resources.Load("ranks/level" + level) as Texture2D;
     }
 
 	/// <summary>
