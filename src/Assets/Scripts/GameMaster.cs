@@ -302,31 +302,31 @@ public class GameMaster : MonoBehaviour
 		mGameUI.onGameStarted(winMode, (int)winScore, (int)nowScore, scoreLimit, timeLimit);
 	}
 
-	//a box of the aura 'num', with the id 'type' that the server gives it
-	public void createBonusBox(int type, int num, int team, Vector3 pos, float time)
+	//a box of the aura 'auraType', with the id that the server gives it
+	public void createBonusBox(int id, int auraType, int team, Vector3 pos, float time)
 	{
-		removeBonusBox(type, false);
+		removeBonusBox(id, false);
 		BonusBox box = (BonusBox)Instantiate(bonusBox, pos, Quaternion.identity);
-		box.id = type;
-		box.auraType = (GameAura.Type)num;
+		box.id = id;
+		box.auraType = (GameAura.Type)auraType;
 		if (time > 0)
 			box.lifeTime = time;
 		box.createAura(time > 0);
-		mBoxes[type] = box;
+		mBoxes[id] = box;
 	}
 
-	//a mine with the id 'tmpl', laid by the player 'type' of the team: it shows to its owner only
-	public void createLandMine(int tmpl, int type, int team, Vector3 pos, int exced)
+	//a mine laid by the player 'owner' of the team: it shows to its owner only
+	public void createLandMine(int id, int owner, int team, Vector3 pos, int exced)
 	{
-		removeLandMine(tmpl);
+		removeLandMine(id);
 		LandMine mine = (LandMine)Instantiate(landMine, pos, Quaternion.identity);
-		mine.id = tmpl;
-		mine.owner = type;
+		mine.id = id;
+		mine.owner = owner;
 		mine.layer = team;
-		mine.isMine = type == gameServer.myPlyData.id;
+		mine.isMine = owner == gameServer.myPlyData.id;
 		mine.setVisible(mine.isMine);
-		mMines[tmpl] = mine;
-		Player p = GetPlayer(type);
+		mMines[id] = mine;
+		Player p = GetPlayer(owner);
 		if (p != null)
 			mGameUI.onSetLandmine(p);
 	}
