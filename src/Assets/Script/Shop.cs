@@ -161,7 +161,7 @@ public class Shop : UIElement {
 
 
 
-		listRect = Rector.rect(- ((float)Screen.width) * 0.063f , 18f * DataMgr.uiSclY, ((float)Screen.width) * 0.67f, ((float)Screen.height) * 0.7f, rect, GUIAlign.Center);
+		listRect = Rector.rect(- Screen.width * 0.063f , 18f * DataMgr.uiSclY, Screen.width * 0.67f, Screen.height * 0.7f, rect, GUIAlign.Center);
 		mShopItemsView.itemSize = new Vector2(listRect.width, listRect.height* 0.195f);
 		mShopItemsView.autoMoveSize = 2;
 		mShopItemsView.setListRect(listRect);
@@ -170,7 +170,7 @@ public class Shop : UIElement {
 		};
 		mTitleRect = rector(0, -listRect.height * 0.11f, listRect.width * 0.2f, listRect.height * 0.1f, GUIAlign.Top, listRect);
 		
-		mMsgRect = rector(0, 2, (float) Screen.width, 30f, GUIAlign.Top, this);
+		mMsgRect = rector(0, 2, Screen.width, 30f, GUIAlign.Top, this);
 		
 		mBackRect = rector(20 * DataMgr.uiSclX, -5 * DataMgr.uiSclY, 145 * DataMgr.uiSclX, subMenuRect.height * 0.12f, GUIAlign.LeftBottom, this);
 		
@@ -212,10 +212,10 @@ public class Shop : UIElement {
 		//用户余额显示
 		urMoneyRect = Rector.rect(80 * DataMgr.uiSclX, mPromBtnRect5.height * 1.6f, mPromBtnRect1.width, mPromBtnRect1.height, mPromBtnRect5, GUIAlign.Top, GUIAlign.Bottom);
 		
-		mPageBtnRect1 = Rector.rect(((float) Screen.width) * 0.48f, -10 * DataMgr.uiSclY, mBackRect.width * 0.8f, mBackRect.height, mBackRect, GUIAlign.Left, GUIAlign.Right);
+		mPageBtnRect1 = Rector.rect(Screen.width * 0.48f, -10 * DataMgr.uiSclY, mBackRect.width * 0.8f, mBackRect.height, mBackRect, GUIAlign.Left, GUIAlign.Right);
 		mPageBtnRect2 = Rector.rect( 10 * DataMgr.uiSclX, 0, mPageBtnRect1.width, mPageBtnRect1.height, mPageBtnRect1, GUIAlign.Left, GUIAlign.Right);
 		//战车国家、籍贯
-		mStateBtnRect[0] = rector(((float) Screen.width) * 0.1f, ((float) Screen.height) * 0.11f, subMenuRect.width * 0.3f, subMenuRect.height * 0.17f, GUIAlign.LeftTop, this);
+		mStateBtnRect[0] = rector(Screen.width * 0.1f, Screen.height * 0.11f, subMenuRect.width * 0.3f, subMenuRect.height * 0.17f, GUIAlign.LeftTop, this);
 		mStateBtnRect[1] = Rector.rect(0, 15 * DataMgr.uiSclY, mStateBtnRect[0].width, mStateBtnRect[0].height, mStateBtnRect[0], GUIAlign.Top, GUIAlign.Bottom);
 		mStateBtnRect[2] = Rector.rect(0, 15 * DataMgr.uiSclY, mStateBtnRect[0].width, mStateBtnRect[0].height, mStateBtnRect[1], GUIAlign.Top, GUIAlign.Bottom);
 		mStateBtnRect[3] = Rector.rect(0, 15 * DataMgr.uiSclY, mStateBtnRect[0].width, mStateBtnRect[0].height, mStateBtnRect[2], GUIAlign.Top, GUIAlign.Bottom);
@@ -223,22 +223,22 @@ public class Shop : UIElement {
 		mStateBtnRect[5] = Rector.rect(0, 15 * DataMgr.uiSclY, mStateBtnRect[0].width, mStateBtnRect[0].height, mStateBtnRect[4], GUIAlign.Top, GUIAlign.Bottom);
 
 		//战车列表4*4的位置
-		mCarBtnRect[0] = rector(((float) Screen.width) * 0.27f, ((float) Screen.height) * 0.11f, 120 * DataMgr.uiSclY, 120 * DataMgr.uiSclY, GUIAlign.LeftTop, this);
+		mCarBtnRect[0] = rector(Screen.width * 0.27f, Screen.height * 0.11f, 120 * DataMgr.uiSclY, 120 * DataMgr.uiSclY, GUIAlign.LeftTop, this);
 		mCarBtnRect[1] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[0], GUIAlign.Left, GUIAlign.Right);
 		mCarBtnRect[2] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[1], GUIAlign.Left, GUIAlign.Right);
 		mCarBtnRect[3] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[2], GUIAlign.Left, GUIAlign.Right);
 		
-		mCarBtnRect[4] =rector(((float) Screen.width) * 0.27f, ((float) Screen.height) * 0.31f, mCarBtnRect[0].width, mCarBtnRect[0].height, GUIAlign.LeftTop, this);
+		mCarBtnRect[4] =rector(Screen.width * 0.27f, Screen.height * 0.31f, mCarBtnRect[0].width, mCarBtnRect[0].height, GUIAlign.LeftTop, this);
 		mCarBtnRect[5] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[4], GUIAlign.Left, GUIAlign.Right);
 		mCarBtnRect[6] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[5], GUIAlign.Left, GUIAlign.Right);
 		mCarBtnRect[7] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[6], GUIAlign.Left, GUIAlign.Right);
 		
-		mCarBtnRect[8] = rector(((float) Screen.width) * 0.27f, ((float) Screen.height) * 0.51f, mCarBtnRect[0].width, mCarBtnRect[0].height, GUIAlign.LeftTop, this);
+		mCarBtnRect[8] = rector(Screen.width * 0.27f, Screen.height * 0.51f, mCarBtnRect[0].width, mCarBtnRect[0].height, GUIAlign.LeftTop, this);
 		mCarBtnRect[9] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[8], GUIAlign.Left, GUIAlign.Right);
 		mCarBtnRect[10] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[9], GUIAlign.Left, GUIAlign.Right);
 		mCarBtnRect[11] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[10], GUIAlign.Left, GUIAlign.Right);
 		
-		mCarBtnRect[12] = rector(((float) Screen.width) * 0.27f, ((float) Screen.height) * 0.71f, mCarBtnRect[0].width, mCarBtnRect[0].height, GUIAlign.LeftTop, this);
+		mCarBtnRect[12] = rector(Screen.width * 0.27f, Screen.height * 0.71f, mCarBtnRect[0].width, mCarBtnRect[0].height, GUIAlign.LeftTop, this);
 		mCarBtnRect[13] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[12], GUIAlign.Left, GUIAlign.Right);
 		mCarBtnRect[14] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[13], GUIAlign.Left, GUIAlign.Right);
 		mCarBtnRect[15] = Rector.rect(mCarBtnRect[0].width * 0.7f, 0, mCarBtnRect[0].width, mCarBtnRect[0].height, mCarBtnRect[14], GUIAlign.Left, GUIAlign.Right);

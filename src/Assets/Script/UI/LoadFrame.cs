@@ -26,7 +26,7 @@ public class LoadFrame : UIElement
         GUIAlign.Bottom, this);
         this.mMsgRect = this.rector(0, 0, Screen.width, 30, GUIAlign.Top, this);
         this.gifRect = this.rector(0, 0, 128, 16, GUIAlign.Center, this);
-        this.strRect = this.rector(0f, 0f, (float)Screen.width, 36f, this.gifRect, GUIAlign.Bottom, GUIAlign.Top);
+        this.strRect = this.rector(0f, 0f, Screen.width, 36f, this.gifRect, GUIAlign.Bottom, GUIAlign.Top);
     }
 
     public void update()

@@ -46,13 +46,13 @@ public class MainMenu : UIElement
         btn4Rect = this.rector(0, 10 * DataMgr.uiSclY, btn3Rect.width, btn3Rect.height, btn3Rect,
         GUIAlign.Top, GUIAlign.Bottom);
 
-        msgRect = rector(0, 2f, (float)Screen.width, 30, GUIAlign.Top);
+        msgRect = rector(0, 2f, Screen.width, 30, GUIAlign.Top);
 
 
         // SubMenu UI selecting mode
         subMenuRect = rector(0, 0, this.rect.width * 0.75f, this.rect.height * 0.75f, GUIAlign.Center, this);
 
-        btnMoreRect = rector((float)(Screen.width * 0.1), (float)-Screen.height * 0.15f, subMenuRect.width * 0.5f,
+        btnMoreRect = rector((float)(Screen.width * 0.1), -Screen.height * 0.15f, subMenuRect.width * 0.5f,
             subMenuRect.height * 0.16f, GUIAlign.Top, this.subMenuRect);
         btnAboutRect = rector(btnMoreRect.width, -btnMoreRect.height, btnMoreRect.width, btnMoreRect.height,
         btnMoreRect, GUIAlign.Top, GUIAlign.Bottom);
@@ -64,7 +64,7 @@ public class MainMenu : UIElement
         btnSetRect = rector(btnQuitRect.width, -btnQuitRect.height, btnQuitRect.width, btnQuitRect.height,
         btnQuitRect, GUIAlign.Top, GUIAlign.Bottom);
 
-        verRect = rector((float)Screen.width * 0.4f, 0f, 300f * DataMgr.uiSclX, 60f * DataMgr.uiSclY, GUIAlign.Bottom, this);
+        verRect = rector(Screen.width * 0.4f, 0f, 300f * DataMgr.uiSclX, 60f * DataMgr.uiSclY, GUIAlign.Bottom, this);
     }
 
     public void onGUI(GUISkin skin)

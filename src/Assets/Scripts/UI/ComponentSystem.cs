@@ -221,20 +221,20 @@ public class ComponentSystem : UIElement {
         GUI.skin.label.fontSize = 20;
         int lblHei = 30;
         GUI.BeginGroup(mUserInfo);
-        GUILayout.Label("jcl: " + data.jcl.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("vip: " + data.vip.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("tdl: " + data.tdl.ToString(), GUILayout.Height((float)lblHei));
+        GUILayout.Label("jcl: " + data.jcl.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("vip: " + data.vip.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("tdl: " + data.tdl.ToString(), GUILayout.Height(lblHei));
 
-        GUILayout.Label("armor: " + data.tmpl.armor.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("damage: " + data.tmpl.damage.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("maxHealth: " + data.tmpl.maxHealth.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("speed: " + data.tmpl.speed.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("weight: " + data.weight.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("hdtime: " + data.hdtime.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("viewFar: " + data.viewFar.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("drivers: " + data.drivers.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("tanklevel: " + data.tanklevel.ToString(), GUILayout.Height((float)lblHei));
-        GUILayout.Label("buytanklevel: " + data.buytanklevel.ToString(), GUILayout.Height((float)lblHei));
+        GUILayout.Label("armor: " + data.tmpl.armor.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("damage: " + data.tmpl.damage.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("maxHealth: " + data.tmpl.maxHealth.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("speed: " + data.tmpl.speed.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("weight: " + data.weight.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("hdtime: " + data.hdtime.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("viewFar: " + data.viewFar.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("drivers: " + data.drivers.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("tanklevel: " + data.tanklevel.ToString(), GUILayout.Height(lblHei));
+        GUILayout.Label("buytanklevel: " + data.buytanklevel.ToString(), GUILayout.Height(lblHei));
         GUI.EndGroup();
 
         GUI.skin.label.normal.textColor = lblColor;
