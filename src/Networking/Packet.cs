@@ -215,9 +215,7 @@ public class Packet
 
     public string readDESString()
     {
-        string decrypt = readString();
-
-        return decrypt;
+        return readString();
     }
 
     public string readGBKString()
