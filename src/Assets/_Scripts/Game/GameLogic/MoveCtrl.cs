@@ -309,7 +309,7 @@ public class MoveCtrl : MonoBehaviour
             else
             {
                 BroadcastMessage("startWheel", curMoveSpd, SendMessageOptions.DontRequireReceiver);
-                playMoveSound(curMoveSpd != 0 ? true : false);
+                playMoveSound(curMoveSpd != 0);
                 this.sendMoveStart(fp, transform.position);
             }
             oldMoveSpd = curMoveSpd;
