@@ -136,7 +136,7 @@ public class UserSignIn : UIElement
     private void DrawSize2(GUISkin skin)
     {
         int iSignDay = gs.myPlyData.signedDays;
-        bool bDaySigned = gs.myPlyData.iSigned == 1 ? true:false;
+        bool bDaySigned = gs.myPlyData.iSigned == 1;
         int curDay = (bDaySigned) ? iSignDay - 1 : iSignDay;
         string szMoney = gs.mDaySignedItems[curDay].iMoney.ToString();
         int itemMeshID = int.Parse(gs.mDaySignedItems[curDay].mesh);
@@ -159,7 +159,7 @@ public class UserSignIn : UIElement
         Rect rCurPrizeInfo = rector(0, -DataMgr.uiSclY * 5, rCurDay.width * 0.7f,  rCurDay.width * 0.7f, rGetPrizeBtn, GUIAlign.Bottom, GUIAlign.Top);
 		Rect rCurPrizeNumInfo = rector(0, 0, rGetPrizeBtn.width , DataMgr.uiSclY * 30, rGetPrizeBtn, GUIAlign.Bottom, GUIAlign.Top);
 
-        GUI.DrawTexture(rCurPrizeInfo, (Texture2D)bgTex);
+        GUI.DrawTexture(rCurPrizeInfo, bgTex);
 
 		GUIStyle label = skin.label;
 		TextAnchor align = label.alignment;
@@ -177,12 +177,12 @@ public class UserSignIn : UIElement
         }
 
 		//连续签到奖励
-        Rect mRewardInfoRect = rRewardInfo;
+        Rect rEachRewardInfo = rRewardInfo;
         for (int i = 0; i < 3; i++)
         {
-            GUI.Box(mRewardInfoRect, string.Empty, skin.box);
+            GUI.Box(rEachRewardInfo, string.Empty, skin.box);
 
-            rGetPrizeBtn = rector(GUIAlign.Bottom, new Rect(0, 0, rCurDay.width * 0.8f, rCurDay.height * 0.2f), mRewardInfoRect);
+            rGetPrizeBtn = rector(GUIAlign.Bottom, new Rect(0, 0, rCurDay.width * 0.8f, rCurDay.height * 0.2f), rEachRewardInfo);
             GUI.enabled = false;
             if(((iSignDay == 7) && (i == 0)) || ((iSignDay == 15) && (i == 1)) || ((iSignDay == 28) && (i == 2)))
             {
@@ -190,7 +190,7 @@ public class UserSignIn : UIElement
             }
             GUI.enabled = true;
             rCurPrizeInfo = rector(0, -DataMgr.uiSclY * 5, rGetPrizeBtn.width * 1.1f, rGetPrizeBtn.height, rGetPrizeBtn, GUIAlign.Bottom, GUIAlign.Top);
-            GUI.DrawTexture(rCurPrizeInfo, (Texture2D)bgTex);
+            GUI.DrawTexture(rCurPrizeInfo, bgTex);
 
             rCurPrizeNumInfo = rector(0, 0, rRewardInfo.width * 0.7f, rRewardInfo.width * 0.7f, rCurPrizeInfo, GUIAlign.Bottom, GUIAlign.Top);
 
@@ -213,7 +213,7 @@ public class UserSignIn : UIElement
 				GUI.DrawTexture(rCurPrizeNumInfo, tBoxGet);
 			}
 		
-            mRewardInfoRect.x += mRewardInfoRect.width + fRewardInfoPadding;
+            rEachRewardInfo.x += rEachRewardInfo.width + fRewardInfoPadding;
         }
         label.alignment = align;
     }
@@ -270,7 +270,7 @@ public class UserSignIn : UIElement
         Texture2D itemAniTex = null;
 
         int iSignDay = gs.myPlyData.signedDays;
-        bool bDaySigned = gs.myPlyData.iSigned == 1 ? true:false;
+        bool bDaySigned = gs.myPlyData.iSigned == 1;
         int curDay = (bDaySigned) ? iSignDay - 1 : iSignDay;
         for (int eIx = 0; eIx < row; ++eIx)
         {

@@ -198,7 +198,7 @@ public class JoyStick : UIElement {
 	///a button very easily
     public void onPressedUp(int btn)
     {
-        bool valid = Input.touchCount == 0 ? true : false;
+        bool valid = Input.touchCount == 0;
         foreach (Touch t in Input.touches)
         {
             if (t.fingerId == mHasTouchedFinger &&
