@@ -1000,7 +1000,7 @@ public class GameUI : MonoBehaviour
         this.btnClick.Play();
         this.hideAll();
         this.mSubMenu.visible = true;
-        this.mSubMenu.mode = 3;
+        this.mSubMenu.mode = (int)SubMenu.exMode.smShop;
     }
 
     public void onGameStarted(int mode, int k1, int k2, int mk, float tl)
