@@ -119,7 +119,7 @@ public class MenuUI : MonoBehaviour
 		
 
 		mProfileFrame = new ProfileFrame();
-		mProfileFrame.mode = 0;
+		mProfileFrame.mode = (int)ProfileFrame.pfMode.pmLogin;
 		mProfileFrame.visible = false;
 		mProfileFrame.onBtnClicked += onBtnClicked;
 		mProfileFrame.setLayout(0f, 0f, Screen.width, Screen.height, GUIAlign.Center);
