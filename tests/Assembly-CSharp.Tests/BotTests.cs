@@ -47,6 +47,7 @@ public class BotTests : WithServer
 			Assert.True((bot.ts.position - start).magnitude > 2f);
 			me.position = bot.ts.position + new Vector3(0, 0, 15);
 			FireCtrl gun = bot.ts.GetComponent<FireCtrl>();
+			gun.resetCD();	// a shot fired on the way, while driving, is not the one counted
 			bool fired = false;
 			for (int i = 0; i < 120 && !fired; i++) { g.Fast(1f / 30f); fired = gun.cding(); }
 			Assert.True(fired);
