@@ -81,7 +81,7 @@ public class BotTests : WithServer
 				while (moved.readInt32() != tester) moved = peer.Wait(4616);
 				// the testers' moves are theirs: the player, hit, bursts where its own tank stands
 				peer.Hit(GameServer.i.myPlyData.id);
-				g.Do("wait 0.5");
+				for (int i = 0; i < 30 && GameObject.Find("explodeHit(Clone)") == null; i++) g.Do("wait 0.1");
 				Vector3 burst = GameObject.Find("explodeHit(Clone)").transform.position - GameMaster.Instance.getMainPlayer().position;
 				Assert.True(new Vector3(burst.x, 0, burst.z).magnitude < 0.5f);
 			}
